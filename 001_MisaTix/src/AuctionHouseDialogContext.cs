@@ -1,0 +1,22 @@
+using MisaTix.Library.Items;
+
+/// <summary>
+/// Shared state for the auction dialog. Reset leaves rarity, type and filter unchanged.
+/// </summary>
+public class AuctionHouseDialogContext : DialogContextBase<AuctionHouseDialog>
+{
+    public ItemRarity rarity { get; set; }
+
+    public ItemType type { get; set; }
+
+    public IAuctionFilter filter { get; set; }
+
+    public AuctionHouseDialogContext(AuctionHouseDialog dlg)
+        : base(dlg)
+    {
+    }
+
+    public override void Reset()
+    {
+    }
+}

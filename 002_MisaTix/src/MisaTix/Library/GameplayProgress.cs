@@ -1,0 +1,14 @@
+using MisaTix.Library.Framework;
+using MisaTix.Library.Quests;
+using MisaTix.Library.Triggers;
+using MisaTix.Library.Entities;
+
+namespace MisaTix.Library
+{
+    /// <summary>
+    /// Declares no members, so instances carry no state.
+    /// </summary>
+    public class GameplayProgress
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public class SBFoldoutMenuItem : MonoBehaviour
+{
+
+	public SBFoldoutMenuItem()
+	{
+		//	nothing
+	}
+
+}
