@@ -6,7 +6,6 @@ using MisaTix.Library.Client;
 using MisaTix.Library.Client.Events;
 using MisaTix.Library.Entities;
 using MisaTix.Unity;
-using MisaTix.Unity.Extensions;
 using MisaTix.Unity.UI;
 using UnityEngine;
 
@@ -172,7 +171,7 @@ public class ActionOverlayDialog : DialogBase
         // A relation not listed here leaves all six buttons as they already were.
         switch (ship.Relation)
         {
-            case RelationType.Own:
+            case RelationType.SELF:
                 button_1_1
                     .Show("REPAIR", "gen_repair")
                     .SetIconColors(Color.white, Color.black, Color.white, Color.clear)
@@ -202,7 +201,7 @@ public class ActionOverlayDialog : DialogBase
                     .AddOnClickDelegate(() => { DialogManager.ShowDialog<JettisonResourcesDialog>(false); });
                 break;
 
-            case RelationType.Friendly:
+            case RelationType.FRIEND:
                 button_1_1
                     .Show("REPAIR", "gen_repair")
                     .SetIconColors(Color.white, Color.black, Color.white, Color.clear)

@@ -53,34 +53,34 @@ public class AsteroidUnitCardCell : UnitCardCellBase
 		// Classes not listed here leave the previous sprite in place.
 		switch (asteroidClass)
 		{
-		case AsteroidClass.DM1:
-		case AsteroidClass.DM2:
-		case AsteroidClass.DM3:
-		case AsteroidClass.DM4:
+		case AsteroidClass.X:
+		case AsteroidClass.Xd:
+		case AsteroidClass.Xx:
+		case AsteroidClass.Xxd:
 			entitySprite.spriteName = darkMatterTypeSprite;
 			break;
-		case AsteroidClass.ICE1:
-		case AsteroidClass.ICE2:
-		case AsteroidClass.ICE3:
-		case AsteroidClass.ICE4:
+		case AsteroidClass.H:
+		case AsteroidClass.Hd:
+		case AsteroidClass.Hh:
+		case AsteroidClass.Hhd:
 			entitySprite.spriteName = iceTypeSprite;
 			break;
-		case AsteroidClass.METAL1:
-		case AsteroidClass.METAL2:
-		case AsteroidClass.METAL3:
-		case AsteroidClass.METAL4:
+		case AsteroidClass.Si:
+		case AsteroidClass.Siox:
+		case AsteroidClass.Sife:
+		case AsteroidClass.Sinife:
 			entitySprite.spriteName = metalTypeSprite;
 			break;
-		case AsteroidClass.RAD1:
-		case AsteroidClass.RAD2:
-		case AsteroidClass.RAD3:
-		case AsteroidClass.RAD4:
+		case AsteroidClass.U:
+		case AsteroidClass.Ud:
+		case AsteroidClass.Ux:
+		case AsteroidClass.Uxd:
 			entitySprite.spriteName = radioactiveTypeSprite;
 			break;
-		case AsteroidClass.ROCK1:
-		case AsteroidClass.ROCK2:
-		case AsteroidClass.ROCK3:
-		case AsteroidClass.ROCK4:
+		case AsteroidClass.N:
+		case AsteroidClass.Ni:
+		case AsteroidClass.Fe:
+		case AsteroidClass.Nife:
 			entitySprite.spriteName = rockTypeSprite;
 			break;
 		}

@@ -46,32 +46,32 @@ public class AuctionHouseFilterView : DialogViewBase<AuctionHouseDialogContext>
 
 	public void OnUncommonSelected()
 	{
-		_selectedRarity = ItemRarity.Uncommon;
+		_selectedRarity = ItemRarity.UNCOMMON;
 	}
 
 	public void OnRareSelected()
 	{
-		_selectedRarity = ItemRarity.Rare;
+		_selectedRarity = ItemRarity.RARE;
 	}
 
 	public void OnUltraRareSelected()
 	{
-		_selectedRarity = ItemRarity.UltraRare;
+		_selectedRarity = ItemRarity.ULTRA_RARE;
 	}
 
 	public void OnLegendarySelected()
 	{
-		_selectedRarity = ItemRarity.Legendary;
+		_selectedRarity = ItemRarity.LEGENDARY;
 	}
 
 	public void OnPrecursorSelected()
 	{
-		_selectedRarity = ItemRarity.Precursor;
+		_selectedRarity = ItemRarity.PRECURSOR;
 	}
 
 	public void OnUltimateSelected()
 	{
-		_selectedRarity = ItemRarity.Ultimate;
+		_selectedRarity = ItemRarity.ULTIMATE;
 	}
 
 	public void OnSubmitRarityTypeQuery()

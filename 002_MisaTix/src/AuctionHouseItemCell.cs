@@ -107,7 +107,7 @@ public class AuctionHouseItemCell : MonoBehaviour, IScrollViewCell
 
   public void OnBuyoutCredits()
   {
-    auction.DoBuyout(CurrencyType.Credit);
+    auction.DoBuyout(CurrencyType.NormalCredits);
   }
 
   public void OnBuyoutBlackDollars()

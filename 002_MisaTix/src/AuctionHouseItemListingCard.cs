@@ -92,7 +92,7 @@ public class AuctionHouseItemListingCard : GeneralScrollViewCardBase
 
   public void BuyoutCredits()
   {
-    auction.DoBuyout(CurrencyType.Credit);
+    auction.DoBuyout(CurrencyType.NormalCredits);
   }
 
   public void BuyoutBlackDollars()

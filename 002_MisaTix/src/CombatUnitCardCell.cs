@@ -182,7 +182,7 @@ public class CombatUnitCardCell : UnitCardCellBase
 	{
 		switch (relationType)
 		{
-			case RelationType.Ally:
+			case RelationType.FRIEND:
 				borderColor = allyBorder;
 				break;
 			case RelationType.Neutral:
@@ -191,7 +191,7 @@ public class CombatUnitCardCell : UnitCardCellBase
 			case RelationType.Enemy:
 				borderColor = enemyBorder;
 				break;
-            case RelationType.Self:
+            case RelationType.SELF:
 				borderColor = selfBorder;
 				break;
 			default:

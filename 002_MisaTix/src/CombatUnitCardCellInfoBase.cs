@@ -18,34 +18,34 @@ public abstract class CombatUnitCardCellInfoBase<TData,TCell> : UnitCardCellInfo
 		bool isAttackTarget = TibProxy.gameState != null &&
 			TibProxy.gameState.MyAttackTarget != null &&
 			TibProxy.gameState.MyAttackTarget.ID == mCellData.ID;
-		cellInstance.isAttackTarget = isAttackTarget;
+		mCellInstance.isAttackTarget = isAttackTarget;
 
         bool isFollowTarget = TibProxy.gameState != null &&
 			TibProxy.gameState.MyFollowTarget != null &&
 			TibProxy.gameState.MyFollowTarget.ID == mCellData.ID;
-		cellInstance.isFollowTarget = isFollowTarget;
+		mCellInstance.isFollowTarget = isFollowTarget;
 
 		bool isGrappled = mCellData.Grappled;
-		cellInstance.isGrappled = isGrappled;
+		mCellInstance.isGrappled = isGrappled;
 
 		bool isStunned = mCellData.Stunned;
-		cellInstance.isStunned = isStunned;
+		mCellInstance.isStunned = isStunned;
 
 		RelationType relationType = mCellData.Relation;
-		cellInstance.relationType = relationType;
+		mCellInstance.relationType = relationType;
 
 		float hull = mCellData.Hull;
-        cellInstance.hull = hull;
+        mCellInstance.hull = hull;
 
 		float maxHull = mCellData.MaxHull;
-		cellInstance.maxHull = maxHull;
+		mCellInstance.maxHull = maxHull;
 
 		// The cooldown is only written for the attack target. The cell hides the timer otherwise,
 		// so a stale value is never shown.
 		if (isAttackTarget)
 		{
 			float cdrem = TibProxy.gameState != null ? TibProxy.gameState.AttackCooldown.RemainingSeconds : 0f;
-			cellInstance.cooldownRemaining = cdrem;
+			mCellInstance.cooldownRemaining = cdrem;
 		}
 	}
 }

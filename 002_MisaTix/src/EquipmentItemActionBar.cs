@@ -80,7 +80,7 @@ public class EquipmentItemActionBar : MonoBehaviour
                 NGUITools.SetActiveSelf( scrap.gameObject, true );
                 NGUITools.SetActiveSelf( jettison.gameObject, true );
                 // Compares enum order, so only rarities declared after Common offer upgrade.
-                NGUITools.SetActiveSelf( upgrade.gameObject, (int)_item.Rarity > (int)ItemRarity.Common );
+                NGUITools.SetActiveSelf( upgrade.gameObject, (int)_item.Rarity > (int)ItemRarity.COMMON );
                 break;
             // An equipped item offers only unequip.
             case EquipmentItemActionContext.EquippedSelf:
@@ -101,7 +101,7 @@ public class EquipmentItemActionBar : MonoBehaviour
                 NGUITools.SetActiveSelf( toAuction.gameObject, ( !_item.NoDrop && _item.CanAuction ) );
                 NGUITools.SetActiveSelf( scrap.gameObject, true );
                 NGUITools.SetActiveSelf( jettison.gameObject, false ); // you cannot jettison from the bank
-                NGUITools.SetActiveSelf( upgrade.gameObject, (int)_item.Rarity > (int)ItemRarity.Common );
+                NGUITools.SetActiveSelf( upgrade.gameObject, (int)_item.Rarity > (int)ItemRarity.COMMON );
                 break;
             // Any other context hides every button and returns each to Normal state.
             default:

@@ -5,7 +5,6 @@ using MisaTix.Unity;
 using UnityEngine;
 using System.Linq;
 using System;
-using MisaTix.Unity.InGameShips;
 
 /// <summary>
 /// Lists equipment items grouped under a heading per item type. The action context passed to

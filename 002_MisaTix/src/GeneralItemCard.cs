@@ -217,7 +217,7 @@ public class GeneralItemCard : EquipmentItemCardBase
                     NGUITools.SetActiveSelf(scrap.gameObject, !isEquipped);
                     NGUITools.SetActiveSelf(jettison.gameObject, !isEquipped);
                     // Upgrading is only offered above Common rarity.
-                    NGUITools.SetActiveSelf(upgrade.gameObject, !isEquipped && item.Rarity > ItemRarity.Common);
+                    NGUITools.SetActiveSelf(upgrade.gameObject, !isEquipped && item.Rarity > ItemRarity.COMMON);
                     break;
                 }
             case ItemViewContext.InventoryOther:
@@ -244,10 +244,10 @@ public class GeneralItemCard : EquipmentItemCardBase
                     NGUITools.SetActiveSelf(toInventory.gameObject, true);
                     NGUITools.SetActiveSelf(scrap.gameObject, true);
                     NGUITools.SetActiveSelf(jettison.gameObject, false);
-                    NGUITools.SetActiveSelf(upgrade.gameObject, !isEquipped && item.Rarity > ItemRarity.Common);
+                    NGUITools.SetActiveSelf(upgrade.gameObject, !isEquipped && item.Rarity > ItemRarity.COMMON);
                     // Auction is blocked for Common items, NoDrop items and any item with
                     // CanAuction false.
-                    if (item.Rarity == ItemRarity.Common || item.NoDrop || !item.CanAuction)
+                    if (item.Rarity == ItemRarity.COMMON || item.NoDrop || !item.CanAuction)
                     {
                         NGUITools.SetActiveSelf(toAuction.gameObject, false);
                         this.LogD(name + " - setting specialNoteText");

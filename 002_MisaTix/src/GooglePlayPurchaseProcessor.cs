@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 public class GooglePlayPurchaseProcessor : IPurchaseProcessor
 {

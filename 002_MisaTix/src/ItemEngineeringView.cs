@@ -237,32 +237,32 @@ public class ItemEngineeringView : MonoBehaviour
 
     public void ShowRankUpResults()
     {
-        ShowEngineeringResults(EngineeringType.RankUp);
+        ShowEngineeringResults(EngineeringType.RANK_UP);
     }
 
     public void ShowRankDownResults()
     {
-        ShowEngineeringResults(EngineeringType.RankDown);
+        ShowEngineeringResults(EngineeringType.RANK_DOWN);
     }
 
     public void ShowClassUpResults()
     {
-        ShowEngineeringResults(EngineeringType.ClassUp);
+        ShowEngineeringResults(EngineeringType.CLASS_UP);
     }
 
     public void ShowClassDownResults()
     {
-        ShowEngineeringResults(EngineeringType.ClassDown);
+        ShowEngineeringResults(EngineeringType.CLASS_DOWN);
     }
 
     public void ShowRarityResults()
     {
-        ShowEngineeringResults(EngineeringType.RarityUp);
+        ShowEngineeringResults(EngineeringType.RARITY);
     }
 
     public void ShowRepairResults()
     {
-        ShowEngineeringResults(EngineeringType.Repair);
+        ShowEngineeringResults(EngineeringType.REPAIR);
     }
 
     public void ShowItemDetails()
@@ -275,7 +275,7 @@ public class ItemEngineeringView : MonoBehaviour
 
     public void RequestDeconstruct()
     {
-        ShowEngineeringResults(EngineeringType.Deconstruct);
+        ShowEngineeringResults(EngineeringType.DECONSTRUCT);
     }
 
     /// <summary>
@@ -294,7 +294,7 @@ public class ItemEngineeringView : MonoBehaviour
 
     public void RequistUnbind()
     {
-        ShowEngineeringResults(EngineeringType.Unbind);
+        ShowEngineeringResults(EngineeringType.UNBIND);
     }
 
     private void ShowEngineeringResults(EngineeringType engineeringType)
@@ -304,12 +304,12 @@ public class ItemEngineeringView : MonoBehaviour
         _pendingEngineeringType = engineeringType;
         switch (engineeringType)
         {
-            case EngineeringType.Repair:
-            case EngineeringType.RankUp:
-            case EngineeringType.RankDown:
-            case EngineeringType.ClassUp:
-            case EngineeringType.ClassDown:
-            case EngineeringType.RarityUp:
+            case EngineeringType.REPAIR:
+            case EngineeringType.RANK_UP:
+            case EngineeringType.RANK_DOWN:
+            case EngineeringType.CLASS_UP:
+            case EngineeringType.CLASS_DOWN:
+            case EngineeringType.RARITY:
                 // This is only a preview, and nothing is sent until ExecuteEngineering. A cost of
                 // 25000 shows as "25,000 BlackDollars".
                 var newItem = _dialogContext.selectedInventoryItem.GetUpgrade(engineeringType);
@@ -322,15 +322,15 @@ public class ItemEngineeringView : MonoBehaviour
                 engineeredItemCard.Show(newItem);
                 break;
             // Deconstruct and Unbind are sent at once, with no preview, cost or execute button.
-            case EngineeringType.Deconstruct:
+            case EngineeringType.DECONSTRUCT:
                 NGUITools.SetActiveSelf(engineeringCostRoot, false);
                 NGUITools.SetActiveSelf(execute.gameObject, false);
-                TibProxy.gameState.DoItemEngineer(EngineeringType.Deconstruct, _dialogContext.selectedInventoryItem);
+                TibProxy.gameState.DoItemEngineer(EngineeringType.DECONSTRUCT, _dialogContext.selectedInventoryItem);
                 break;
-            case EngineeringType.Unbind:
+            case EngineeringType.UNBIND:
                 NGUITools.SetActiveSelf(engineeringCostRoot, false);
                 NGUITools.SetActiveSelf(execute.gameObject, false);
-                TibProxy.gameState.DoItemEngineer(EngineeringType.Unbind, _dialogContext.selectedInventoryItem);
+                TibProxy.gameState.DoItemEngineer(EngineeringType.UNBIND, _dialogContext.selectedInventoryItem);
                 break;
         }
     }

@@ -54,7 +54,7 @@ public class PlanetDialogShipFactoryView
 		// Every other case goes on to DoBuyShip. This check is what handles a shortage, because
 		// the BlackDollar button is never tinted as unaffordable.
 		if(TibProxy.gameState.Bank.BlackDollars < dialogContext.selectedShipClass.BlackDollarCost() &&
-		   dialogContext.selectedShipClass.CanBuy(CurrencyType.BlackDollars))
+		   dialogContext.selectedShipClass.CanBuy(CurrencyType.BlackDollar))
 		{
 			// Warn user that they don't have enough Blackdollars
 			BlackDollarPopupDialog dlg = DialogManager.ShowDialogAsPopup<BlackDollarPopupDialog>();
@@ -64,7 +64,7 @@ public class PlanetDialogShipFactoryView
 			return;
 		}
 
-		TibProxy.gameState.DoBuyShip(dialogContext.selectedShipClass, CurrencyType.BlackDollars);
+		TibProxy.gameState.DoBuyShip(dialogContext.selectedShipClass, CurrencyType.BlackDollar);
 	}
 	
 	public void BuyWithRewardPoints()
@@ -106,7 +106,7 @@ public class PlanetDialogShipFactoryView
 			creditValueLabel.text = "N/A";
 		}
 
-		if(dialogContext.selectedShipClass.CanBuy(CurrencyType.BlackDollars))
+		if(dialogContext.selectedShipClass.CanBuy(CurrencyType.BlackDollar))
 		{
 			blackDollarValueLabel.text = dialogContext.selectedShipClassBlackDollarCost;
 		}
@@ -234,12 +234,12 @@ public class PlanetDialogShipFactoryView
 		{
 			// Buy button
 			bool isCreditBuyable = dialogContext.selectedShipClass.CanBuy(CurrencyType.NormalCredits);
-			bool isBlackDollarBuyable = dialogContext.selectedShipClass.CanBuy(CurrencyType.BlackDollars);
+			bool isBlackDollarBuyable = dialogContext.selectedShipClass.CanBuy(CurrencyType.BlackDollar);
 			bool isRewBuyable = dialogContext.selectedShipClass.CanBuy(CurrencyType.RewardPoints);
 			bool isCombatBuyable = dialogContext.selectedShipClass.CanBuy(CurrencyType.CombatPoints);
 
 			bool canBuyWithCredits = TibProxy.gameState.CanBuyShip(dialogContext.selectedShipClass, CurrencyType.NormalCredits);
-			bool canBuyWithBlackDollars = TibProxy.gameState.CanBuyShip(dialogContext.selectedShipClass, CurrencyType.BlackDollars);
+			bool canBuyWithBlackDollars = TibProxy.gameState.CanBuyShip(dialogContext.selectedShipClass, CurrencyType.BlackDollar);
 			bool canBuyWithCombatPoints = TibProxy.gameState.CanBuyShip(dialogContext.selectedShipClass, CurrencyType.CombatPoints);
 			bool canBuyWithRewardPoints = TibProxy.gameState.CanBuyShip(dialogContext.selectedShipClass, CurrencyType.RewardPoints);
 

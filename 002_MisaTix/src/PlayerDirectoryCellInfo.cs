@@ -111,7 +111,7 @@ public class PlayerDirectoryCellInfo : ScrollViewCellInfoBase<ClientPlayer, Play
             var chatMessage = ":who " + player.Name;
             Log.D(this, "OnCellLongPress()", "Sending chat command: " + chatMessage);
             // Sends ":who <name>" to the server as a private message chat command.
-            TibProxy.gameState.DoChat(chatMessage, ChatType.PM);
+            TibProxy.gameState.DoChat(chatMessage, ChatType.Personal);
         }
     }
     

@@ -58,7 +58,7 @@ public class PooledEntityListTester : MonoBehaviour
 	[ContextMenu("Open Settings Window")]
 	public void OpenSettings()
 	{
-		DialogManager.GetDialog<global::MisaTix.Unity.SettingsUI.SettingsWindow>().Show();
+		DialogManager.GetDialog<SettingsWindow>().Show();
 	}
 
 	[ContextMenu("Add Local Asteroid")]

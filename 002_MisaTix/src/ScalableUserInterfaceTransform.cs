@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using AdvancedInspector;
 using UnityEngine;
+using MisaTix.Unity.SettingsUI;
 
 /// <summary>
 /// Registers its transform with UserInterfaceScaler and applies the scaler value each time it is

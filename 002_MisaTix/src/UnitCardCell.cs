@@ -664,9 +664,9 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
 			    return new AsteroidUnitCardCellInfo(prefAsteroidCard, data);
 			}
 		// These three types all share the cargo card and are cast to CargoEntity.
-		case EntityType.Cargo:
-		case EntityType.Commodity:
-		case EntityType.Cryptogem:
+		case EntityType.Cargo_Item:
+		case EntityType.Cargo_Resources:
+		case EntityType.Cargo_Money:
 			{
 				var data = (CargoEntity)entity;
 				return new CargoUnitCardCellInfo(prefCargoCard, data);
@@ -686,7 +686,7 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
 				var data = (Garrison)entity;
 				return new GarrisonUnitCardCellInfo(prefGarrisonCard, data);
 			}
-		case EntityType.Interdictor:
+		case EntityType.Intradictor:
 			{
 				var data = (Intradictor)entity;
 				return new IntradictorUnitCardCellInfo(prefIntradictorCard, data);

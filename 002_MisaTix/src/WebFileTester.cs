@@ -33,7 +33,7 @@ public class WebFileTester : MonoBehaviour
         // Debug-level output is enabled.
         MisaTix.Unity.ClientLog.Instance = new MisaTix.Unity.ClientLogger();
         MisaTix.Unity.ClientLog.Instance.Debug = false;
-        MisaTix.Unity.ClientLog.Instance.clientLogLevel = MisaTix.Unity.ClientLogLevel.Debug;
+        MisaTix.Unity.ClientLog.Instance.clientLogLevel = MisaTix.Unity.ClientLogLevel.DEBUG;
     }
 
     IEnumerator LoadFileCoroutine()

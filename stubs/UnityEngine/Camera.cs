@@ -51,7 +51,7 @@ namespace UnityEngine
             get
             {
                 var list = new List<Camera>();
-                foreach (Object o in FindObjectsOfType(typeof(Camera))) list.Add((Camera)o);
+                foreach (Object o in FindObjectsOfType(typeof(Camera))) if (((Camera)o).enabled) list.Add((Camera)o);
                 return list.ToArray();
             }
         }

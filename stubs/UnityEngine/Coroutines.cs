@@ -15,7 +15,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (Object.IsNull(owner) || !owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.IsNull(owner) ? "null" : owner.name) + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + (Object.IsNull(owner) ? "null" : owner.name) + "' is inactive!");
                 return null;
             }
             var co = new Coroutine(owner, routine, methodName);

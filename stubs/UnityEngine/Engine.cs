@@ -69,11 +69,13 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToArray())
                 {
                     var mb = c as MonoBehaviour;
-                    if (mb == null || mb.isDestroyed || mb.gameObject != g) continue;
+                    if (mb == null || mb.isDestroyed || mb.gameObject != g || mb.inAwake) continue;
                     if (g.liveAndActive && !mb.awoken)
                     {
                         mb.awoken = true;
-                        Messages.Call(mb, "Awake");
+                        mb.inAwake = true;
+                        try { Messages.Call(mb, "Awake"); }
+                        finally { mb.inAwake = false; }
                     }
                     bool should = g.liveAndActive && mb.enabled && !mb.isDestroyed;
                     if (should && !mb.onEnableCalled)
@@ -211,8 +213,6 @@ namespace UnityEngine
             }
             if (mode == LoadSceneMode.Single)
             {
-                foreach (GameObject root in LiveRoots())
-                    if (root.sceneData != ddolScene) DestroyNow(root);
                 foreach (GameObject go in objects.ToArray())
                     if (!go.isDestroyed && go.transform.parentTransform == null && go.sceneData != ddolScene) DestroyNow(go);
                 scenes.Clear();

@@ -9,6 +9,7 @@ namespace UnityEngine
         internal bool awoken;
         internal bool onEnableCalled;
         internal bool started;
+        internal bool inAwake;
 
         public bool useGUILayout { get; set; } = true;
 

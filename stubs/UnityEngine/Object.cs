@@ -71,7 +71,7 @@ namespace UnityEngine
                     if (!t.gameObject.activeInHierarchy) continue;
                     if (type.IsInstanceOfType(t.gameObject)) found.Add(t.gameObject);
                     foreach (Component c in t.gameObject.components)
-                        if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) found.Add(c);
+                        if (type.IsInstanceOfType(c) && !c.isDestroyed) found.Add(c);
                 }
             return found.ToArray();
         }

@@ -1,6 +1,3 @@
-using MisaTix.Library.Framework;
-using MisaTix.Library.Quests;
-using MisaTix.Library.Triggers;
 using MisaTix.Library.Entities;
 
 namespace MisaTix.Library

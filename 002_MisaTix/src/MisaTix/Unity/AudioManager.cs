@@ -239,9 +239,9 @@ namespace MisaTix.Unity
 
 		private void UpdateMixerLevels()
 		{
-			_settingsMusicVolume = TibProxy.accountManager.accountManager.System.Music;
-			_settingsUiVolume = TibProxy.accountManager.accountManager.System.UiSound;
-			_settingsSfxVolume = TibProxy.accountManager.accountManager.System.CombatSound;
+			_settingsMusicVolume = TibProxy.accountManager.systemSettings.Music;
+			_settingsUiVolume = TibProxy.accountManager.systemSettings.UiSound;
+			_settingsSfxVolume = TibProxy.accountManager.systemSettings.CombatSound;
 
 			// Writes only when the value differs, so the bus is not rewritten every frame.
 			if (!Mathf.Approximately(_settingsUiVolume, _uiBus.volume))

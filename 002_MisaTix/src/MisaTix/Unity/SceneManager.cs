@@ -122,7 +122,7 @@ namespace MisaTix.Unity
 
                 // A popup that can close is kept across the load. Any other active dialog, or a
                 // popup that cannot close, makes all dialogs close.
-                var popup = DialogManager.Instance.activeDialog as PopupMessageDialog;
+                var popup = DialogManager.Instance.ad as PopupMessageDialog;
                 if (popup == null || (!popup.canClose))
                 {
                     DialogManager.CloseAllDialogs();

@@ -1,6 +1,5 @@
 using MisaTix.Library;
 using MisaTix.Library.Client.Events;
-using MisaTix.Library.Packets;
 using MisaTix.Unity.UI;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AssemblyCSharp;
 using MisaTix.Library;
 using MisaTix.Library.Client;
 using MisaTix.Library.Client.Events;

@@ -376,7 +376,7 @@ namespace MisaTix.Unity.Map
         {
             if (hasPlayers)
             {
-                if (this._sector.Players.Any((ClientPlayer p) => p.Relation == RelationType.Owner))
+                if (this._sector.Players.Any((ClientPlayer p) => p.Relation == RelationType.SELF))
                 {
                     this._layerState.PushLayer("map_border_blue");
                 }
@@ -440,13 +440,13 @@ namespace MisaTix.Unity.Map
             // Unowned sectors fall back to a class colour. Other classes get none.
             switch (this._sector.Class)
             {
-                case SectorClass.Deep:
+                case SectorClass.SafeTerritory:
                     this._layerState.PushLayer("map_sector_blue");
                     break;
-                case SectorClass.Rift:
+                case SectorClass.OpenTerritory:
                     this._layerState.PushLayer("map_sector_grey");
                     break;
-                case SectorClass.Rim:
+                case SectorClass.Frontier:
                     this._layerState.PushLayer("map_sector_black");
                     break;
                 default:

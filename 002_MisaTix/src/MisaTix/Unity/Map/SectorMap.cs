@@ -123,7 +123,7 @@ namespace MisaTix.Unity.Map
       playerListPool.Despawn(list.transform);
     }
 
-    public SectorPlayerList BuildPlayerList(MisaTix.Library.MapSector sector)
+    public SectorPlayerList BuildPlayerList(MapSector sector)
     {
       var worldPos = SectorCoordsToWorldCoords(sector.x, sector.y);
 
@@ -137,7 +137,7 @@ namespace MisaTix.Unity.Map
       return plTransform.GetComponent<SectorPlayerList>();
     }
 
-    public SectorCountdownTimer AcquireCountdownTimer(MisaTix.Library.MapSector sector)
+    public SectorCountdownTimer AcquireCountdownTimer(MapSector sector)
     {
       var worldPos = SectorCoordsToWorldCoords(sector.x, sector.y);
 

@@ -1,4 +1,3 @@
-using MisaTix.Library.Encodings;
 using UnityEngine;
 
 namespace MisaTix.Unity.UI

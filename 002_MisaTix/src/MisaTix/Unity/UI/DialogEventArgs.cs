@@ -1,7 +1,5 @@
 using System;
 using MisaTix.Library.Client.Events;
-using MisaTix.Library.Packets;
-using MisaTix.Library.Structures;
 using UnityEngine;
 
 namespace MisaTix.Unity.UI

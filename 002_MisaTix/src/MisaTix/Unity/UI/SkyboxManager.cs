@@ -133,7 +133,7 @@ namespace MisaTix.Unity.UI
             UpdateSkyboxStyle();
         }
 
-        private void AccountManager_onSettingsUpdatedEvent(object sender, MisaTix.Library.Client.Events.SettingsUpdatedEventEventArgs e)
+        private void AccountManager_onSettingsUpdatedEvent(object sender, SettingsUpdatedEventEventArgs e)
         {
             // The style is reapplied only when the setting actually changes it.
             SkyboxStyle newStyle = TibProxy.accountManager.systemSettings.Background ? SkyboxStyle.Skybox : SkyboxStyle.SolidColor;
