@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -38,7 +39,9 @@ namespace MisaTix.Example
                     EngineHost.Frames(int.Parse(parts[1]));
                     return "";
                 case "key":
-                    EngineHost.SetKeyDown(Enum.Parse<KeyCode>(parts[1]));
+                    KeyCode key = Enum.Parse<KeyCode>(parts[1]);
+                    EngineHost.SetKeyDown(key);
+                    UICamera.SimulateKey(key);
                     EngineHost.Frames(1);
                     return "";
                 case "screen":
@@ -61,9 +64,22 @@ namespace MisaTix.Example
                 return "not found: " + parts[1];
             switch (parts[0])
             {
+                case "click":
+                    UICamera.SimulateClick(go);
+                    break;
+                case "hold":
+                    UICamera.SimulatePress(go, true);
+                    EngineHost.Frames(Mathf.CeilToInt(float.Parse(parts[2], CultureInfo.InvariantCulture) / EngineHost.frameStep));
+                    UICamera.SimulatePress(go, false);
+                    break;
+                case "type":
+                    UICamera.SimulateType(go, parts.Length > 2 ? parts[2] : "");
+                    break;
                 default:
                     return "unknown command: " + parts[0];
             }
+            EngineHost.Frames(1);
+            return "";
         }
 
         public static GameObject Find(string path)
@@ -108,25 +124,46 @@ namespace MisaTix.Example
                 if (what != null)
                     shown.Add(what);
             }
-            sb.Append(path);
             if (shown.Count > 0)
-                sb.Append("  ").Append(string.Join("  ", shown));
-            sb.AppendLine();
+                sb.Append(path).Append("  ").AppendLine(string.Join("  ", shown));
             foreach (Transform child in t)
                 Print(sb, child, path + "/" + child.name);
         }
 
+        /// <summary>What a widget shows; a game component by its name; engine parts not at all.</summary>
         private static string Describe(Component c)
         {
+            string what;
             switch (c)
             {
-                case Transform _:
-                    return null;
-                case Behaviour b when !b.enabled:
-                    return "[" + c.GetType().Name + " disabled]";
+                case UILabel l:
+                    what = "text=\"" + l.text + "\"";
+                    break;
+                case UISprite s:
+                    what = "sprite=" + s.spriteName;
+                    break;
+                case UIToggle t:
+                    what = "value=" + t.value;
+                    break;
+                case UIProgressBar p:
+                    what = "value=" + p.value.ToString("0.##", CultureInfo.InvariantCulture);
+                    break;
+                case UIInput i:
+                    what = "value=\"" + i.value + "\"";
+                    break;
+                case UIButton b:
+                    what = b.isEnabled ? "button" : "button disabled";
+                    break;
+                case Spellbook.Unity.SBUI.SBUIButton b:
+                    what = b.isEnabled ? "button" : "button disabled";
+                    break;
                 default:
-                    return "[" + c.GetType().Name + "]";
+                    if (c == null || c.GetType().Assembly != typeof(GameAudio).Assembly)
+                        return null;
+                    what = c.GetType().Name;
+                    break;
             }
+            return c is Behaviour beh && !beh.enabled ? "[" + what + " (off)]" : "[" + what + "]";
         }
     }
 }

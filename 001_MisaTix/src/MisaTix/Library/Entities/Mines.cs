@@ -12,7 +12,7 @@ namespace MisaTix.Library.Entities
 	{
 		public override EntityType Type
 		{
-			get { return EntityType.MINES; }
+			get { return EntityType.Mines; }
 		}
 
 		public override string Title

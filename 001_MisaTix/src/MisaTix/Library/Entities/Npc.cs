@@ -14,7 +14,7 @@ namespace MisaTix.Library.Entities
 
 		public override EntityType Type
 		{
-			get { return EntityType.NPC; }
+			get { return EntityType.Npc; }
 		}
 
 		public override String Title

@@ -15,7 +15,7 @@ namespace MisaTix.Library.Entities
 
 		public override EntityType Type
 		{
-			get { return EntityType.PLANET; }
+			get { return EntityType.Planet; }
 		}
 
 		public override String Title

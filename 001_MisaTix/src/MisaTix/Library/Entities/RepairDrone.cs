@@ -11,7 +11,7 @@ namespace MisaTix.Library.Entities
 	{
 		public override EntityType Type
 		{
-			get { return EntityType.REPAIR_DRONE; }
+			get { return EntityType.Repair; }
 		}
 
 		public override String Title

@@ -12,7 +12,7 @@ namespace MisaTix.Library.Items
 
 		public override ItemType Type
 		{
-			get { return ItemType.ARMOR; }
+			get { return ItemType.Armor; }
 		}
 
 		public override int MaxCreditValue

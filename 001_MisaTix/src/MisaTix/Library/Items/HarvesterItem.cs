@@ -14,7 +14,7 @@ namespace MisaTix.Library.Items
     {
         public override ItemType Type
         {
-            get { return ItemType.HARVESTER; }
+            get { return ItemType.Harvester; }
         }
 
         /// <summary>

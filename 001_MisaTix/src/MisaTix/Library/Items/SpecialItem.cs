@@ -13,7 +13,7 @@ namespace MisaTix.Library.Items
     {
         public override ItemType Type
         {
-            get { return ItemType.SPECIAL; }
+            get { return ItemType.Special; }
         }
 
         public override int MaxCreditValue

@@ -64,12 +64,12 @@ namespace MisaTix.Unity.Map
                         if (_neutralPlayers.Contains(player)) _neutralPlayers.Remove(player);
                         if (_enemyPlayers.Contains(player)) _enemyPlayers.Remove(player);
                         break;
-                    case RelationType.NEUTRAL:
+                    case RelationType.Neutral:
                         if (_friendPlayers.Contains(player)) _friendPlayers.Remove(player);
                         if (!_neutralPlayers.Contains(player)) _neutralPlayers.Add(player);
                         if (_enemyPlayers.Contains(player)) _enemyPlayers.Remove(player);
                         break;
-                    case RelationType.ENEMY:
+                    case RelationType.Enemy:
                         if (_friendPlayers.Contains(player)) _friendPlayers.Remove(player);
                         if (_neutralPlayers.Contains(player)) _neutralPlayers.Remove(player);
                         if (!_enemyPlayers.Contains(player)) _enemyPlayers.Add(player);

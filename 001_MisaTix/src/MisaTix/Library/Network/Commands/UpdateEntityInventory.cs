@@ -35,13 +35,13 @@ namespace MisaTix.Library.Network.Commands
 			// Other entity types get no inventory, yet the event below still fires.
 			switch ( from.Type )
 			{
-				case EntityType.STARPORT:
+				case EntityType.Starport:
 					( ( StarPort ) from ).Inventory = _items;
 					break;
-				case EntityType.SHIP:
+				case EntityType.Ship:
 					( ( Ship ) from ).Inventory = _items;
 					break;
-				case EntityType.GARRISON:
+				case EntityType.Garrison:
 					( ( Garrison ) from ).Inventory = _items;
 					break;
 			}

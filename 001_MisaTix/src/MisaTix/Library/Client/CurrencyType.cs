@@ -1,0 +1,10 @@
+namespace MisaTix.Library.Client
+{
+    public enum CurrencyType
+    {
+        NormalCredits,
+        BlackDollar,
+        RewardPoints,
+        CombatPoints
+    }
+}

@@ -1,0 +1,9 @@
+namespace MisaTix.Library.Client
+{
+    public enum SectorVisibility
+    {
+        Unknown,
+        Past,
+        Present
+    }
+}

@@ -1,0 +1,11 @@
+namespace MisaTix.Library
+{
+    public enum DistributionType
+    {
+        Unity,
+        AppleAppStore,
+        GooglePlay,
+        DesktopFacebook,
+        DesktopSteamIntegrated
+    }
+}

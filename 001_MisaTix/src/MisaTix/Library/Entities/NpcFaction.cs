@@ -1,0 +1,10 @@
+namespace MisaTix.Library.Entities
+{
+    public enum NpcFaction
+    {
+        HETEROCLITE,
+        PIRATE,
+        WYRD,
+        RIFT
+    }
+}

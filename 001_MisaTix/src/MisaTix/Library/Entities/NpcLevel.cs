@@ -1,0 +1,10 @@
+namespace MisaTix.Library.Entities
+{
+    public enum NpcLevel
+    {
+        NORMAL,
+        ELITE,
+        BOSS,
+        DREAD
+    }
+}

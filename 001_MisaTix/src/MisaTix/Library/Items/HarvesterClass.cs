@@ -1,0 +1,57 @@
+namespace MisaTix.Library.Items
+{
+    /// <summary>
+    /// Four families of twelve variants; the family sets base values, the variant the bonus.
+    /// </summary>
+    public enum HarvesterClass
+    {
+        LCD_V1,
+        LCD_V2,
+        LCD_V3,
+        LCD_V4,
+        LCD_V5,
+        LCD_V6,
+        LCD_V7,
+        LCD_V8,
+        LCD_V9,
+        LCD_V10,
+        LCD_V11,
+        LCD_V12,
+        HX_V1,
+        HX_V2,
+        HX_V3,
+        HX_V4,
+        HX_V5,
+        HX_V6,
+        HX_V7,
+        HX_V8,
+        HX_V9,
+        HX_V10,
+        HX_V11,
+        HX_V12,
+        WP_V1,
+        WP_V2,
+        WP_V3,
+        WP_V4,
+        WP_V5,
+        WP_V6,
+        WP_V7,
+        WP_V8,
+        WP_V9,
+        WP_V10,
+        WP_V11,
+        WP_V12,
+        DCD_V1,
+        DCD_V2,
+        DCD_V3,
+        DCD_V4,
+        DCD_V5,
+        DCD_V6,
+        DCD_V7,
+        DCD_V8,
+        DCD_V9,
+        DCD_V10,
+        DCD_V11,
+        DCD_V12
+    }
+}

@@ -1,0 +1,10 @@
+namespace MisaTix.Library
+{
+    public enum PurchaseItem
+    {
+        FullRepair,
+        EarthJump,
+        CorpJump,
+        RiftJump
+    }
+}

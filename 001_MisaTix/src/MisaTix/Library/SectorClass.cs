@@ -1,0 +1,9 @@
+namespace MisaTix.Library
+{
+    public enum SectorClass
+    {
+        SafeTerritory,
+        OpenTerritory,
+        Frontier
+    }
+}
