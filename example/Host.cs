@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using MisaTix.Server;
 using UnityEngine;
 
 namespace MisaTix.Example
@@ -16,13 +17,27 @@ namespace MisaTix.Example
     {
         public static string webFolder;
 
-        /// <summary>Starts the program as Unity would: the boot scene (build index 0) loads, frames run.</summary>
+        /// <summary>The server list's address file: written at each start, pointing at the server stand-in.</summary>
+        public static string serverAddressFile;
+
+        public static GameServer server;
+
+        /// <summary>
+        /// Starts the game server stand-in on a free loopback port, then the program as Unity would: the boot
+        /// scene (build index 0) loads, frames run.
+        /// </summary>
         public static void Start(string dataPath)
         {
             EngineHost.Reset();
+            server?.Stop();
+            server = new GameServer();
+            server.Start(0);
             EngineHost.persistentDataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             webFolder = Path.Combine(AppContext.BaseDirectory, "web");
+            serverAddressFile = Path.Combine(dataPath, "server_ip.txt");
+            File.WriteAllText(serverAddressFile, "0%127.0.0.1%" + server.Port + "\n1%127.0.0.1%" + server.Port + "\n2%127.0.0.1%"
+                + server.Port + "\n3%127.0.0.1%" + server.Port + "\n4%127.0.0.1%" + server.Port + "\ndev%127.0.0.1%" + server.Port + "\n");
             Scenes.Register();
             EngineHost.LoadScene(Scenes.Boot);
             EngineHost.Frames(3);

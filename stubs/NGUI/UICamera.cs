@@ -60,6 +60,9 @@ public class UICamera : MonoBehaviour
     /// <summary>Two clicks closer together than this make a double click.</summary>
     public const float doubleClickTime = 0.25f;
 
+    /// <summary>Counts the input events delivered so far (one per Simulate* call).</summary>
+    internal static int eventCount;
+
     static readonly MouseOrTouch sMouse = new MouseOrTouch();
     static GameObject mSelected;
     static GameObject mHover;
@@ -102,6 +105,7 @@ public class UICamera : MonoBehaviour
 
     static void BeginEvent(GameObject go)
     {
+        ++eventCount;
         current = list.size > 0 ? list.buffer[0] : null;
         currentCamera = current != null ? current.cachedCamera : null;
         currentTouch = sMouse;

@@ -39,8 +39,8 @@ public class UIInput : MonoBehaviour
     {
         get
         {
-            if (mDefaultText == null) mDefaultText = label != null ? label.text : "";
-            return mDefaultText;
+            if (mDefaultText == null && label != null) mDefaultText = label.text;
+            return mDefaultText ?? "";
         }
         set
         {

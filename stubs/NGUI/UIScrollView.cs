@@ -37,7 +37,6 @@ public class UIScrollView : MonoBehaviour
 
     public OnDragNotification onDragStarted;
     public OnDragNotification onDragFinished;
-    public OnDragNotification onMomentumMove;
     public OnDragNotification onStoppedMoving;
 
     /// <summary>Movement still to be spent after a drag ends.</summary>
@@ -257,7 +256,6 @@ public class UIScrollView : MonoBehaviour
         if (mPressed || currentMomentum == Vector3.zero) return;
         Vector3 step = NGUIMath.SpringDampen(ref currentMomentum, 9f, RealTime.deltaTime);
         MoveRelative(step);
-        if (onMomentumMove != null) onMomentumMove();
         if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None) RestrictWithinBounds(dragEffect == DragEffect.None);
         if (currentMomentum.magnitude < 0.01f)
         {

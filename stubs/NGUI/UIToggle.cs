@@ -25,7 +25,7 @@ public class UIToggle : MonoBehaviour
 
     bool mIsActive = true;
     bool mStarted;
-    int mChangeFrame = -1;
+    int mChangeEvent = -1;
 
     /// <summary>On or off. Before Start this is the starting state; in a group, off is refused unless optionCanBeNone.</summary>
     public bool value
@@ -77,7 +77,7 @@ public class UIToggle : MonoBehaviour
         }
     }
 
-    /// <summary>A click flips the toggle, unless its value already changed in this frame (the click's own press handler changed it).</summary>
+    /// <summary>A click flips the toggle, unless its value already changed during this same input event (a press handler on the object flipped it).</summary>
     void OnClick()
     {
         ApplyClick();
@@ -85,7 +85,7 @@ public class UIToggle : MonoBehaviour
 
     internal void ApplyClick()
     {
-        if (enabled && mChangeFrame != Time.frameCount) value = !value;
+        if (enabled && (UICamera.currentTouch == null || mChangeEvent != UICamera.eventCount)) value = !value;
     }
 
     /// <summary>Changes the state: switches off the rest of the group, shows or hides activeSprite, runs onChange with current set.</summary>
@@ -107,7 +107,7 @@ public class UIToggle : MonoBehaviour
         }
 
         mIsActive = state;
-        mChangeFrame = Time.frameCount;
+        mChangeEvent = UICamera.currentTouch != null ? UICamera.eventCount : -1;
         if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 
         if (current == null)

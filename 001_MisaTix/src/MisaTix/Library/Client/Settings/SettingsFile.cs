@@ -19,11 +19,17 @@ namespace MisaTix.Library.Client.Settings
             }
         }
 
+        /// <summary>
+        /// Nothing is written when the file cannot be opened.
+        /// </summary>
         public static void Save<T>(IFileManager files, string fileName, T settings)
         {
             using (FileStream stream = files.Get(fileName, FileMode.Create))
             {
-                new XmlSerializer(typeof(T)).Serialize(stream, settings);
+                if (stream != null)
+                {
+                    new XmlSerializer(typeof(T)).Serialize(stream, settings);
+                }
             }
         }
     }
