@@ -176,8 +176,8 @@ namespace MisaTix.Server
                     case Opcode.ResourcesSellAll: Resources(session, me, (int[])me.Cargo.Clone(), -1, true); break;
                     case Opcode.ResourcesSellAllExceptMetals: SellAllExceptMetals(session, me); break;
                     case Opcode.Course: Course(session, me, input); break;
-                    case Opcode.AuctionBid: AuctionBid(session, me, input.GetInt()); break;
-                    case Opcode.AuctionBuyout: AuctionBuyout(session, me, input.GetInt()); break;
+                    case Opcode.AuctionBid: AuctionBid(session, me, input.GetInt(), input.GetInt()); break;
+                    case Opcode.AuctionBuyout: AuctionBuyout(session, me, input.GetInt(), (CurrencyType)input.Get()); break;
                     case Opcode.AuctionCancel: AuctionCancel(session, me, input.GetInt()); break;
                     default: Log("No rule for request " + opcode + " from " + me.Name); break;
                 }
@@ -781,41 +781,42 @@ namespace MisaTix.Server
             SendSectorEntities(session, me);
         }
 
-        private void AuctionBid(ClientSession session, PlayerAccount me, int id)
+        private void AuctionBid(ClientSession session, PlayerAccount me, int id, int bid)
         {
             AuctionListing auction;
-            if (!_auctions.TryGetValue(id, out auction) || me.Credits < auction.NextBid)
+            if (!_auctions.TryGetValue(id, out auction) || bid < auction.NextBid || me.Credits < bid)
             {
-                Popup(session, "You cannot bid on that auction.");
+                Popup(session, "You cannot bid that on this auction.");
                 return;
             }
-            me.Credits -= auction.NextBid;
+            me.Credits -= bid;
             auction.BidderId = me.PlayerId;
-            auction.NextBid = auction.NextBid * 11 / 10 + 1;
+            auction.NextBid = bid * 11 / 10 + 1;
             SendCredits(session, me);
             SendToAll(Opcode.UpdateAuction, Auction(auction));
         }
 
         /// <summary>
-        /// Paid in credits if the auction has a credit price, else in BlackDollars; the item goes
-        /// to the bank.
+        /// Paid at the auction's price in that currency; the item goes to the bank.
         /// </summary>
-        private void AuctionBuyout(ClientSession session, PlayerAccount me, int id)
+        private void AuctionBuyout(ClientSession session, PlayerAccount me, int id, CurrencyType currency)
         {
             AuctionListing auction;
-            bool credits = _auctions.TryGetValue(id, out auction) && auction.BuyoutCredits > 0;
-            if (auction == null || (credits ? me.Credits < auction.BuyoutCredits : auction.BuyoutBlackDollars <= 0 || me.BlackDollars < auction.BuyoutBlackDollars))
+            _auctions.TryGetValue(id, out auction);
+            bool credits = currency == CurrencyType.NormalCredits;
+            int price = auction == null ? 0 : credits ? auction.BuyoutCredits : auction.BuyoutBlackDollars;
+            if (price <= 0 || (credits ? me.Credits : me.BlackDollars) < price)
             {
                 Popup(session, "You cannot buy that auction out.");
                 return;
             }
             if (credits)
             {
-                me.Credits -= auction.BuyoutCredits;
+                me.Credits -= price;
             }
             else
             {
-                me.BlackDollars -= auction.BuyoutBlackDollars;
+                me.BlackDollars -= price;
             }
             RemoveAuction(auction, me);
             SendCredits(session, me);

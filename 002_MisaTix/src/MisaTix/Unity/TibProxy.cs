@@ -26,7 +26,8 @@ namespace MisaTix.Unity
         public static AccountManager accountManager;
 
         /// <summary>
-        /// The logged-in account's settings; null before the first login.
+        /// The settings of the account logging in or logged in (the game state's MySettings);
+        /// null before the first login.
         /// </summary>
         public static AccountSettings mySettings;
 
@@ -159,8 +160,9 @@ namespace MisaTix.Unity
         }
 
         /// <summary>
-        /// Raises the event that matches the args, then onGameEvent for every one. A login
-        /// success first opens the account's settings and remembers the account.
+        /// Raises the event that matches the args, then onGameEvent for all but the windows
+        /// (popups and accept/decline questions, which may come without a state). A login success
+        /// first remembers the account.
         /// </summary>
         public void Show(GameEventArgs e)
         {
@@ -171,10 +173,10 @@ namespace MisaTix.Unity
                     break;
                 case GameEventType.Popup:
                     Raise(onPopupWindowEvent, (PopupWindowEventArgs)e);
-                    break;
+                    return;
                 case GameEventType.AcceptDecline:
                     Raise(onAcceptDeclineWindowsEvent, (AcceptDeclineWindowEventArgs)e);
-                    break;
+                    return;
                 case GameEventType.LoginSuccess:
                     // CreateAccountWindow hands the event back from its own handler: shown once.
                     if (e == _loginShown)
@@ -182,7 +184,7 @@ namespace MisaTix.Unity
                         return;
                     }
                     _loginShown = (LoginSuccessEventArgs)e;
-                    OnLoginSuccess();
+                    accountManager.OnLogin(serverId, _accountName, _accountPassword, _state);
                     Raise(onLoginSuccessEvent, _loginShown);
                     break;
                 case GameEventType.Disconnect:
@@ -228,9 +230,13 @@ namespace MisaTix.Unity
             {
                 Disconnect("New login", _state.IsLoggedIn);
             }
+            NewGameState();
             serverId = server;
             _accountName = name;
             _accountPassword = password;
+            // The account's settings filter the events that arrive before the login completes.
+            mySettings = accountManager.LoadAccountSettings(name);
+            _state.MySettings = mySettings;
             Log.I(this, "Connect", string.Format("{0} to {1}:{2}", opcode, host, port));
             _connection = new ServerConnection(host, port);
             _connection.Send(opcode, payload);
@@ -246,13 +252,6 @@ namespace MisaTix.Unity
             }
             string key = _useDevServer ? ServerInfo.DevServerKey : server.ToString(CultureInfo.InvariantCulture);
             return ServerInfo.Instance.TryGetAddress(key, out host, out port);
-        }
-
-        private void OnLoginSuccess()
-        {
-            mySettings = accountManager.LoadAccountSettings(_accountName);
-            _state.MySettings = mySettings;
-            accountManager.OnLogin(serverId, _accountName, _accountPassword, _state);
         }
 
         private void NewGameState()

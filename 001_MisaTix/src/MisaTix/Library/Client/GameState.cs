@@ -263,6 +263,18 @@ namespace MisaTix.Library.Client
             Send(Opcode.ItemSell, payload);
         }
 
+        /// <summary>
+        /// Posts the item to the auction house with a starting bid and a credit buyout (0 for none).
+        /// </summary>
+        public void DoAuctionCreate(EquipmentItem item, int bid, int buyout)
+        {
+            ByteBuffer payload = new ByteBuffer();
+            item.Write(payload);
+            payload.Write(bid);
+            payload.Write(buyout);
+            Send(Opcode.AuctionCreate, payload);
+        }
+
         public void DoPurchase(PurchaseItem item)
         {
             ByteBuffer payload = new ByteBuffer();

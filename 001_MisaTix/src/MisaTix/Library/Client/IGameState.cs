@@ -50,6 +50,7 @@ namespace MisaTix.Library.Client
         void DoItemFromGarrison(EquipmentItem item);
         void DoItemJettison(EquipmentItem item);
         void DoItemSell(StarPort starPort, EquipmentItem item);
+        void DoAuctionCreate(EquipmentItem item, int bid, int buyout);
         void DoPurchase(PurchaseItem item);
         void DoResearch(TechnologyType tech);
         void DoResourcesBuy(int organics, int gas, int metals, int radioactives, int darkMatter);

@@ -53,6 +53,30 @@ namespace MisaTix.Library.Entities
             return 1000 * ((int)shipClass + 1);
         }
 
+        /// <summary>
+        /// Ten credits for each BlackDollar of the BlackDollar price.
+        /// </summary>
+        public static int CreditCost(this ShipClass shipClass)
+        {
+            return 10 * shipClass.BlackDollarCost();
+        }
+
+        /// <summary>
+        /// Hull of the bare class: 2000 plus 500 per class step.
+        /// </summary>
+        public static int BaseHull(this ShipClass shipClass)
+        {
+            return 2000 + 500 * (int)shipClass;
+        }
+
+        /// <summary>
+        /// EquipPoints of the bare class: 10 plus one per class step.
+        /// </summary>
+        public static int BaseEP(this ShipClass shipClass)
+        {
+            return 10 + (int)shipClass;
+        }
+
         public static string Name(this PlanetClass planetClass)
         {
             return "Class " + Numeral((int)planetClass + 1) + " Planet";

@@ -118,7 +118,7 @@ namespace MisaTix.Library.Entities
         {
             get
             {
-                int hull = 2000 + 500 * (int)_class;
+                int hull = _class.BaseHull();
                 foreach (EquipmentItem item in _equipped.Values)
                 {
                     hull += item.MaxHullBonus;
@@ -134,12 +134,28 @@ namespace MisaTix.Library.Entities
         {
             get
             {
-                int ep = 10 + (int)_class;
+                int ep = _class.BaseEP();
                 foreach (EquipmentItem item in _equipped.Values)
                 {
                     ep += item.EPBonus;
                 }
                 return ep;
+            }
+        }
+
+        /// <summary>
+        /// Resource capacity of the equipped items, held for each resource.
+        /// </summary>
+        public int CargoSpace
+        {
+            get
+            {
+                int space = 0;
+                foreach (EquipmentItem item in _equipped.Values)
+                {
+                    space += item.ResourceCapacity;
+                }
+                return space;
             }
         }
 

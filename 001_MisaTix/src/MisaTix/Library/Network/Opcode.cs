@@ -60,6 +60,7 @@ namespace MisaTix.Library.Network
         AuctionBid,
         AuctionBuyout,
         AuctionCancel,
-        AcceptDeclineReply
+        AcceptDeclineReply,
+        AuctionCreate
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Card cell for Mines; all behaviour comes from CombatUnitCardCell.
+/// </summary>
+public class MinesUnitCardCell : CombatUnitCardCell
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Card cell for an Npc; all behaviour comes from CombatUnitCardCell.
+/// </summary>
+public class NpcUnitCardCell : CombatUnitCardCell
+{
+}
