@@ -73,10 +73,10 @@ namespace MisaTix.Example
         private static string Input(string[] parts)
         {
             if (parts.Length < 2)
-                return "unknown command: " + string.Join(" ", parts);
+                return "unknown command: " + string.Join(" ", parts) + "\n";
             GameObject go = Find(parts[1]);
             if (go == null)
-                return "not found: " + parts[1];
+                return "not found: " + parts[1] + "\n";
             switch (parts[0])
             {
                 case "click":
@@ -91,7 +91,7 @@ namespace MisaTix.Example
                     UICamera.SimulateType(go, parts.Length > 2 ? parts[2] : "");
                     break;
                 default:
-                    return "unknown command: " + parts[0];
+                    return "unknown command: " + parts[0] + "\n";
             }
             EngineHost.Frames(1);
             return "";
@@ -152,7 +152,7 @@ namespace MisaTix.Example
             switch (c)
             {
                 case UILabel l:
-                    what = "text=\"" + l.text + "\"";
+                    what = "text=\"" + l.text.Replace("\n", " | ") + "\"";
                     break;
                 case UISprite s:
                     what = "sprite=" + s.spriteName;

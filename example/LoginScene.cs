@@ -15,7 +15,7 @@ namespace MisaTix.Example
     {
         public static void Build()
         {
-            Transform root = UiRoot("UI Root");
+            Transform root = UiRoot("UIRoot");
             MotdWindow motd = Prefab.Live<MotdWindow>("MotdWindow", root);
             LoginWindow login = Prefab.Live<LoginWindow>("LoginWindow", root, w =>
             {

@@ -26,9 +26,9 @@ namespace MisaTix.Example
         /// <summary>The persistent singletons, TibProxy first: the others reach it as they wake.</summary>
         private static void BuildBoot()
         {
-            new GameObject("TibProxy").AddComponent<TibProxy>().distribution = MisaTix.Library.DistributionType.Unity;
+            Prefab.Live<TibProxy>("TibProxy").distribution = MisaTix.Library.DistributionType.Unity;
 
-            WebFileManager web = new GameObject("WebFileManager").AddComponent<WebFileManager>();
+            WebFileManager web = Prefab.Live<WebFileManager>("WebFileManager");
             web.fileDefinitions = new List<WebFileDefinition>
             {
                 WebFile("motd", "motd.txt"),
@@ -38,14 +38,14 @@ namespace MisaTix.Example
             };
             web.definedUriLocations = new UriLocationDictionary { { "portraitResources", Url("portraits") + "/{0}/{1}.png" } };
 
-            new GameObject("PortraitManager").AddComponent<PortraitManager>();
-            new GameObject("UIScaleManager").AddComponent<UIScaleManager>();
-            new GameObject("KeyboardMapController").AddComponent<KeyboardMapController>();
-            new GameObject("KeyBindingManager").AddComponent<KeyBindingManager>();
-            new GameObject("AdManager").AddComponent<AdManager>();
-            new GameObject("GameAudio").AddComponent<GameAudio>();
+            Prefab.Live<PortraitManager>("PortraitManager");
+            Prefab.Live<UIScaleManager>("UIScaleManager");
+            Prefab.Live<KeyboardMapController>("KeyboardMapController");
+            Prefab.Live<KeyBindingManager>("KeyBindingManager");
+            Prefab.Live<AdManager>("AdManager");
+            Prefab.Live<GameAudio>("GameAudio");
 
-            MisaTix.Unity.SceneManager scenes = new GameObject("SceneManager").AddComponent<MisaTix.Unity.SceneManager>();
+            MisaTix.Unity.SceneManager scenes = Prefab.Live<MisaTix.Unity.SceneManager>("SceneManager");
             scenes.loginSceneAlias = "login";
             scenes.mainSceneAlias = "main";
             scenes.sceneInfos = new List<SceneInfo> { SceneInfo("login", Login), SceneInfo("main", Main) };
@@ -53,16 +53,45 @@ namespace MisaTix.Example
             DialogManager dialogs = Prefab.Live<DialogManager>("DialogManager");
             dialogs.dialogPrefabs = Dialogs.Prefabs();
 
-            SectorMap map = Prefab.Live<SectorMap>("SectorMap", null, m =>
+            Prefab.Live<SectorMap>("SectorMap", null, m =>
             {
                 m.controller = m.GetComponent<SectorMapController>();
-                m.tileAtlas = new UIAtlas();
+                m.controller.map = m;
+                GameObject cam = new GameObject("MapCamera");
+                cam.transform.parent = m.transform;
+                cam.transform.position = new Vector3(0, 0, -10);
+                m.controller.mapCamera = cam.AddComponent<Camera>();
+                m.controller.mapCamera.orthographic = true;
+                m.tileAtlas = MapAtlas();
                 m.tileSize = 0.5f;
                 m.spriteSize = 64;
-                m.mapLayers = new string[0];
+                m.mapLayers = MapLayers;
                 m.playerListPrefab = Prefab.Asset<SectorPlayerList>("SectorPlayerList").transform;
                 m.countdownTimerPrefab = Prefab.Asset<SectorCountdownTimer>("SectorCountdownTimer").transform;
             });
+        }
+
+        /// <summary>The map tiles' sprite names, as MapSector pushes them.</summary>
+        private static readonly string[] MapLayers =
+        {
+            "map_sector_red", "map_sector_orange", "map_sector_blue", "map_sector_grey", "map_sector_black",
+            "map_line_n", "map_line_ne", "map_line_e", "map_line_se", "map_line_s", "map_line_sw", "map_line_w", "map_line_nw",
+            "map_line_n_on", "map_line_ne_on", "map_line_e_on", "map_line_se_on", "map_line_s_on", "map_line_sw_on",
+            "map_line_w_on", "map_line_nw_on", "map_planet", "map_border_blue", "map_border_red", "map_border_grey",
+            "map_my_sector_a", "map_in_course_a", "map_garrison", "map_starport", "map_invasion_pirate", "map_invasion_wyrd",
+            "map_invasion_heteroclite", "map_asteroid_rock", "map_asteroid_metal", "map_asteroid_ice",
+            "map_asteroid_radioactive", "map_asteroid_darkmatter", "map_engagement",
+        };
+
+        /// <summary>The map atlas: a blank texture with a 64 px cell per layer sprite.</summary>
+        private static UIAtlas MapAtlas()
+        {
+            UIAtlas atlas = EngineHost.CreatePrefab("MapAtlas").AddComponent<UIAtlas>();
+            atlas.spriteMaterial = new Material(Shader.Find("Unlit"));
+            atlas.spriteMaterial.mainTexture = new Texture2D(1024, 1024);
+            for (int i = 0; i < MapLayers.Length; i++)
+                atlas.spriteList.Add(new UISpriteData { name = MapLayers[i], x = i % 16 * 64, y = i / 16 * 64, width = 64, height = 64 });
+            return atlas;
         }
 
         private static WebFileDefinition WebFile(string alias, string file)
