@@ -33,7 +33,8 @@ public class ChatScrollView : PooledScrollViewBase<ChatParagraphCellInfo>
             chatParagraphCell.fontSize = _paragraphFontSize;
         }
         // Font sizes are applied even when there is no data yet; only the re-measuring needs data.
-        if (data == null)
+        // Mended: an empty channel's values stay null until its first paragraph, which threw here.
+        if (data == null || data.values == null)
             return;
 
         foreach (var chat in data.values)
@@ -64,6 +65,9 @@ public class ChatScrollView : PooledScrollViewBase<ChatParagraphCellInfo>
 
 	protected override void UpdateCellPositions()
 	{
+		// Mended: the base returns on null values (an empty channel); this override threw there,
+		// which ended the view's reposition coroutine.
+		if (data.values == null) return;
 		var pos = Vector3.zero;
 		var corners = panel.localCorners;
 

@@ -13,9 +13,10 @@ namespace MisaTix.Tests
     /// <summary>Starts the example host afresh, with its own data folder, and drives it with its text commands.</summary>
     public static class TestHost
     {
-        public static string Start()
+        /// <summary>Starts the program with the given data folder, or a new one; returns the folder.</summary>
+        public static string Start(string dataPath = null)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "misatix-tests", Path.GetRandomFileName());
+            string dir = dataPath ?? Path.Combine(Path.GetTempPath(), "misatix-tests", Path.GetRandomFileName());
             Host.Start(dir);
             return dir;
         }
@@ -42,22 +43,24 @@ namespace MisaTix.Tests
         }
 
         /// <summary>From the start to the login scene's message of the day, login enabled.</summary>
-        public static void StartToLogin()
+        public static string StartToLogin(string dataPath = null)
         {
-            Start();
+            string dir = Start(dataPath);
             Until(() => SM.GetActiveScene().buildIndex == Scenes.Login && Host.Find("UIRoot/MotdWindow") != null);
             EngineHost.Frames(5);
+            return dir;
         }
 
         /// <summary>From the start through the login window to the main scene.</summary>
-        public static void LoginToMain(string name = "pilot", string password = "secret")
+        public static string LoginToMain(string name = "pilot", string password = "secret")
         {
-            StartToLogin();
+            string dir = StartToLogin();
             Run("click UIRoot/MotdWindow/loginButton", "click UIRoot/LoginWindow/server1",
                 "type UIRoot/LoginWindow/accountNameInput " + name, "type UIRoot/LoginWindow/accountPasswordInput " + password,
                 "click UIRoot/LoginWindow/LoginButton");
             Until(() => SM.GetActiveScene().buildIndex == Scenes.Main);
             EngineHost.Frames(5);
+            return dir;
         }
     }
 }
