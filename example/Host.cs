@@ -119,7 +119,7 @@ namespace MisaTix.Example
             return null;
         }
 
-        /// <summary>Each active GameObject: its path, then what its components show.</summary>
+        /// <summary>Each active root object and widget: its path, then what its components show.</summary>
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
@@ -133,13 +133,16 @@ namespace MisaTix.Example
             if (!t.gameObject.activeInHierarchy)
                 return;
             List<string> shown = new List<string>();
+            bool widget = false;
             foreach (Component c in t.GetComponents<Component>())
             {
                 string what = Describe(c);
                 if (what != null)
                     shown.Add(what);
+                widget |= what != null && c.GetType().Assembly != typeof(GameAudio).Assembly;
             }
-            if (shown.Count > 0)
+            // Root objects and widgets; a game component alone (map sections, managers' children) is not on screen.
+            if (widget || t.parent == null)
                 sb.Append(path).Append("  ").AppendLine(string.Join("  ", shown));
             foreach (Transform child in t)
                 Print(sb, child, path + "/" + child.name);

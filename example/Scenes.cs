@@ -26,7 +26,7 @@ namespace MisaTix.Example
         /// <summary>The persistent singletons, TibProxy first: the others reach it as they wake.</summary>
         private static void BuildBoot()
         {
-            Prefab.Live<TibProxy>("TibProxy").distribution = MisaTix.Library.DistributionType.Unity;
+            Prefab.Live<TibProxy>("TibProxy").distribution = MisaTix.Library.DistributionType.GooglePlay;
 
             WebFileManager web = Prefab.Live<WebFileManager>("WebFileManager");
             web.fileDefinitions = new List<WebFileDefinition>
@@ -40,6 +40,7 @@ namespace MisaTix.Example
 
             Prefab.Live<PortraitManager>("PortraitManager");
             Prefab.Live<UIScaleManager>("UIScaleManager");
+            Prefab.Live<MisaTix.Unity.SettingsUI.UserInterfaceScaler>("UserInterfaceScaler", null, s => { s.alias = "ui"; s.min = 0.5f; s.max = 1.5f; });
             Prefab.Live<KeyboardMapController>("KeyboardMapController");
             Prefab.Live<KeyBindingManager>("KeyBindingManager");
             Prefab.Live<AdManager>("AdManager");
@@ -52,6 +53,7 @@ namespace MisaTix.Example
 
             DialogManager dialogs = Prefab.Live<DialogManager>("DialogManager");
             dialogs.dialogPrefabs = Dialogs.Prefabs();
+            dialogs.gameObject.AddComponent<SBUIRoot>().managedScale = true;
 
             Prefab.Live<SectorMap>("SectorMap", null, m =>
             {
@@ -69,6 +71,58 @@ namespace MisaTix.Example
                 m.playerListPrefab = Prefab.Asset<SectorPlayerList>("SectorPlayerList").transform;
                 m.countdownTimerPrefab = Prefab.Asset<SectorCountdownTimer>("SectorCountdownTimer").transform;
             });
+
+            // Purchases (this build's distribution is Google Play, whose receipts the billing stand-in makes): orders
+            // are posted to a payment service file the host serves.
+            Prefab.Live<InAppPurchaseManager>("InAppPurchaseManager", null, m =>
+            {
+                m.paymentService = Url("payment_service.txt");
+                m.purchasePostInterval = 5f;
+                m.purchaseHistoryFileName = "purchase_history.xml";
+                m.products = new List<ProductInfo> { Product("tibunity.bd10", "10 BlackDollars"),
+                    Product("tibunity.bd100", "100 BlackDollars"), Product("tibunity.bd500", "500 BlackDollars") };
+            });
+
+            // Music: MasterAudio (ui and sfx buses, passive and aggressive playlists) and the AudioManager driving it;
+            // both stay across scene loads, as the boot scene's singletons do.
+            GameObject audio = new GameObject("MasterAudio");
+            DarkTonic.MasterAudio.MasterAudio master = audio.AddComponent<DarkTonic.MasterAudio.MasterAudio>();
+            master.groupBuses.Add(new DarkTonic.MasterAudio.GroupBus { busName = "ui" });
+            master.groupBuses.Add(new DarkTonic.MasterAudio.GroupBus { busName = "sfx" });
+            master.musicPlaylists.Add(new DarkTonic.MasterAudio.MasterAudio.Playlist { playlistName = "passive" });
+            master.musicPlaylists.Add(new DarkTonic.MasterAudio.MasterAudio.Playlist { playlistName = "aggressive" });
+            audio.AddComponent<DarkTonic.MasterAudio.PlaylistController>();
+            UnityEngine.Object.DontDestroyOnLoad(audio);
+            UnityEngine.Object.DontDestroyOnLoad(Prefab.Live<AudioManager>("AudioManager", null, a =>
+            {
+                a.passivePlaylistName = "passive";
+                a.agressivePlaylistName = "aggressive";
+                a.hostileTerritoryDelay = 30f;
+            }).gameObject);
+
+            // The space background: a camera with a rotating skybox, or a solid colour; rift variants. Kept across
+            // scene loads with the map it backs.
+            UnityEngine.Object.DontDestroyOnLoad(Prefab.Live<SkyboxManager>("SkyboxManager", null, s =>
+            {
+                GameObject cam = new GameObject("SkyboxCamera");
+                cam.transform.parent = s.transform;
+                s.skyboxCamera = cam.AddComponent<Camera>();
+                s.skybox = cam.AddComponent<Skybox>();
+                s.skyboxTweener = cam.AddComponent<TweenRotation>();
+                s.skyboxTweener.to = new Vector3(0, 360, 0);
+                s.skyboxTweener.duration = 600f;
+                s.skyboxTweener.style = UITweener.Style.Loop;
+                s.normalSkyboxMaterial = new Material(Shader.Find("Skybox/Space"));
+                s.riftSkyboxMaterial = new Material(Shader.Find("Skybox/Rift"));
+                s.normalTexture = new Texture2D(1024, 1024);
+                s.riftTexture = new Texture2D(1024, 1024);
+                s.backgroundColor = new Color(0.02f, 0.02f, 0.08f, 1f);
+            }).gameObject);
+        }
+
+        private static ProductInfo Product(string id, string name)
+        {
+            return new ProductInfo { billerProductId = id, productName = name, googlePlayId = id };
         }
 
         /// <summary>The map tiles' sprite names, as MapSector pushes them.</summary>

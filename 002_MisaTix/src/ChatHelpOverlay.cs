@@ -36,7 +36,8 @@ public class ChatHelpOverlay : MonoBehaviour
         // The file is requested again until it returns non-empty text.
         while (!_contentIsSet)
         {
-            var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile("chatCommands");
+            // Mended: loaded "chatCommands" whatever webfileKey named.
+            var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile(webfileKey);
             yield return request;
 
             if (!string.IsNullOrEmpty(request.fileText))

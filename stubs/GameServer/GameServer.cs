@@ -28,10 +28,18 @@ namespace MisaTix.Server
         private const int NpcId = 11;
         private const int PlanetId = 12;
         private const int AsteroidId = 13;
+        private const int GarrisonId = 14;
+        private const sbyte GarrisonLevel = 3;
         private const int OtherPlayerId = 1;
+        private const string OtherPlayerName = "Vega";
         private const int OtherShipId = 1001;
         private const short OtherCorpId = 1;
         private const int AttackDamage = 250;
+        private const int AttackCooldownMS = 2000;
+        private const int RepairCooldownMS = 10000;
+        private const int EarthJumpCooldownMS = 30000;
+        private const int FullRepairCost = 10;
+        private const int EarthJumpCost = 20;
 
         private readonly object _lock = new object();
         private readonly List<ClientSession> _sessions = new List<ClientSession>();
@@ -39,9 +47,17 @@ namespace MisaTix.Server
         private readonly Dictionary<int, int> _hulls = new Dictionary<int, int>();
         private readonly List<EquipmentItem> _starPortStock = new List<EquipmentItem>();
         private readonly Dictionary<int, AuctionListing> _auctions = new Dictionary<int, AuctionListing>();
+        private readonly List<EquipmentItem> _garrisonBank = new List<EquipmentItem>();
         private TcpListener _listener;
         private int _nextPlayerId = 100;
         private float _planetProgress = 0.25f;
+        private float _garrisonProgress = 0.5f;
+        private int _nextAuctionId = 1;
+
+        /// <summary>
+        /// The technology bits of the other player's corporation, which owns the garrison.
+        /// </summary>
+        private int _corpResearched;
 
         /// <summary>
         /// Where log lines go; the standard error stream by default.
@@ -53,6 +69,8 @@ namespace MisaTix.Server
             _hulls[NpcId] = 29000;
             _hulls[PlanetId] = 20000;
             _hulls[OtherShipId] = 3500;
+            _hulls[GarrisonId] = (38 + GarrisonLevel) * 480;
+            _garrisonBank.Add(ArmorCache.Get(ArmorClass.CARBIDE_HULL, 2, ItemRarity.COMMON, 100, false, false));
             _starPortStock.Add(ArmorCache.Get(ArmorClass.CARBIDE_HULL, 4, ItemRarity.UNCOMMON, 100, false, false));
             _starPortStock.Add(HarvesterCache.Get(HarvesterClass.LCD_V2, ItemRarity.COMMON, 100, false, false));
             _starPortStock.Add(StorageCache.Get((StorageClass)1, 2, ItemRarity.COMMON, 100, false, false));
@@ -89,6 +107,24 @@ namespace MisaTix.Server
                 foreach (ClientSession session in _sessions.ToArray())
                 {
                     session.Close();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Asks a logged-in player a yes/no question (for tests and hosts); the answer comes back
+        /// as AcceptDeclineReply with the id.
+        /// </summary>
+        public void Prompt(string playerName, int id, string text)
+        {
+            lock (_lock)
+            {
+                ByteBuffer prompt = new ByteBuffer();
+                prompt.Write(id);
+                prompt.Write(text);
+                foreach (ClientSession session in _sessions.Where(s => s.Account != null && s.Account.Name == playerName))
+                {
+                    session.Send(Opcode.AcceptDeclinePrompt, prompt);
                 }
             }
         }
@@ -154,11 +190,12 @@ namespace MisaTix.Server
                 switch (opcode)
                 {
                     case Opcode.Attack: Attack(session, input.GetInt()); break;
+                    case Opcode.Follow: Follow(session, input.GetInt()); break;
                     case Opcode.Repair: Repair(session, me, input.GetInt()); break;
                     case Opcode.RepairWith: RepairWith(session, me); break;
                     case Opcode.BuyShip: BuyShip(session, me, (ShipClass)input.Get(), (CurrencyType)input.Get()); break;
                     case Opcode.SwapShips: SwapShips(session, me, (ShipClass)input.Get()); break;
-                    case Opcode.Chat: Chat(me, input.GetString(), (ChatType)input.Get()); break;
+                    case Opcode.Chat: Chat(session, me, input.GetString(), (ChatType)input.Get()); break;
                     case Opcode.PrivateChat: PrivateChat(session, me, input.GetString(), input.GetString()); break;
                     case Opcode.Develop: Develop(session, me, input.GetInt(), input.Get(), input.GetInt()); break;
                     case Opcode.ItemEngineer: ItemEngineer(session, me, (EngineeringType)input.Get(), EquipmentItem.Execute(input)); break;
@@ -166,10 +203,12 @@ namespace MisaTix.Server
                     case Opcode.ItemUnequip: ItemUnequip(session, me, EquipmentItem.Execute(input)); break;
                     case Opcode.ItemToBank: MoveItem(session, me, EquipmentItem.Execute(input), me.Inventory, me.Bank); break;
                     case Opcode.ItemFromBank: MoveItem(session, me, EquipmentItem.Execute(input), me.Bank, me.Inventory); break;
+                    case Opcode.ItemToGarrison: MoveItem(session, me, EquipmentItem.Execute(input), me.Inventory, _garrisonBank); break;
+                    case Opcode.ItemFromGarrison: MoveItem(session, me, EquipmentItem.Execute(input), _garrisonBank, me.Inventory); break;
                     case Opcode.ItemJettison: MoveItem(session, me, EquipmentItem.Execute(input), me.Inventory, null); break;
                     case Opcode.ItemSell: input.GetInt(); ItemSell(session, me, EquipmentItem.Execute(input)); break;
                     case Opcode.Purchase: Purchase(session, me, (PurchaseItem)input.Get()); break;
-                    case Opcode.Research: Popup(session, "Research needs a corporation."); break;
+                    case Opcode.Research: Research(session, me, (TechnologyType)input.Get()); break;
                     case Opcode.ResourcesBuy: Resources(session, me, ReadResources(input), 1, true); break;
                     case Opcode.ResourcesSell: Resources(session, me, ReadResources(input), -1, true); break;
                     case Opcode.ResourcesJettison: Resources(session, me, ReadResources(input), -1, false); break;
@@ -179,6 +218,8 @@ namespace MisaTix.Server
                     case Opcode.AuctionBid: AuctionBid(session, me, input.GetInt(), input.GetInt()); break;
                     case Opcode.AuctionBuyout: AuctionBuyout(session, me, input.GetInt(), (CurrencyType)input.Get()); break;
                     case Opcode.AuctionCancel: AuctionCancel(session, me, input.GetInt()); break;
+                    case Opcode.AuctionCreate: AuctionCreate(session, me, EquipmentItem.Execute(input), input.GetInt(), input.GetInt()); break;
+                    case Opcode.AcceptDeclineReply: Log(me.Name + " answered prompt " + input.GetInt() + ": " + (input.GetBool() ? "accept" : "decline")); break;
                     default: Log("No rule for request " + opcode + " from " + me.Name); break;
                 }
             }
@@ -253,11 +294,14 @@ namespace MisaTix.Server
             account.OwnedShips[(int)ShipClass.OTIS] = true;
             account.Equipped[ItemType.PrimaryWeapon] = WeaponCache.Get((WeaponClass)0, 1, ItemRarity.COMMON, 100, false, false);
             account.Equipped[ItemType.Engine] = EngineCache.Get((EngineClass)0, ItemRarity.COMMON, 100, false, false);
+            // A hold of 150 of each resource, so the starport sells up to the free space.
+            account.Equipped[ItemType.Generator] = StorageCache.Get((StorageClass)0, 23, ItemRarity.ULTIMATE, 100, false, false);
             account.Inventory.Add(ArmorCache.Get(ArmorClass.TITANIUM_HULL, 3, ItemRarity.COMMON, 80, false, false));
             account.Inventory.Add(HarvesterCache.Get(HarvesterClass.LCD_V1, ItemRarity.UNCOMMON, 100, false, false));
             account.Inventory.Add(WeaponCache.Get((WeaponClass)1, 2, ItemRarity.COMMON, 60, false, false));
             account.Bank.Add(ArmorCache.Get(ArmorClass.COMPOSITE_HULL, 2, ItemRarity.RARE, 100, false, false));
-            account.Hull = account.MaxHull;
+            // The ship comes in with a quarter of its hull gone, so the repairs have something to do.
+            account.Hull = account.MaxHull * 3 / 4;
             _accounts[name] = account;
             return account;
         }
@@ -268,12 +312,7 @@ namespace MisaTix.Server
             moderators.Write((sbyte)1);
             moderators.Write("Admin");
             session.Send(Opcode.UpdateModerators, moderators);
-            ByteBuffer corp = new ByteBuffer();
-            corp.Write(OtherCorpId);
-            corp.Write("Free Traders");
-            corp.Write((short)-1);
-            corp.Write(0);
-            session.Send(Opcode.UpdateCorporation, corp);
+            session.Send(Opcode.UpdateCorporation, Corporation());
             for (int x = HomeX - 1; x <= HomeX + 1; x++)
             {
                 for (int y = HomeY - 1; y <= HomeY + 1; y++)
@@ -283,7 +322,7 @@ namespace MisaTix.Server
             }
             SendSector(session, me.X, me.Y);
 
-            session.Send(Opcode.UpdatePlayer, Player("Vega", OtherPlayerId, false));
+            session.Send(Opcode.UpdatePlayer, Player(OtherPlayerName, OtherPlayerId, false));
             session.Send(Opcode.UpdatePlayerStatus, PlayerStatus(OtherPlayerId, OtherCorpId, true));
             session.Send(Opcode.UpdatePlayerLocation, Location(OtherPlayerId, HomeX, HomeY));
             foreach (ClientSession other in _sessions.Where(s => s != session && s.Account != null))
@@ -309,8 +348,9 @@ namespace MisaTix.Server
             {
                 buyables.Write((short)0);
             }
-            buyables.Write((sbyte)0);
-            buyables.Write((sbyte)0);
+            // Bank and inventory slot caps.
+            buyables.Write((sbyte)20);
+            buyables.Write((sbyte)10);
             for (int i = 0; i < 4; i++)
             {
                 buyables.Write(false);
@@ -340,7 +380,7 @@ namespace MisaTix.Server
 
         /// <summary>
         /// The own ship, then at home the starport (with its stock), the NPC, the planet, the
-        /// asteroid and the other player's ship.
+        /// asteroid, the other player's ship and his corporation's garrison (with its bank).
         /// </summary>
         private void SendSectorEntities(ClientSession session, PlayerAccount me)
         {
@@ -358,10 +398,12 @@ namespace MisaTix.Server
             asteroid.Write((sbyte)AsteroidClass.Fe);
             session.Send(Opcode.EntityArrive, asteroid);
             session.Send(Opcode.EntityArrive, WorldEntity(OtherShipId));
+            session.Send(Opcode.EntityArrive, WorldEntity(GarrisonId));
+            SendItems(session, Opcode.UpdateEntityInventory, GarrisonId, _garrisonBank);
         }
 
         /// <summary>
-        /// The NPC, the planet or the other player's ship with its current hull.
+        /// The NPC, the planet, the garrison or the other player's ship with its current hull.
         /// </summary>
         private ByteBuffer WorldEntity(int id)
         {
@@ -380,6 +422,13 @@ namespace MisaTix.Server
                     Owner(data, -1, -1);
                     data.Write((sbyte)2);
                     data.Write(_planetProgress);
+                    return data;
+                case GarrisonId:
+                    data = Entity(id, EntityType.Garrison, RelationType.Neutral);
+                    Combat(data, _hulls[id]);
+                    Owner(data, OtherPlayerId, OtherCorpId);
+                    data.Write(GarrisonLevel);
+                    data.Write(_garrisonProgress);
                     return data;
                 default:
                     data = Entity(id, EntityType.Ship, RelationType.Neutral);
@@ -449,6 +498,19 @@ namespace MisaTix.Server
             foreach (ClientSession other in _sessions.Where(s => s.Account != null && IsHome(s.Account)))
             {
                 other.Send(Opcode.EntityArrive, WorldEntity(targetId));
+            }
+            session.Account.AttackReady = DateTime.UtcNow.AddMilliseconds(AttackCooldownMS);
+            SendCooldowns(session, session.Account);
+        }
+
+        /// <summary>
+        /// Following is the client's to keep; the server only checks the target is here (-1 stops).
+        /// </summary>
+        private void Follow(ClientSession session, int targetId)
+        {
+            if (targetId >= 0 && (!_hulls.ContainsKey(targetId) || !IsHome(session.Account)))
+            {
+                Log("Follow of " + targetId + ": no such target here");
             }
         }
 
@@ -521,8 +583,25 @@ namespace MisaTix.Server
             SendMyShip(session, me);
         }
 
-        private void Chat(PlayerAccount me, string text, ChatType type)
+        /// <summary>
+        /// A line to everyone online; "/name text" is a private message to name, ":who name" asks
+        /// whether name is online (answered as an event line).
+        /// </summary>
+        private void Chat(ClientSession session, PlayerAccount me, string text, ChatType type)
         {
+            int space = text.IndexOf(' ');
+            if (text.StartsWith("/") && space > 1)
+            {
+                PrivateChat(session, me, text.Substring(space + 1), text.Substring(1, space - 1));
+                return;
+            }
+            if (text.StartsWith(":who "))
+            {
+                string name = text.Substring(5).Trim();
+                bool online = name == OtherPlayerName || _sessions.Any(s => s.Account != null && string.Equals(s.Account.Name, name, StringComparison.OrdinalIgnoreCase));
+                session.Send(Opcode.ChatMessage, ChatLine(name + (online ? " is online." : " is not online."), string.Empty, string.Empty, ChatType.Events));
+                return;
+            }
             foreach (ClientSession other in _sessions.Where(s => s.Account != null))
             {
                 other.Send(Opcode.ChatMessage, ChatLine(text, string.Empty, me.Name, type));
@@ -532,26 +611,28 @@ namespace MisaTix.Server
         private void PrivateChat(ClientSession session, PlayerAccount me, string text, string receiver)
         {
             ClientSession to = _sessions.FirstOrDefault(s => s.Account != null && string.Equals(s.Account.Name, receiver, StringComparison.OrdinalIgnoreCase));
-            if (to == null)
+            // The other player of the world has no client: only the sender sees the line.
+            if (to == null && !string.Equals(receiver, OtherPlayerName, StringComparison.OrdinalIgnoreCase))
             {
                 session.Send(Opcode.ChatMessage, ChatLine(receiver + " is not online.", string.Empty, string.Empty, ChatType.Events));
                 return;
             }
-            session.Send(Opcode.ChatMessage, ChatLine(text, to.Account.Name, me.Name, ChatType.Personal));
-            if (to != session)
+            session.Send(Opcode.ChatMessage, ChatLine(text, to != null ? to.Account.Name : OtherPlayerName, me.Name, ChatType.Personal));
+            if (to != null && to != session)
             {
                 to.Send(Opcode.ChatMessage, ChatLine(text, to.Account.Name, me.Name, ChatType.Personal));
             }
         }
 
         /// <summary>
-        /// Development of the planet: all the cargo of a resource, or BlackDollars (resource -1).
+        /// Development of the planet or the garrison: all the cargo of a resource, or BlackDollars
+        /// (resource -1).
         /// </summary>
         private void Develop(ClientSession session, PlayerAccount me, int targetId, sbyte resource, int blackDollars)
         {
-            if (targetId != PlanetId || !IsHome(me))
+            if (targetId != PlanetId && targetId != GarrisonId || !IsHome(me))
             {
-                Log("Develop of " + targetId + ": only the planet is developed");
+                Log("Develop of " + targetId + ": only the planet and the garrison are developed");
                 return;
             }
             int units;
@@ -567,8 +648,35 @@ namespace MisaTix.Server
                 me.Cargo[resource] = 0;
                 SendMyShip(session, me);
             }
-            _planetProgress = Math.Min(1f, _planetProgress + units / 10000f);
-            session.Send(Opcode.EntityArrive, WorldEntity(PlanetId));
+            if (targetId == GarrisonId)
+            {
+                _garrisonProgress = Math.Min(1f, _garrisonProgress + units / 10000f);
+            }
+            else
+            {
+                _planetProgress = Math.Min(1f, _planetProgress + units / 10000f);
+            }
+            session.Send(Opcode.EntityArrive, WorldEntity(targetId));
+        }
+
+        /// <summary>
+        /// Research for the corporation of the garrison here: each technology takes one of the
+        /// garrison's level points. Those at home see the corporation and the garrison anew.
+        /// </summary>
+        private void Research(ClientSession session, PlayerAccount me, TechnologyType tech)
+        {
+            int bit = 1 << (int)tech;
+            if (!IsHome(me) || (_corpResearched & bit) != 0 || System.Numerics.BitOperations.PopCount((uint)_corpResearched) >= GarrisonLevel)
+            {
+                Popup(session, "That technology cannot be researched here.");
+                return;
+            }
+            _corpResearched |= bit;
+            SendToAll(Opcode.UpdateCorporation, Corporation());
+            foreach (ClientSession other in _sessions.Where(s => s.Account != null && IsHome(s.Account)))
+            {
+                other.Send(Opcode.EntityArrive, WorldEntity(GarrisonId));
+            }
         }
 
         /// <summary>
@@ -646,7 +754,7 @@ namespace MisaTix.Server
         }
 
         /// <summary>
-        /// Between the ship's inventory and the bank; to null is a jettison.
+        /// Between the ship's inventory and the bank or the garrison's bank; to null is a jettison.
         /// </summary>
         private void MoveItem(ClientSession session, PlayerAccount me, EquipmentItem item, List<EquipmentItem> from, List<EquipmentItem> to)
         {
@@ -663,6 +771,10 @@ namespace MisaTix.Server
             if (from == me.Bank || to == me.Bank)
             {
                 SendItems(session, Opcode.UpdatePlayerBank, -1, me.Bank);
+            }
+            if (from == _garrisonBank || to == _garrisonBank)
+            {
+                SendItems(session, Opcode.UpdateEntityInventory, GarrisonId, _garrisonBank);
             }
         }
 
@@ -683,21 +795,60 @@ namespace MisaTix.Server
             SendCredits(session, me);
         }
 
+        /// <summary>
+        /// Paid in BlackDollars; a full repair and an Earth jump each start their cooldown and are
+        /// refused while it runs. The player has no corporation and no rift is open.
+        /// </summary>
         private void Purchase(ClientSession session, PlayerAccount me, PurchaseItem item)
         {
             switch (item)
             {
                 case PurchaseItem.FullRepair:
+                    if (!Pay(session, me, FullRepairCost, me.RepairReady))
+                    {
+                        return;
+                    }
                     me.Hull = me.MaxHull;
+                    me.RepairReady = DateTime.UtcNow.AddMilliseconds(RepairCooldownMS);
                     SendMyShip(session, me);
+                    SendCooldowns(session, me);
                     break;
                 case PurchaseItem.EarthJump:
+                    if (!Pay(session, me, EarthJumpCost, me.EarthJumpReady))
+                    {
+                        return;
+                    }
+                    me.EarthJumpReady = DateTime.UtcNow.AddMilliseconds(EarthJumpCooldownMS);
+                    SendCooldowns(session, me);
                     MoveTo(session, me, new List<KeyValuePair<sbyte, sbyte>> { new KeyValuePair<sbyte, sbyte>(HomeX, HomeY) });
                     break;
+                case PurchaseItem.CorpJump:
+                    Popup(session, "A corp jump needs a corporation.");
+                    break;
                 default:
-                    Log("No rule for purchase " + item + " from " + me.Name);
+                    Popup(session, "No rift is open.");
                     break;
             }
+        }
+
+        /// <summary>
+        /// Takes the BlackDollars once the cooldown is over; otherwise a popup says why not.
+        /// </summary>
+        private static bool Pay(ClientSession session, PlayerAccount me, int blackDollars, DateTime ready)
+        {
+            if (ready > DateTime.UtcNow)
+            {
+                Popup(session, "That is not ready yet.");
+                return false;
+            }
+            if (me.BlackDollars < blackDollars)
+            {
+                Popup(session, string.Format("That requires {0} BlackDollars!", blackDollars));
+                return false;
+            }
+            me.BlackDollars -= blackDollars;
+            SendCredits(session, me);
+            return true;
         }
 
         /// <summary>
@@ -835,6 +986,30 @@ namespace MisaTix.Server
             SendItems(session, Opcode.UpdatePlayerBank, -1, me.Bank);
         }
 
+        /// <summary>
+        /// The item (from the ship or the bank) goes up for two days for the posting fee.
+        /// </summary>
+        private void AuctionCreate(ClientSession session, PlayerAccount me, EquipmentItem item, int bid, int buyout)
+        {
+            if (me.Credits < item.AuctionPostCost)
+            {
+                Popup(session, "You cannot afford the posting fee.");
+                return;
+            }
+            if (!me.Inventory.Remove(item) && !me.Bank.Remove(item))
+            {
+                Log("AuctionCreate: " + me.Name + " has no such item");
+                return;
+            }
+            me.Credits -= item.AuctionPostCost;
+            AuctionListing auction = AddAuction(item, buyout, 0, bid, 48);
+            auction.OwnerId = me.PlayerId;
+            SendItems(session, Opcode.UpdateEntityInventory, me.ShipId, me.Inventory);
+            SendItems(session, Opcode.UpdatePlayerBank, -1, me.Bank);
+            SendCredits(session, me);
+            SendToAll(Opcode.UpdateAuction, Auction(auction));
+        }
+
         private void RemoveAuction(AuctionListing auction, PlayerAccount to)
         {
             _auctions.Remove(auction.Id);
@@ -844,10 +1019,10 @@ namespace MisaTix.Server
             SendToAll(Opcode.RemoveAuction, id);
         }
 
-        private void AddAuction(EquipmentItem item, int buyoutCredits, int buyoutBlackDollars, int nextBid, int hours)
+        private AuctionListing AddAuction(EquipmentItem item, int buyoutCredits, int buyoutBlackDollars, int nextBid, int hours)
         {
             AuctionListing auction = new AuctionListing();
-            auction.Id = _auctions.Count + 1;
+            auction.Id = _nextAuctionId++;
             auction.Item = item;
             auction.OwnerId = OtherPlayerId;
             auction.BuyoutCredits = buyoutCredits;
@@ -855,6 +1030,7 @@ namespace MisaTix.Server
             auction.NextBid = nextBid;
             auction.Ends = DateTime.UtcNow.AddHours(hours);
             _auctions[auction.Id] = auction;
+            return auction;
         }
 
         // ---- message payloads ----
@@ -862,6 +1038,16 @@ namespace MisaTix.Server
         private static bool IsHome(PlayerAccount account)
         {
             return account.X == HomeX && account.Y == HomeY;
+        }
+
+        private ByteBuffer Corporation()
+        {
+            ByteBuffer corp = new ByteBuffer();
+            corp.Write(OtherCorpId);
+            corp.Write("Free Traders");
+            corp.Write((short)-1);
+            corp.Write(_corpResearched);
+            return corp;
         }
 
         private void SendToAll(Opcode opcode, ByteBuffer payload)
@@ -890,6 +1076,19 @@ namespace MisaTix.Server
             ByteBuffer ship = Entity(me.ShipId, EntityType.Ship, RelationType.SELF);
             me.WriteShip(ship);
             session.Send(Opcode.EntityArrive, ship);
+        }
+
+        /// <summary>
+        /// Attack, move, harvest, repair and Earth jump: milliseconds left on each.
+        /// </summary>
+        private static void SendCooldowns(ClientSession session, PlayerAccount me)
+        {
+            ByteBuffer cooldowns = new ByteBuffer();
+            foreach (DateTime ready in new[] { me.AttackReady, DateTime.MinValue, DateTime.MinValue, me.RepairReady, me.EarthJumpReady })
+            {
+                cooldowns.Write((int)Math.Max(0, (ready - DateTime.UtcNow).TotalMilliseconds));
+            }
+            session.Send(Opcode.UpdatePlayerCooldowns, cooldowns);
         }
 
         private static void SendCredits(ClientSession session, PlayerAccount me)

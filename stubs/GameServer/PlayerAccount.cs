@@ -1,4 +1,5 @@
 // Stand-in for the MisaTix game server: one account, its player and its ship.
+using System;
 using System.Collections.Generic;
 using MisaTix.Library;
 using MisaTix.Library.Entities;
@@ -26,6 +27,13 @@ namespace MisaTix.Server
         public int CombatPoints;
         public sbyte X;
         public sbyte Y;
+
+        /// <summary>
+        /// When the attack, full repair and Earth jump cooldowns end.
+        /// </summary>
+        public DateTime AttackReady;
+        public DateTime RepairReady;
+        public DateTime EarthJumpReady;
 
         /// <summary>
         /// By ResourceType: metals, organics, gas, radioactives, dark matter.

@@ -1,5 +1,6 @@
 // Stand-in for NGUI: UICamera, the UI event system. The host delivers input through the Simulate* methods;
-// events reach objects as NGUI sends them: SendMessage (OnHover, OnPress, OnSelect, OnClick, OnDoubleClick, OnKey, OnInput).
+// events reach objects as NGUI sends them: SendMessage (OnHover, OnPress, OnSelect, OnClick, OnDoubleClick, OnKey, OnInput,
+// and OnTooltip once the pointer has rested on the hovered object for tooltipDelay).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -63,9 +64,14 @@ public class UICamera : MonoBehaviour
     /// <summary>Counts the input events delivered so far (one per Simulate* call).</summary>
     internal static int eventCount;
 
+    /// <summary>Seconds the pointer rests on the hovered object, not pressed, before it gets OnTooltip(true).</summary>
+    public float tooltipDelay = 1f;
+
     static readonly MouseOrTouch sMouse = new MouseOrTouch();
     static GameObject mSelected;
     static GameObject mHover;
+    static GameObject mTooltip;
+    static float mTooltipTime;
 
     public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 
@@ -90,6 +96,7 @@ public class UICamera : MonoBehaviour
         set
         {
             if (mHover == value) return;
+            HideTooltip();
             GameObject old = mHover;
             mHover = value;
             if (old != null) Notify(old, "OnHover", false);
@@ -144,6 +151,7 @@ public class UICamera : MonoBehaviour
             touch.pressTime = RealTime.time;
             touch.clickNotification = ClickNotification.Always;
             if (!activeTouches.Contains(touch)) activeTouches.Add(touch);
+            HideTooltip();
             Notify(go, "OnPress", true);
             selectedObject = go;
         }
@@ -164,6 +172,8 @@ public class UICamera : MonoBehaviour
             touch.pressed = null;
             touch.dragged = null;
             activeTouches.Remove(touch);
+            // The tooltip wait starts again once the pointer rests, released, on the hovered object.
+            mTooltipTime = RealTime.time + (list.size > 0 ? list.buffer[0].tooltipDelay : 1f);
         }
         EndEvent();
     }
@@ -192,6 +202,27 @@ public class UICamera : MonoBehaviour
         BeginEvent(go);
         Notify(go, "OnKey", key);
         EndEvent();
+    }
+
+    /// <summary>OnTooltip(false) to the object showing a tooltip, if any; OnTooltip(true) is sent by Update.</summary>
+    static void HideTooltip()
+    {
+        if (mTooltip == null) return;
+        GameObject go = mTooltip;
+        mTooltip = null;
+        Notify(go, "OnTooltip", false);
+    }
+
+    /// <summary>The first UI camera sends OnTooltip(true) to the hovered object once it has rested there for tooltipDelay.</summary>
+    void Update()
+    {
+        if (list.size == 0 || list.buffer[0] != this) return;
+        if (mHover != null && mTooltip == null && mTooltipTime > 0f && activeTouches.Count == 0 && RealTime.time >= mTooltipTime)
+        {
+            mTooltip = mHover;
+            mTooltipTime = 0f;
+            Notify(mTooltip, "OnTooltip", true);
+        }
     }
 
     void OnEnable()

@@ -156,9 +156,6 @@ public class UIInput : MonoBehaviour
             case KeyCode.Backspace:
                 Insert("\b");
                 break;
-            case KeyCode.Escape:
-                isSelected = false;
-                break;
         }
     }
 

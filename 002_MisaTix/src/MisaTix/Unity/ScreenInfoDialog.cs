@@ -57,7 +57,8 @@ namespace MisaTix.Unity
 
         protected override void OnUnRegisterEventHandlers() { }
 
-        void Awake() { }
+        // Slip: an empty Awake here hid DialogBase.Awake, so the dialog never registered with DialogManager.
+        void Awake() { base.Awake(); }
 
         void Start() { }
 
