@@ -22,6 +22,7 @@ namespace MisaTix.Example
             dialog.button_2_1 = OverlayButton(dialog.buttonGrid2, "button_2_1");
             dialog.button_2_2 = OverlayButton(dialog.buttonGrid2, "button_2_2");
             dialog.button_2_3 = OverlayButton(dialog.buttonGrid2, "button_2_3");
+            ItemButton(dialog, "closeButton", dialog.Hide);
         }
 
         /// <summary>An overlay button whose icon takes the state colours (its first button component).</summary>

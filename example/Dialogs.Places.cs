@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using PathologicalGames;
+using MisaTix.Unity.UI;
 using Spellbook.Unity.SBUI;
 using UnityEngine;
 
@@ -108,6 +109,7 @@ namespace MisaTix.Example
                 {
                     s.cellPool = s.gameObject.AddComponent<SpawnPool>();
                     s.contentPivot = UIWidget.Pivot.Top;
+                    ClipBelowTop(s.panel, 600, 800);
                 });
                 v.prefAuctionItemCell = Prefab.Asset<AuctionHouseItemCell>("AuctionItemCell", c =>
                 {
@@ -172,7 +174,8 @@ namespace MisaTix.Example
             for (int i = 0; i < 10; i++)
             {
                 int digit = i;
-                LoginScene.Button(pad.transform, "digit" + i, () => pad.PressDigit(digit));
+                // Unity's button hands the key's digit over as an inspector argument; here the live pad is looked up.
+                LoginScene.Button(pad.transform, "digit" + i, () => DialogManager.GetDialog<OnScreenNumericPad>().PressDigit(digit));
             }
             LoginScene.Button(pad.transform, "backspace", pad.Backspace);
             LoginScene.Button(pad.transform, "clear", pad.Clear);
@@ -188,6 +191,13 @@ namespace MisaTix.Example
             T part = go.AddComponent<T>();
             setup(part);
             return Prefab.Fill(part, 1);
+        }
+
+        /// <summary>A scroll view's clip region: that size, below the panel's top edge, where its rows start.</summary>
+        private static void ClipBelowTop(UIPanel panel, int width, int height)
+        {
+            panel.clipping = UIDrawCall.Clipping.SoftClip;
+            panel.baseClipRegion = new Vector4(0, -height / 2, width, height);
         }
 
         /// <summary>An SBUIButton (or a plain child) that runs the callback when clicked.</summary>
@@ -241,6 +251,7 @@ namespace MisaTix.Example
             {
                 v.cellPool = v.gameObject.AddComponent<SpawnPool>();
                 v.contentPivot = UIWidget.Pivot.Top;
+                ClipBelowTop(v.panel, 600, 800);
                 v.itemCellToggleGroup = toggleGroup;
                 v.prefItemTypeHeading = Prefab.Asset<GeneralEquipmentItemScrollGroupHeadingCell>("ItemTypeHeading").transform;
                 TCell cell = Prefab.Asset<TCell>(cellName, c =>

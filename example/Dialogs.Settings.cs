@@ -102,6 +102,9 @@ namespace MisaTix.Example
 
             RelationSwitches(window);
             SwitchParts(window);
+            foreach (GameObject section in new[] { eventLog.unitFiltersRoot, eventLog.attackFiltersRoot, eventLog.chatFiltersRoot,
+                         eventLog.miscFiltersRoot, social.unitFiltersRoot, social.attackFiltersRoot, social.chatFiltersRoot, social.miscFiltersRoot })
+                section.SetActive(false);
             foreach (Transform page in pages)
                 page.gameObject.SetActive(false);
         }
@@ -185,6 +188,7 @@ namespace MisaTix.Example
                 o.activate = new List<GameObject> { shows };
             });
             option.gameObject.AddComponent<BoxCollider>();
+            option.gameObject.AddComponent<UILabel>().text = name;
         }
 
         /// <summary>A toggle of a page's own tab strip; a click on it also runs show, when given.</summary>
@@ -265,6 +269,7 @@ namespace MisaTix.Example
                 cell.dataBinding = cell.GetComponent<StringFilterDataBinding>();
                 cell.contentView = Empty(cell.transform, "contentView").gameObject;
                 cell.stringInput = Empty(cell.contentView.transform, "stringInput").gameObject.AddComponent<UIInput>();
+                cell.dataBinding.stringValue = cell.stringInput;
                 cell.activateOnGotFocus = new List<GameObject> { Button(cell.contentView.transform, "DeleteButton", cell.Delete) };
             }).gameObject;
         }

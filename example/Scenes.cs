@@ -36,12 +36,17 @@ namespace MisaTix.Example
                 WebFile("serverinfo", "server_info.txt"),
                 WebFile("serverip", Host.serverAddressFile),
             };
-            web.definedUriLocations = new UriLocationDictionary { { "portraitResources", Url("portraits") + "/{0}/{1}.png" } };
+            web.definedUriLocations = new UriLocationDictionary
+            {
+                { "portraitResources", Url("portraits") + "/{0}/{1}.png" },
+                { "playerLeaderboard", "https://game.example/leaderboard.html?name={0}&server={1}" },
+                { "playerReport", "https://game.example/report.html?name={0}&text={1}" },
+            };
 
             Prefab.Live<PortraitManager>("PortraitManager");
             Prefab.Live<UIScaleManager>("UIScaleManager");
             Prefab.Live<MisaTix.Unity.SettingsUI.UserInterfaceScaler>("UserInterfaceScaler", null, s => { s.alias = "ui"; s.min = 0.5f; s.max = 1.5f; });
-            Prefab.Live<KeyboardMapController>("KeyboardMapController");
+            Prefab.Live<KeyboardMapController>("KeyboardMapController", null, k => k.mapZoomDelta = 1f);
             Prefab.Live<KeyBindingManager>("KeyBindingManager");
             Prefab.Live<AdManager>("AdManager");
             Prefab.Live<GameAudio>("GameAudio");
@@ -55,7 +60,7 @@ namespace MisaTix.Example
             dialogs.dialogPrefabs = Dialogs.Prefabs();
             dialogs.gameObject.AddComponent<SBUIRoot>().managedScale = true;
 
-            Prefab.Live<SectorMap>("SectorMap", null, m =>
+            SectorMap map = Prefab.Live<SectorMap>("SectorMap", null, m =>
             {
                 m.controller = m.GetComponent<SectorMapController>();
                 m.controller.map = m;
@@ -83,26 +88,26 @@ namespace MisaTix.Example
                     Product("tibunity.bd100", "100 BlackDollars"), Product("tibunity.bd500", "500 BlackDollars") };
             });
 
-            // Music: MasterAudio (ui and sfx buses, passive and aggressive playlists) and the AudioManager driving it;
-            // both stay across scene loads, as the boot scene's singletons do.
+            // Music: MasterAudio (kept across scene loads; ui and sfx buses, passive and aggressive playlists) with the
+            // AudioManager driving it.
             GameObject audio = new GameObject("MasterAudio");
             DarkTonic.MasterAudio.MasterAudio master = audio.AddComponent<DarkTonic.MasterAudio.MasterAudio>();
+            master.persistBetweenScenes = true;
             master.groupBuses.Add(new DarkTonic.MasterAudio.GroupBus { busName = "ui" });
             master.groupBuses.Add(new DarkTonic.MasterAudio.GroupBus { busName = "sfx" });
             master.musicPlaylists.Add(new DarkTonic.MasterAudio.MasterAudio.Playlist { playlistName = "passive" });
             master.musicPlaylists.Add(new DarkTonic.MasterAudio.MasterAudio.Playlist { playlistName = "aggressive" });
-            audio.AddComponent<DarkTonic.MasterAudio.PlaylistController>();
-            UnityEngine.Object.DontDestroyOnLoad(audio);
-            UnityEngine.Object.DontDestroyOnLoad(Prefab.Live<AudioManager>("AudioManager", null, a =>
+            audio.AddComponent<DarkTonic.MasterAudio.PlaylistController>().startPlaylistName = "passive";
+            Prefab.Live<AudioManager>("AudioManager", audio.transform, a =>
             {
                 a.passivePlaylistName = "passive";
                 a.agressivePlaylistName = "aggressive";
                 a.hostileTerritoryDelay = 30f;
-            }).gameObject);
+            });
 
-            // The space background: a camera with a rotating skybox, or a solid colour; rift variants. Kept across
-            // scene loads with the map it backs.
-            UnityEngine.Object.DontDestroyOnLoad(Prefab.Live<SkyboxManager>("SkyboxManager", null, s =>
+            // The space background behind the map (kept across scene loads with it): a camera with a rotating skybox,
+            // or a solid colour; rift variants.
+            Prefab.Live<SkyboxManager>("SkyboxManager", map.transform, s =>
             {
                 GameObject cam = new GameObject("SkyboxCamera");
                 cam.transform.parent = s.transform;
@@ -117,7 +122,7 @@ namespace MisaTix.Example
                 s.normalTexture = new Texture2D(1024, 1024);
                 s.riftTexture = new Texture2D(1024, 1024);
                 s.backgroundColor = new Color(0.02f, 0.02f, 0.08f, 1f);
-            }).gameObject);
+            });
         }
 
         private static ProductInfo Product(string id, string name)

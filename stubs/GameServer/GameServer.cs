@@ -36,6 +36,7 @@ namespace MisaTix.Server
         private const short OtherCorpId = 1;
         private const int AttackDamage = 250;
         private const int AttackCooldownMS = 2000;
+        private const int EngagementMS = 300000;
         private const int RepairCooldownMS = 10000;
         private const int EarthJumpCooldownMS = 30000;
         private const int FullRepairCost = 10;
@@ -461,13 +462,19 @@ namespace MisaTix.Server
                     links |= 1 << i;
                 }
             }
+            // North-east of home, pirates are engaged: the sector carries the time left.
+            bool engaged = x == HomeX + 1 && y == HomeY - 1;
             ByteBuffer sector = new ByteBuffer();
             sector.Write(x);
             sector.Write(y);
             sector.Write((sbyte)links);
-            sector.Write((sbyte)0);
+            sector.Write((sbyte)(engaged ? SectorStatus.PirateEngaged : SectorStatus.Normal));
             // A starport with an asteroid is sent as 100 + the asteroid's class.
             sector.Write(home ? (sbyte)(100 + (int)AsteroidClass.Fe) : sbyte.MinValue);
+            if (engaged)
+            {
+                sector.Write(EngagementMS);
+            }
             sector.Write((sbyte)0);
             session.Send(Opcode.UpdateSector, sector);
             ByteBuffer details = new ByteBuffer();

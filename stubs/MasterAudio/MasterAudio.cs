@@ -20,11 +20,20 @@ namespace DarkTonic.MasterAudio
         public float playlistMasterVolume = 1f;
         public bool playlistsMuted;
 
+        /// <summary>
+        /// Inspector option: the object (and what hangs under it) survives scene loads.
+        /// </summary>
+        public bool persistBetweenScenes;
+
         private static MasterAudio _instance;
 
         private void Awake()
         {
             _instance = this;
+            if (persistBetweenScenes)
+            {
+                DontDestroyOnLoad(gameObject);
+            }
         }
 
         public static bool SoundsReady

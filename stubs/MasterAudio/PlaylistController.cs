@@ -13,10 +13,23 @@ namespace DarkTonic.MasterAudio
 
         internal static PlaylistController current;
 
+        /// <summary>
+        /// Inspector option: the playlist started when the scene starts; none when empty.
+        /// </summary>
+        public string startPlaylistName;
+
         private void Awake()
         {
             current = this;
             ControllerIsReady = true;
+        }
+
+        private void Start()
+        {
+            if (!string.IsNullOrEmpty(startPlaylistName))
+            {
+                StartPlaylist(startPlaylistName);
+            }
         }
 
         public bool ControllerIsReady { get; private set; }

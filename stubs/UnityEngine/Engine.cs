@@ -125,7 +125,7 @@ namespace UnityEngine
                 List<MonoBehaviour> toStart = Running(mb => !mb.started);
                 if (toStart.Count == 0) break;
                 foreach (MonoBehaviour mb in toStart)
-                    if (!mb.started && IsRunning(mb)) { mb.started = true; Messages.Call(mb, "Start"); }
+                    if (!mb.started && IsRunning(mb)) { mb.started = true; if (Messages.Call(mb, "Start") is System.Collections.IEnumerator e) mb.StartCoroutine(e); }
             }
             foreach (MonoBehaviour mb in Running(mb => mb.started))
                 if (IsRunning(mb)) Messages.Call(mb, "Update");

@@ -33,11 +33,11 @@ namespace UnityEngine
             return found;
         }
 
-        // Sends a lifecycle message (no parameter) to one behaviour.
-        internal static void Call(MonoBehaviour mb, string name)
+        // Sends a lifecycle message (no parameter) to one behaviour; returns what it returns (a coroutine Start's enumerator).
+        internal static object Call(MonoBehaviour mb, string name)
         {
             MethodInfo m = Find(mb.GetType(), name, false);
-            if (m != null) Invoke(mb, m, null);
+            return m != null ? Invoke(mb, m, null) : null;
         }
 
         internal static object Invoke(Object target, MethodInfo m, object[] args)

@@ -63,10 +63,14 @@ namespace Spellbook.Unity.SBUI
             if (!isPressed && isEnabled && toggle.value) SetState(SBUIButtonComponent.State.Pressed);
         }
 
+        /// <summary>The click selects, then onClick runs with UIToggle.current set to this tab's toggle.</summary>
         protected override void OnClick()
         {
             if (isEnabled) toggle.ApplyClick();
+            UIToggle previous = UIToggle.current;
+            UIToggle.current = toggle;
             base.OnClick();
+            UIToggle.current = previous;
         }
     }
 }

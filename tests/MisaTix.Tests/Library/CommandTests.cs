@@ -202,7 +202,7 @@ namespace MisaTix.Tests
             StringBuilder sb = new StringBuilder();
             g.Last<ChatEventArgs>().AppendText(sb);
             Assert.Equal("To Me: hi", sb.ToString());
-            Assert.Equal(new[] { "Cy", "Bob", "Cy" }, new[] { g.State.GetNextReply(), g.State.GetNextReply(), g.State.GetNextReply() });
+            Assert.Equal(new[] { "/Cy ", "/Bob ", "/Cy " }, new[] { g.State.GetNextReply(), g.State.GetNextReply(), g.State.GetNextReply() });
 
             g.Run(Opcode.PopupMessage, b => { b.Write("Bad password"); b.Write(false); });
             PopupWindowEventArgs popup = g.Last<PopupWindowEventArgs>();

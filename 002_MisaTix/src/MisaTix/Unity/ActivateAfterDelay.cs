@@ -73,7 +73,9 @@ namespace MisaTix.Unity
 
 		private void Update()
 		{
-			if(Time.frameCount <= _enableFrame)
+			// Mended: the frame test read "Time.frameCount <= _enableFrame", which showed the targets at
+			// once; _enableFrame is 0 until frame mode sets it.
+			if(_enableFrame > 0 && Time.frameCount >= _enableFrame)
 			{
 				for (var i = 0; i < targets.Length; i++)
 				{

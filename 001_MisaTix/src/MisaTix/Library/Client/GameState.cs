@@ -111,7 +111,8 @@ namespace MisaTix.Library.Client
         }
 
         /// <summary>
-        /// Steps through the recent private-message senders, newest first, then wraps; null if none.
+        /// Steps through the recent private-message senders, newest first, then wraps, as the chat input's
+        /// private-message prefix ("/name "); null if none.
         /// </summary>
         public string GetNextReply()
         {
@@ -121,7 +122,7 @@ namespace MisaTix.Library.Client
             }
             string name = _replies[_nextReply % _replies.Count];
             _nextReply = (_nextReply + 1) % _replies.Count;
-            return name;
+            return "/" + name + " ";
         }
 
         /// <summary>
