@@ -26,6 +26,19 @@ namespace MisaTix.Example
             "defensePlatform", "garrison", "intradictor", "mines", "npc", "planet", "starPort",
         };
 
+        /// <summary>
+        /// The UI scale the scale dialogs edit, beside the persistent UIScaleManager (call while its object is
+        /// inactive, so the alias is set when it registers).
+        /// </summary>
+        public static void UserInterfaceScaler(GameObject go)
+        {
+            UserInterfaceScaler scaler = go.AddComponent<UserInterfaceScaler>();
+            scaler.alias = "UserInterface";
+            scaler.dialogTitle = "UI Scale";
+            scaler.min = 0.5f;
+            scaler.max = 1.5f;
+        }
+
         private static void SetupSystemDialog(SystemDialog dialog)
         {
             Button(dialog.transform, "SettingsButton", dialog.ShowSettingsWindow);
@@ -111,8 +124,8 @@ namespace MisaTix.Example
 
         private static void SetupUnifiedScaleDialog(UnifiedScaleDialog dialog)
         {
-            dialog.uiScalerAlias = "ui";
-            dialog.entityListScalerAlias = "entityList";
+            dialog.uiScalerAlias = "UserInterface";
+            dialog.entityListScalerAlias = "EntityList";
             dialog.minChatFontSize = 10;
             dialog.maxChatFontSize = 30;
             dialog.defaultChatFontSize = 20;

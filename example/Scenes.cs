@@ -44,8 +44,7 @@ namespace MisaTix.Example
             };
 
             Prefab.Live<PortraitManager>("PortraitManager");
-            Prefab.Live<UIScaleManager>("UIScaleManager");
-            Prefab.Live<MisaTix.Unity.SettingsUI.UserInterfaceScaler>("UserInterfaceScaler", null, s => { s.alias = "ui"; s.min = 0.5f; s.max = 1.5f; });
+            Prefab.Live<UIScaleManager>("UIScaleManager", null, m => Dialogs.UserInterfaceScaler(m.gameObject));
             Prefab.Live<KeyboardMapController>("KeyboardMapController", null, k => k.mapZoomDelta = 1f);
             Prefab.Live<KeyBindingManager>("KeyBindingManager");
             Prefab.Live<AdManager>("AdManager");

@@ -1,33 +1,8 @@
-using System;
-using System.IO;
-using MisaTix.Library.Client;
-using UnityEngine;
+using MisaTix.Unity;
 
 /// <summary>
-/// Opens the purchase history file under Application.persistentDataPath.
+/// Opens the purchase history file: like the settings files, under Application.persistentDataPath.
 /// </summary>
-public class PurchaseHistoryFileManager : IFileManager
+public class PurchaseHistoryFileManager : SettingsFileManager
 {
-    public string dataPath { get; private set; }
-
-    public PurchaseHistoryFileManager()
-    {
-        dataPath = Application.persistentDataPath;
-    }
-
-    /// <summary>
-    /// Null when the file cannot be opened, a missing file with FileMode.Open included. The caller
-    /// disposes the stream.
-    /// </summary>
-    public FileStream Get(string fileName, FileMode mode)
-    {
-        try
-        {
-            return new FileStream(Path.Combine(dataPath, fileName), mode);
-        }
-        catch (Exception)
-        {
-            return null;
-        }
-    }
 }

@@ -75,9 +75,7 @@ namespace MisaTix.Tests
         public void LoggingOffEndsTheSessionAndExitQuits()
         {
             TestHost.LoginToMain();
-            GameObject logoff = new GameObject("Logoff");
-            logoff.AddComponent<TibProxyDisconnect>();
-            TestHost.Run("click Logoff", "frames 3");
+            TestHost.Run("click UIRoot/LogoffButton", "frames 3");
             Assert.False(TibProxy.gameState.IsLoggedIn);
             Assert.Null(TibProxy.gameState.MyShip);
 
