@@ -1,4 +1,3 @@
-using System.Reflection;
 using MisaTix.Library;
 using PathologicalGames;
 using Spellbook.Unity.SBUI;
@@ -22,6 +21,7 @@ namespace MisaTix.Example
             dialog.button_2_1 = OverlayButton(dialog.buttonGrid2, "button_2_1");
             dialog.button_2_2 = OverlayButton(dialog.buttonGrid2, "button_2_2");
             dialog.button_2_3 = OverlayButton(dialog.buttonGrid2, "button_2_3");
+            ItemButton(dialog, "leaderboardButton", dialog.ShowLeaderboardPage);
             ItemButton(dialog, "closeButton", dialog.Hide);
         }
 

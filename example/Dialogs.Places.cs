@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
-using PathologicalGames;
 using MisaTix.Unity.UI;
+using PathologicalGames;
 using Spellbook.Unity.SBUI;
 using UnityEngine;
 
@@ -103,7 +103,7 @@ namespace MisaTix.Example
             LoginScene.Button(dialog.transform, "filterButton", dialog.ShowFilterView);
             LoginScene.Button(dialog.transform, "closeButton", dialog.Hide);
 
-            dialog.itemListingView = Part<AuctionHouseItemListingView>(dialog, "itemListingView", v =>
+            AuctionHouseItemListingView listing = Part<AuctionHouseItemListingView>(dialog, "itemListingView", v =>
             {
                 v.scrollView = Part<AuctionHouseItemListingScrollView>(v, "scrollView", s =>
                 {
@@ -113,11 +113,12 @@ namespace MisaTix.Example
                 });
                 v.prefAuctionItemCell = Prefab.Asset<AuctionHouseItemCell>("AuctionItemCell", c =>
                 {
-                    c.GetComponent<UIWidget>().width = 600;
+                    c.width = 600;
                     c.minHeight = 150;
                 }).transform;
             });
-            AuctionHouseItemCell cell = dialog.itemListingView.GetComponent<AuctionHouseItemListingView>().prefAuctionItemCell.GetComponent<AuctionHouseItemCell>();
+            dialog.itemListingView = listing;
+            AuctionHouseItemCell cell = listing.prefAuctionItemCell.GetComponent<AuctionHouseItemCell>();
             foreach (UILabel label in new[] { cell.title, cell.subTitle, cell.description, cell.itemPros, cell.itemCons, cell.auctionDetails })
                 label.width = 580;
             Clickable(cell.cancel.gameObject, cell.OnCancelAuction);
@@ -203,8 +204,11 @@ namespace MisaTix.Example
         /// <summary>An SBUIButton (or a plain child) that runs the callback when clicked.</summary>
         private static void Clickable(GameObject go, EventDelegate.Callback onClick)
         {
-            go.AddComponent<BoxCollider>();
-            SBUIButton button = go.GetComponent<SBUIButton>() ?? go.AddComponent<SBUIButton>();
+            if (go.GetComponent<BoxCollider>() == null)
+                go.AddComponent<BoxCollider>();
+            SBUIButton button = go.GetComponent<SBUIButton>();
+            if (button == null)
+                button = go.AddComponent<SBUIButton>();
             EventDelegate.Add(button.onClick, onClick);
         }
 
