@@ -36,7 +36,6 @@ public class ChatHelpOverlay : MonoBehaviour
         // The file is requested again until it returns non-empty text.
         while (!_contentIsSet)
         {
-            // Mended: loaded "chatCommands" whatever webfileKey named.
             var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile(webfileKey);
             yield return request;
 

@@ -33,7 +33,7 @@ public class ChatScrollView : PooledScrollViewBase<ChatParagraphCellInfo>
             chatParagraphCell.fontSize = _paragraphFontSize;
         }
         // Font sizes are applied even when there is no data yet; only the re-measuring needs data.
-        // Mended: an empty channel's values stay null until its first paragraph, which threw here.
+        // An empty channel's values stay null until its first paragraph.
         if (data == null || data.values == null)
             return;
 
@@ -65,8 +65,7 @@ public class ChatScrollView : PooledScrollViewBase<ChatParagraphCellInfo>
 
 	protected override void UpdateCellPositions()
 	{
-		// Mended: the base returns on null values (an empty channel); this override threw there,
-		// which ended the view's reposition coroutine.
+		// Like the base: an empty channel has no values yet.
 		if (data.values == null) return;
 		var pos = Vector3.zero;
 		var corners = panel.localCorners;

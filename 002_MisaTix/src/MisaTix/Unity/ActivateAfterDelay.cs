@@ -73,8 +73,7 @@ namespace MisaTix.Unity
 
 		private void Update()
 		{
-			// Mended: the frame test read "Time.frameCount <= _enableFrame", which showed the targets at
-			// once; _enableFrame is 0 until frame mode sets it.
+			// _enableFrame stays 0 unless frame mode sets it.
 			if(_enableFrame > 0 && Time.frameCount >= _enableFrame)
 			{
 				for (var i = 0; i < targets.Length; i++)

@@ -57,7 +57,7 @@ namespace MisaTix.Unity
 
         protected override void OnUnRegisterEventHandlers() { }
 
-        // Slip: an empty Awake here hid DialogBase.Awake, so the dialog never registered with DialogManager.
+        // DialogBase.Awake registers the dialog with DialogManager.
         void Awake() { base.Awake(); }
 
         void Start() { }
