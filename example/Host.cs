@@ -46,6 +46,14 @@ namespace MisaTix.Example
         public static string Execute(string line)
         {
             string[] parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            // A clicked path is the rest of the line, a held one all but the seconds: names may hold spaces.
+            if (parts.Length == 3 && parts[0] == "click")
+                parts = new[] { parts[0], parts[1] + " " + parts[2] };
+            else if (parts.Length == 3 && parts[0] == "hold")
+            {
+                int cut = line.Trim().LastIndexOf(' ');
+                parts = new[] { parts[0], line.Trim().Substring(5, cut - 5).Trim(), line.Trim().Substring(cut + 1) };
+            }
             if (parts.Length == 0 || parts[0].StartsWith("#"))
                 return "";
             switch (parts[0])
