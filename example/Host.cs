@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using MisaTix.Server;
+using MisaTix.Unity;
 using UnityEngine;
 
 namespace MisaTix.Example
@@ -23,15 +24,48 @@ namespace MisaTix.Example
         public static GameServer server;
 
         /// <summary>
-        /// Starts the game server stand-in on a free loopback port, then the program as Unity would: the boot
-        /// scene (build index 0) loads, frames run.
+        /// The game's input axes as Unity's Input Manager settings bind them: the axis, its positive key and its
+        /// negative key (None: no key).
         /// </summary>
-        public static void Start(string dataPath)
+        private static readonly (string axis, KeyCode positive, KeyCode negative)[] Axes =
+        {
+            ("North", KeyCode.Keypad8, KeyCode.None),
+            ("Northeast", KeyCode.Keypad9, KeyCode.None),
+            ("East", KeyCode.Keypad6, KeyCode.None),
+            ("Southeast", KeyCode.Keypad3, KeyCode.None),
+            ("South", KeyCode.Keypad2, KeyCode.None),
+            ("Southwest", KeyCode.Keypad1, KeyCode.None),
+            ("West", KeyCode.Keypad4, KeyCode.None),
+            ("Northwest", KeyCode.Keypad7, KeyCode.None),
+            ("Jump", KeyCode.Space, KeyCode.None),
+            ("MapZoom", KeyCode.KeypadPlus, KeyCode.KeypadMinus),
+            ("Earth Jump", KeyCode.E, KeyCode.None),
+            ("Rift Jump", KeyCode.T, KeyCode.None),
+            ("Corp Jump", KeyCode.C, KeyCode.None),
+            ("BlackDollar Repair", KeyCode.R, KeyCode.None),
+            ("Metal Repair", KeyCode.M, KeyCode.None),
+            ("Starport Repair", KeyCode.P, KeyCode.None),
+            ("BlackDollar Menu", KeyCode.B, KeyCode.None),
+            ("Universe Quick View", KeyCode.U, KeyCode.None),
+        };
+
+        /// <summary>
+        /// Starts the game server stand-in on a free loopback port, then the program as Unity would: the boot
+        /// scene (build index 0) loads, frames run. With privateServer, TibProxy's private-server settings point
+        /// at the stand-in first, as its inspector would set them.
+        /// </summary>
+        public static void Start(string dataPath, bool privateServer = false)
         {
             EngineHost.Reset();
             server?.Stop();
             server = new GameServer();
             server.Start(0);
+            if (privateServer)
+            {
+                TibProxy.UsePrivateServer = true;
+                TibProxy.PrivateServerIP = "127.0.0.1";
+                TibProxy.PrivateServerPort = server.Port;
+            }
             EngineHost.persistentDataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             webFolder = Path.Combine(AppContext.BaseDirectory, "web");
@@ -62,10 +96,32 @@ namespace MisaTix.Example
                     EngineHost.Frames(int.Parse(parts[1]));
                     return "";
                 case "key":
-                    KeyCode key = Enum.Parse<KeyCode>(parts[1]);
-                    EngineHost.SetKeyDown(key);
-                    UICamera.SimulateKey(key);
+                    return Key(Enum.Parse<KeyCode>(parts[1]));
+                case "tap":
+                    float[] at = Numbers(line);
+                    EngineHost.SetTouches(Finger(at[0], at[1], TouchPhase.Began));
                     EngineHost.Frames(1);
+                    EngineHost.SetTouches(Finger(at[0], at[1], TouchPhase.Ended));
+                    EngineHost.Frames(1);
+                    EngineHost.SetTouches();
+                    return "";
+                case "drag":
+                    float[] d = Numbers(line);
+                    EngineHost.SetTouches(Finger(d[0], d[1], TouchPhase.Began));
+                    EngineHost.Frames(1);
+                    for (int i = 1; i <= 10; i++)
+                    {
+                        EngineHost.SetTouches(Finger(d[0] + (d[2] - d[0]) * i / 10f, d[1] + (d[3] - d[1]) * i / 10f, TouchPhase.Moved));
+                        EngineHost.Frames(1);
+                    }
+                    EngineHost.SetTouches(Finger(d[2], d[3], TouchPhase.Ended));
+                    EngineHost.Frames(1);
+                    EngineHost.SetTouches();
+                    return "";
+                case "scroll":
+                    EngineHost.SetAxis("Mouse ScrollWheel", Numbers(line)[0]);
+                    EngineHost.Frames(1);
+                    EngineHost.SetAxis("Mouse ScrollWheel", 0f);
                     return "";
                 case "screen":
                     return Screen();
@@ -75,6 +131,45 @@ namespace MisaTix.Example
                 default:
                     return Input(parts);
             }
+        }
+
+        /// <summary>
+        /// The key goes down for a frame, and the UI kit sends it to the selected object; an axis bound to it is
+        /// pressed for that frame and released in the next, where the game acts on its release.
+        /// </summary>
+        private static string Key(KeyCode key)
+        {
+            EngineHost.SetKeyDown(key);
+            UICamera.SimulateKey(key);
+            List<string> pressed = new List<string>();
+            foreach ((string axis, KeyCode positive, KeyCode negative) in Axes)
+            {
+                if (key == positive || key == negative)
+                {
+                    EngineHost.SetAxis(axis, key == positive ? 1f : -1f);
+                    pressed.Add(axis);
+                }
+            }
+            EngineHost.Frames(1);
+            if (pressed.Count == 0)
+                return "";
+            foreach (string axis in pressed)
+                EngineHost.SetAxis(axis, 0f);
+            EngineHost.Frames(1);
+            return "";
+        }
+
+        /// <summary>The numbers after a command's name.</summary>
+        private static float[] Numbers(string line)
+        {
+            return line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1)
+                .Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        /// <summary>The one finger at screen pixel (x, y), in that phase.</summary>
+        private static Touch Finger(float x, float y, TouchPhase phase)
+        {
+            return new Touch { fingerId = 0, position = new Vector2(x, y), phase = phase };
         }
 
         /// <summary>click, hold and type: input delivered to a widget the way the UI kit does.</summary>

@@ -68,6 +68,8 @@ namespace MisaTix.Example
                 cam.transform.position = new Vector3(0, 0, -10);
                 m.controller.mapCamera = cam.AddComponent<Camera>();
                 m.controller.mapCamera.orthographic = true;
+                // The spring moves the camera to the map's depth (z 0): a near plane behind it keeps the map in view.
+                m.controller.mapCamera.nearClipPlane = -10f;
                 m.tileAtlas = MapAtlas();
                 m.tileSize = 0.5f;
                 m.spriteSize = 64;

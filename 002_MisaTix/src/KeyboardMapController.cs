@@ -419,11 +419,12 @@ public class KeyboardMapController : PreInstantiatedSingleton<KeyboardMapControl
 		{
 			if (value != _isPressedBlackDollarMenu)
 			{
+				// Stored first: the dialog disables this controller, whose OnDisable sets this again.
+				_isPressedBlackDollarMenu = value;
 				if (!value)
 				{
 					DialogManager.ShowDialog<BlackDollarPurchasesDialog>(false);
 				}
-				_isPressedBlackDollarMenu = value;
 			}
 		}
 	}

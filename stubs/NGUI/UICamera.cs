@@ -1,6 +1,6 @@
 // Stand-in for NGUI: UICamera, the UI event system. The host delivers input through the Simulate* methods;
 // events reach objects as NGUI sends them: SendMessage (OnHover, OnPress, OnSelect, OnClick, OnDoubleClick, OnKey, OnInput,
-// and OnTooltip once the pointer has rested on the hovered object for tooltipDelay).
+// OnScroll for the mouse wheel, and OnTooltip once the pointer has rested on the hovered object for tooltipDelay).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -213,10 +213,21 @@ public class UICamera : MonoBehaviour
         Notify(go, "OnTooltip", false);
     }
 
-    /// <summary>The first UI camera sends OnTooltip(true) to the hovered object once it has rested there for tooltipDelay.</summary>
+    /// <summary>
+    /// The first UI camera sends the mouse wheel (the "Mouse ScrollWheel" axis) as OnScroll(delta) to the fall-through
+    /// object (with no hit test, the pointer is over no widget), and OnTooltip(true) to the hovered object once it has
+    /// rested there for tooltipDelay.
+    /// </summary>
     void Update()
     {
         if (list.size == 0 || list.buffer[0] != this) return;
+        float scroll = Input.GetAxis("Mouse ScrollWheel");
+        if (scroll != 0f && fallThrough != null)
+        {
+            BeginEvent(null);
+            Notify(fallThrough, "OnScroll", scroll);
+            EndEvent();
+        }
         if (mHover != null && mTooltip == null && mTooltipTime > 0f && activeTouches.Count == 0 && RealTime.time >= mTooltipTime)
         {
             mTooltip = mHover;

@@ -278,7 +278,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J20_KeysZoomRepairStepTheShipAndOpenChat()
+        public void J20_KeysZoomRepairStepTheShipAndOpenMenuAndChat()
         {
             TestHost.LoginToMain();
             TestHost.Run("frames 30");
@@ -296,6 +296,10 @@ namespace MisaTix.Tests
 
             Axis("East", 1f);
             TestHost.Until(() => MyLoc.X == 11 && MyLoc.Y == 10);
+
+            Axis("BlackDollar Menu", 1f);
+            Assert.True(DialogManager.GetDialog<BlackDollarPurchasesDialog>().gameObject.activeSelf);
+            DialogManager.CloseAllDialogs();
 
             TestHost.Run("key Return", "frames 3");
             Assert.True(DialogManager.GetDialog<ChatDialog>().gameObject.activeSelf);
