@@ -24,7 +24,6 @@ namespace MisaTix.Example
             EventDelegate.Add(dialog.chatInput.onSubmit, dialog.OnInputSubmit);
 
             ChatHelpOverlay help = Prefab.Child<ChatHelpOverlay>(dialog, "chatHelpRoot");
-            help.webfileKey = "chatCommands";
             help.defaultMessage = "Loading chat commands...";
             dialog.chatHelpRoot = help.gameObject;
 

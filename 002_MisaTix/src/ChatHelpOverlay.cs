@@ -36,7 +36,7 @@ public class ChatHelpOverlay : MonoBehaviour
         // The file is requested again until it returns non-empty text.
         while (!_contentIsSet)
         {
-            var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile(webfileKey);
+            var request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile("chatCommands");
             yield return request;
 
             if (!string.IsNullOrEmpty(request.fileText))

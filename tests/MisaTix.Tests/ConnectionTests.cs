@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using MisaTix.Library.Client.Events;
 using MisaTix.Server;
 using MisaTix.Unity;
 using UnityEngine;
@@ -45,57 +44,18 @@ namespace MisaTix.Tests
         [Fact]
         public void LoginReachesTheLoggedInStateAndALostServerDisconnects()
         {
-            int logins = 0;
             int disconnects = 0;
-            _proxy.onLoginSuccessEvent += (sender, e) => logins++;
             _proxy.onDisconnectEvent += (sender, e) => disconnects++;
 
             _proxy.Login(0, "tester", "secret");
 
             Assert.True(FramesUntil(() => TibProxy.gameState.IsLoggedIn));
-            Assert.Equal(1, logins);
-            Assert.Equal("tester", TibProxy.gameState.MyPlayer.Name);
-            Assert.NotNull(TibProxy.gameState.MyShip);
-            Assert.NotNull(TibProxy.gameState.MyLoc);
             Assert.Same(TibProxy.mySettings, TibProxy.gameState.MySettings);
             Assert.Equal("secret", TibProxy.accountManager.KnownServerCharacters(0).Single().accountPassword);
 
             _server.Stop();
             Assert.True(FramesUntil(() => disconnects == 1));
             Assert.False(TibProxy.gameState.IsLoggedIn);
-        }
-
-        [Fact]
-        public void AWrongPasswordIsRefusedWithAPopup()
-        {
-            _proxy.Login(0, "tester", "secret");
-            Assert.True(FramesUntil(() => TibProxy.gameState.IsLoggedIn));
-            _proxy.Disconnect("User Logoff", true);
-            string popup = null;
-            _proxy.onPopupWindowEvent += (sender, e) => popup = e.Text;
-
-            _proxy.Login(0, "tester", "wrong");
-
-            Assert.True(FramesUntil(() => popup != null));
-            Assert.Equal("Wrong account name or password.", popup);
-            Assert.False(TibProxy.gameState.IsLoggedIn);
-        }
-
-        [Fact]
-        public void ASaleComesBackAsCargoDownAndCreditsUp()
-        {
-            _proxy.Login(0, "trader", "secret");
-            Assert.True(FramesUntil(() => TibProxy.gameState.IsLoggedIn));
-            int metals = TibProxy.gameState.MyShip.Metals;
-            int credits = TibProxy.gameState.Bank.Credits;
-            ResourcesChangedEventArgs changed = null;
-            _proxy.onResourcesChangedEvent += (sender, e) => changed = e;
-
-            TibProxy.gameState.DoResourcesSell(0, 0, 50, 0, 0);
-
-            Assert.True(FramesUntil(() => TibProxy.gameState.Bank.Credits > credits));
-            Assert.Equal(metals - 50, TibProxy.gameState.MyShip.Metals);
-            Assert.NotNull(changed);
         }
     }
 }

@@ -10,7 +10,6 @@ using Xunit;
 
 namespace MisaTix.Tests
 {
-    /// <summary>The ship overlay (J24) and the item jobs it leads to (J25, J27-J30).</summary>
     public class ItemJobTests
     {
         private const string Overlay = "DialogManager/ActionOverlayDialog/";
@@ -50,7 +49,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J24_TappingTheOwnShipShowsItsLevelCargoAndOwnActions()
+        public void TappingTheOwnShipShowsItsLevelCargoAndOwnActions()
         {
             string screen = OpenOverlay();
             Assert.Contains(Overlay + "title  [text=\"pilot\"]", screen);
@@ -68,7 +67,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J24_AnotherPlayersShipShowsItsOwnerWithoutTheOwnShipsActions()
+        public void AnotherPlayersShipShowsItsOwnerWithoutTheOwnShipsActions()
         {
             OpenOverlay();
             TestHost.Run("click " + Overlay + "closeButton");
@@ -79,7 +78,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J25_InventoryRowsOfferTheirActionsAndAnItemGoesToTheBank()
+        public void InventoryRowsOfferTheirActionsAndAnItemGoesToTheBank()
         {
             string screen = OpenInventory();
             Assert.Contains(Items + "titleLabel  [text=\"pilot's OTIS\"]", screen);
@@ -104,7 +103,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J25_EquippedRowsOnlyUnequipAndTheUnequippedItemReturnsToTheInventory()
+        public void EquippedRowsOnlyUnequipAndTheUnequippedItemReturnsToTheInventory()
         {
             OpenInventory();
             string screen = TestHost.Run("click " + Items + "equippedFilterToggle", "frames 3", "screen");
@@ -120,7 +119,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J27_TheDetailsPopupRebuildsTheItemAtTheChosenRarityAndRank()
+        public void TheDetailsPopupRebuildsTheItemAtTheChosenRarityAndRank()
         {
             TestHost.LoginToMain();
             EquipmentItem weapon = TibProxy.gameState.MyShip.Inventory.First(i => i.Type == ItemType.Weapon);
@@ -137,7 +136,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J28_UpgradePreviewsTheEngineeringWithItsCostAndTheServerRefusesItUnpaid()
+        public void UpgradePreviewsTheEngineeringWithItsCostAndTheServerRefusesItUnpaid()
         {
             string screen = OpenInventory();
             string harvester = Owner(screen, "title", "LCD V1");
@@ -156,7 +155,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J28_AnItemPickedFromTheTypeListingIsDeconstructed()
+        public void AnItemPickedFromTheTypeListingIsDeconstructed()
         {
             string screen = OpenInventory();
             string harvester = Owner(screen, "title", "LCD V1");
@@ -180,7 +179,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J29_TheCallerGetsThePickedItemOrNullOnCancel()
+        public void TheCallerGetsThePickedItemOrNullOnCancel()
         {
             TestHost.LoginToMain();
             EquipmentItem bound = WeaponCache.Get((WeaponClass)2, 3, ItemRarity.RARE, 100, true, false);
@@ -208,7 +207,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J30_MarkedCargoIsJettisoned()
+        public void MarkedCargoIsJettisoned()
         {
             OpenOverlay();
             string screen = TestHost.Run("click " + Overlay + "buttonGrid2/button_2_3", "frames 2", "screen");

@@ -67,7 +67,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J10_InfoBarShowsCreditsCargoAndHullInItsBand()
+        public void InfoBarShowsCreditsCargoAndHullInItsBand()
         {
             TestHost.LoginToMain();
             string screen = Screen();
@@ -80,7 +80,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J11_EventLogListsGameEventsNewestFirstAndPressRaisesIt()
+        public void EventLogListsGameEventsNewestFirstAndPressRaisesIt()
         {
             TestHost.LoginToMain();
             TibProxy.gameState.DoChat("first line", ChatType.Sector);
@@ -114,7 +114,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J11_AWinSticksOnTopForSixSecondsAndHistoryIsCapped()
+        public void AWinSticksOnTopForSixSecondsAndHistoryIsCapped()
         {
             TestHost.LoginToMain();
             TibProxy.gameState.DoChat("a win", ChatType.Win);
@@ -148,7 +148,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J12_BuyingARepairOrEarthJumpPaysAndShowsTheCooldown()
+        public void BuyingARepairOrEarthJumpPaysAndShowsTheCooldown()
         {
             TestHost.LoginToMain();
             TestHost.Run("click UIRoot/BlackDollarRepairButton");
@@ -169,7 +169,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J13_MetalRepairMendsTheHullForMetals()
+        public void MetalRepairMendsTheHullForMetals()
         {
             TestHost.LoginToMain();
             TestHost.Run("click UIRoot/MetalRepairButton");
@@ -178,7 +178,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J14_CancelButtonsShowWhileATargetExistsAndRecenterSpringsBack()
+        public void CancelButtonsShowWhileATargetExistsAndRecenterSpringsBack()
         {
             TestHost.LoginToMain();
             Assert.Contains("UIRoot/CancelActiveAction/cancelAttackButton  [button (off)]", Screen());
@@ -203,7 +203,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J18_MapDrawsTheKnownSectorsAndWhoIsThere()
+        public void MapDrawsTheKnownSectorsAndWhoIsThere()
         {
             TestHost.LoginToMain();
             TestHost.Run("frames 5");
@@ -218,7 +218,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J19_TapOnASectorSetsTheCourseThere()
+        public void TapOnASectorSetsTheCourseThere()
         {
             TestHost.LoginToMain();
             TestHost.Run("frames 30");
@@ -232,7 +232,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J19_DragPansAndSpringsBackPinchAndWheelZoomWithinLimits()
+        public void DragPansAndSpringsBackPinchAndWheelZoomWithinLimits()
         {
             TestHost.LoginToMain();
             TestHost.Run("frames 30");
@@ -278,7 +278,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J20_KeysZoomRepairStepTheShipAndOpenChat()
+        public void KeysZoomRepairStepTheShipAndOpenChat()
         {
             TestHost.LoginToMain();
             TestHost.Run("frames 30");
@@ -302,7 +302,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J20_JumpKeyPausesAndResumesTheCourse()
+        public void JumpKeyPausesAndResumesTheCourse()
         {
             TestHost.LoginToMain();
             TestHost.Run("frames 30");
@@ -318,7 +318,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J22_GridLinesAreLabelledAndHalfDetailHidesOddOnes()
+        public void GridLinesAreLabelledAndHalfDetailHidesOddOnes()
         {
             TestHost.LoginToMain();
             GridLine row10 = Host.Find("GridLines/Row10").GetComponent<GridLine>();
@@ -338,7 +338,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J23_ColumnsShowTheSectorsCardsAndTapsAct()
+        public void ColumnsShowTheSectorsCardsAndTapsAct()
         {
             TestHost.LoginToMain();
             string screen = Screen();
@@ -361,7 +361,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J56_TapsAndLongPressesRunTheEntitiesActions()
+        public void TapsAndLongPressesRunTheEntitiesActions()
         {
             TestHost.LoginToMain();
             int details = 0;

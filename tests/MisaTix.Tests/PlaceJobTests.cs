@@ -10,10 +10,6 @@ using Xunit;
 
 namespace MisaTix.Tests
 {
-    /// <summary>
-    /// J31-J39: the garrison, planet, starport and auction house dialogs, opened as the game opens them (an
-    /// entity's tap, the overlay's ShowDialog) and driven through their buttons.
-    /// </summary>
     public class PlaceJobTests
     {
         private const string Garrison = "DialogManager/GarrisonDialog/";
@@ -27,7 +23,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J31_GarrisonTapShowsRankAndACardClickResearchesOnce()
+        public void GarrisonTapShowsRankAndACardClickResearchesOnce()
         {
             TestHost.LoginToMain();
             Gs.Local.Garrison.OnClick();
@@ -47,7 +43,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J32_GarrisonBankRowsMoveItemsToTheShipAndBack()
+        public void GarrisonBankRowsMoveItemsToTheShipAndBack()
         {
             TestHost.LoginToMain();
             Gs.Local.Garrison.OnClick();
@@ -63,7 +59,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J33_ResearchButtonsPutCargoAndKeypadBlackDollarsIntoResearch()
+        public void ResearchButtonsPutCargoAndKeypadBlackDollarsIntoResearch()
         {
             TestHost.LoginToMain();
             Gs.Local.Garrison.OnClick();
@@ -84,7 +80,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J34_FilteredAuctionRowsBidWatchAndWarnOfMissingBlackDollars()
+        public void FilteredAuctionRowsBidWatchAndWarnOfMissingBlackDollars()
         {
             TestHost.LoginToMain();
             DialogManager.ShowDialog<AuctionHouseDialog>(false);
@@ -110,7 +106,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J35_PostedItemIsListedAsMineAndCanBeCancelled()
+        public void PostedItemIsListedAsMineAndCanBeCancelled()
         {
             TestHost.LoginToMain();
             EquipmentItem item = Gs.MyShip.Inventory.First(i => i.Rarity == ItemRarity.UNCOMMON);
@@ -139,7 +135,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J36_ShipFactoryBuysAClassWithCreditsThenSwitchesToIt()
+        public void ShipFactoryBuysAClassWithCreditsThenSwitchesToIt()
         {
             TestHost.LoginToMain();
             Gs.Local.Planet.OnClick();
@@ -165,7 +161,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J37_TerraformingPageShowsProgressRuValueAndNextUnlock()
+        public void TerraformingPageShowsProgressRuValueAndNextUnlock()
         {
             TestHost.LoginToMain();
             Gs.Local.Planet.OnClick();
@@ -178,7 +174,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J38_ResourceMarketLabelsTradesAndRelabels()
+        public void ResourceMarketLabelsTradesAndRelabels()
         {
             TestHost.LoginToMain();
             Gs.Local.StarPort.OnClick();
@@ -205,7 +201,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J39_ItemMarketTabListsTheStarportStock()
+        public void ItemMarketTabListsTheStarportStock()
         {
             TestHost.LoginToMain();
             Gs.Local.StarPort.OnClick();

@@ -29,7 +29,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J40_TabsSwitchPagesAndOpenTheirMenuAndClosingSaves()
+        public void TabsSwitchPagesAndOpenTheirMenuAndClosingSaves()
         {
             OpenSettings();
             Assert.Contains(Page + "SystemPage/dataContext/combatFlash  [UISwitchControl]  [sprite=switch_on]", TestHost.Run("screen"));
@@ -48,7 +48,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J40_ResetAllAsksFirstAndOnlyAcceptResetsTheAccountSettings()
+        public void ResetAllAsksFirstAndOnlyAcceptResetsTheAccountSettings()
         {
             OpenSettings();
             TestHost.Run("click " + Page + "SystemPage/dataContext/rejectTrades", "frames 20", "click " + Window + "ResetButton");
@@ -62,7 +62,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J40_DevServerLoginLogsOutAndFlagsTheTestServer()
+        public void DevServerLoginLogsOutAndFlagsTheTestServer()
         {
             OpenSettings();
             TestHost.Run("click " + Window + "DevServerButton");
@@ -74,7 +74,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J41_SystemSwitchesAndVolumeSlidersWriteTheSettings()
+        public void SystemSwitchesAndVolumeSlidersWriteTheSettings()
         {
             OpenSettings();
             string dc = Page + "SystemPage/dataContext/";
@@ -89,7 +89,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J42_EventLogAndChatWindowFiltersEditTheirOwnFilterSets()
+        public void EventLogAndChatWindowFiltersEditTheirOwnFilterSets()
         {
             OpenSettings();
             TestHost.Run("click " + Window + "Tabs/EventLogTab", "frames 20", "click " + Window + "Tabs/EventLogTab/Sections/Misc",
@@ -110,7 +110,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J43_ColumnsSwitchOnAndASelectedCellMovesUpAColumnsSortOrder()
+        public void ColumnsSwitchOnAndASelectedCellMovesUpAColumnsSortOrder()
         {
             OpenSettings();
             string page = Page + "EntityListsPage/";
@@ -135,7 +135,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J44_FriendsAreTypedInKeptAcrossPagesAndDeletedFromTheirFocusedCell()
+        public void FriendsAreTypedInKeptAcrossPagesAndDeletedFromTheirFocusedCell()
         {
             OpenSettings();
             string list = Page + "FriendsPage/list/itemsRoot/";
@@ -155,7 +155,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J45_ScaleDialogAppliesScaleAndFontSizesLiveAndSavesOnClose()
+        public void ScaleDialogAppliesScaleAndFontSizesLiveAndSavesOnClose()
         {
             OpenSettings();
             string dialog = "DialogManager/UnifiedScaleDialog/";
@@ -173,7 +173,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J45_ScreenScaleControlRescalesOnlyTheScalerItWasOpenedForAndSavesOnClose()
+        public void ScreenScaleControlRescalesOnlyTheScalerItWasOpenedForAndSavesOnClose()
         {
             TestHost.LoginToMain();
             AdjustableScale.OpenScaler("EntityList");
@@ -191,7 +191,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J46_EachLoadedScenesManagedRootTakesTheManagersScaling()
+        public void EachLoadedScenesManagedRootTakesTheManagersScaling()
         {
             TestHost.Start();
             UIScaleManager.Instance.scalingStyle = UIRoot.Scaling.Constrained;
@@ -204,7 +204,7 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void J68_ScreenReportShowsTheRootsScalingAndTheDebugButtonRescalesIt()
+        public void ScreenReportShowsTheRootsScalingAndTheDebugButtonRescalesIt()
         {
             TestHost.StartToLogin();
             DialogManager.ShowDialog<ScreenInfoDialog>(false);

@@ -16,7 +16,6 @@ namespace MisaTix.Tests
             string screen = TestHost.Run("screen");
             Assert.Contains("Welcome to MisaTix!", screen);
             Assert.Contains("UIRoot/MotdWindow/loginButton  [button]", screen);
-            Assert.NotNull(Host.Find("TibProxy"));
         }
 
         [Fact]

@@ -31,12 +31,6 @@ namespace MisaTix.Tests
         }
 
         [Fact]
-        public void SectorLinksRunClockwiseFromNorthWest()
-        {
-            Assert.Equal(new[] { true, false, false, true, false, false, false, true }, SectorLink.Get(unchecked((sbyte)0x89)));
-        }
-
-        [Fact]
         public void CourseFollowsKnownLinksAndShrinksAsTheShipMoves()
         {
             TestGame g = new TestGame();

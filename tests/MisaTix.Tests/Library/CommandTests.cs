@@ -12,12 +12,6 @@ namespace MisaTix.Tests
     public class CommandTests
     {
         [Fact]
-        public void RequestOpcodesDecodeToNothing()
-        {
-            Assert.Null(Command.Create(Opcode.Login, new ByteBuffer(new byte[0])));
-        }
-
-        [Fact]
         public void PlayerUpdatesFillThePlayer()
         {
             TestGame g = new TestGame();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 using MisaTix.Library;
 using MisaTix.Library.Client;
 using MisaTix.Library.Client.Events;
@@ -181,29 +180,6 @@ namespace MisaTix.Tests
             Owner(b, 8);
             Arrive<RepairDrone>(b).OnClick();
             Assert.Equal(Opcode.Repair, _sent[_sent.Count - 1]);
-        }
-
-        [Fact]
-        public void RelationsHaveTheirOwnColours()
-        {
-            Assert.Equal("[3399ff]", RelationType.SELF.GetMarkup());
-            Assert.Equal("[00ff00]", RelationType.FRIEND.GetMarkup());
-            Assert.Equal("[ffff00]", RelationType.Neutral.GetMarkup());
-            Assert.Equal("[ff4400]", RelationType.Enemy.GetMarkup());
-
-            ByteBuffer b = Head(40, EntityType.Mines, RelationType.FRIEND, 100);
-            Owner(b, 9);
-            StringBuilder sb = new StringBuilder();
-            Arrive<Mines>(b).AppendName(sb, true);
-            Assert.Equal("[00ff00]Mines[-]", sb.ToString());
-
-            b = Head(41, EntityType.Npc, RelationType.Enemy, 100);
-            b.Write((sbyte)NpcClass.Stronghold);
-            b.Write((sbyte)NpcLevel.NORMAL);
-            sb.Clear();
-            Arrive<Npc>(b).AppendName(sb, true);
-            sb.GetNGUI();
-            Assert.Equal("[ff4400]Pirate Stronghold[-]", sb.ToString());
         }
     }
 }

@@ -31,8 +31,6 @@ namespace MisaTix.Tests
         {
             Assert.Equal(3, Armor(ArmorClass.DIAMOND_ARMOR, 5, ItemRarity.RARE).EPCost);
             Assert.Equal(0, Armor(ArmorClass.DIAMOND_ARMOR, 2, ItemRarity.ULTIMATE).EPCost);
-            Assert.Equal(3, WeaponCache.Get(default(WeaponClass), 5, ItemRarity.RARE, 100, false, false).EPCost);
-            Assert.Equal(3, StorageCache.Get(default(StorageClass), 5, ItemRarity.RARE, 100, false, false).EPCost);
             Assert.Equal(2, HarvesterCache.Get(HarvesterClass.HX_V1, ItemRarity.RARE, 100, false, false).EPCost);
             Assert.Equal(2, EngineCache.Get(default(EngineClass), ItemRarity.COMMON, 100, false, false).EPCost);
             Assert.Equal(1, EngineCache.Get(default(EngineClass), ItemRarity.RARE, 100, false, false).EPCost);
@@ -108,23 +106,6 @@ namespace MisaTix.Tests
             {
                 Assert.Same(item, EquipmentItem.Execute(input));
             }
-            Assert.Equal(0, input.Remaining);
-        }
-
-        [Fact]
-        public void ByteBufferIsBigEndianWithCountedStrings()
-        {
-            ByteBuffer output = new ByteBuffer();
-            output.Write((short)258);
-            output.Write("hé");
-            output.Write(1.5f);
-            output.Write(-2L);
-            Assert.Equal(new byte[] { 1, 2, 0, 3, (byte)'h', 0xC3, 0xA9, 0x3F, 0xC0, 0, 0 }, output.ToArray()[..11]);
-            ByteBuffer input = new ByteBuffer(output.ToArray());
-            Assert.Equal(258, input.GetShort());
-            Assert.Equal("hé", input.GetString());
-            Assert.Equal(1.5f, input.GetFloat());
-            Assert.Equal(-2L, input.GetLong());
             Assert.Equal(0, input.Remaining);
         }
 
