@@ -105,6 +105,7 @@ namespace MisaTix.Example
             return "";
         }
 
+        /// <summary>The object at the path: the first active child of each name, or with "#n" after a name its n-th child of that name.</summary>
         public static GameObject Find(string path)
         {
             string[] names = path.Split('/');
@@ -116,8 +117,12 @@ namespace MisaTix.Example
                 for (int i = 1; i < names.Length && t != null; i++)
                 {
                     Transform next = null;
+                    string name = names[i];
+                    int hash = name.LastIndexOf('#'), nth = 0, n = 0;
+                    if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+                        name = name.Substring(0, hash);
                     foreach (Transform child in t)
-                        if (child.name == names[i] && (next == null || !next.gameObject.activeInHierarchy))
+                        if (child.name == name && (nth > 0 ? ++n == nth : next == null || !next.gameObject.activeInHierarchy))
                             next = child;
                     t = next;
                 }

@@ -36,20 +36,14 @@ public class PlanetDialogContext : DialogContextBase<PlanetDialog>
         get { return string.Format("{0:#,##0}", selectedShipClass.BlackDollarCost()); }
     }
 
-    /// <summary>
-    /// No class sells for reward points (ShipClass.CanBuy), so there is no price to show.
-    /// </summary>
     public string selectedShipClassRewardPointCost
     {
-        get { return "N/A"; }
+        get { return string.Format("{0:#,##0}", selectedShipClass.RewardPointCost()); }
     }
 
-    /// <summary>
-    /// No class sells for combat points (ShipClass.CanBuy), so there is no price to show.
-    /// </summary>
     public string selectedShipClassCombatPointCost
     {
-        get { return "N/A"; }
+        get { return string.Format("{0:#,##0}", selectedShipClass.CombatPointCost()); }
     }
 
     public override void Reset()

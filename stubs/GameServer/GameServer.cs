@@ -56,6 +56,11 @@ namespace MisaTix.Server
         private int _nextAuctionId = 1;
 
         /// <summary>
+        /// When the pirate engagement north-east of home ends, on the stand-in's clock.
+        /// </summary>
+        private readonly DateTime _engagementEnds = DateTime.UtcNow.AddMilliseconds(EngagementMS);
+
+        /// <summary>
         /// The technology bits of the other player's corporation, which owns the garrison.
         /// </summary>
         private int _corpResearched;
@@ -286,6 +291,9 @@ namespace MisaTix.Server
             account.ShipId = 1000 + account.PlayerId;
             account.Credits = 50000;
             account.BlackDollars = 500;
+            // Reward points for a class 1 (200) or a class 2 ship (300), not both; too few combat points for either (20, 30).
+            account.RewardPoints = 300;
+            account.CombatPoints = 15;
             account.X = HomeX;
             account.Y = HomeY;
             account.Cargo[(int)ResourceType.Metal] = 100;
@@ -295,8 +303,8 @@ namespace MisaTix.Server
             account.OwnedShips[(int)ShipClass.OTIS] = true;
             account.Equipped[ItemType.PrimaryWeapon] = WeaponCache.Get((WeaponClass)0, 1, ItemRarity.COMMON, 100, false, false);
             account.Equipped[ItemType.Engine] = EngineCache.Get((EngineClass)0, ItemRarity.COMMON, 100, false, false);
-            // A hold of 150 of each resource, so the starport sells up to the free space.
-            account.Equipped[ItemType.Generator] = StorageCache.Get((StorageClass)0, 23, ItemRarity.ULTIMATE, 100, false, false);
+            // A hold of 100 of each resource for 7 EP, so the equipment takes the ship's 10 EquipPoints.
+            account.Equipped[ItemType.Generator] = StorageCache.Get((StorageClass)0, 13, ItemRarity.ULTIMATE, 100, false, false);
             account.Inventory.Add(ArmorCache.Get(ArmorClass.TITANIUM_HULL, 3, ItemRarity.COMMON, 80, false, false));
             account.Inventory.Add(HarvesterCache.Get(HarvesterClass.LCD_V1, ItemRarity.UNCOMMON, 100, false, false));
             account.Inventory.Add(WeaponCache.Get((WeaponClass)1, 2, ItemRarity.COMMON, 60, false, false));
@@ -473,7 +481,7 @@ namespace MisaTix.Server
             sector.Write(home ? (sbyte)(100 + (int)AsteroidClass.Fe) : sbyte.MinValue);
             if (engaged)
             {
-                sector.Write(EngagementMS);
+                sector.Write((int)Math.Max(0, (_engagementEnds - DateTime.UtcNow).TotalMilliseconds));
             }
             sector.Write((sbyte)0);
             session.Send(Opcode.UpdateSector, sector);
@@ -550,28 +558,33 @@ namespace MisaTix.Server
         }
 
         /// <summary>
-        /// Priced in BlackDollars as the client knows; in credits at ten per BlackDollar.
+        /// Priced as the client knows, in credits, BlackDollars, reward points or combat points;
+        /// paid from the matching balance.
         /// </summary>
         private void BuyShip(ClientSession session, PlayerAccount me, ShipClass shipClass, CurrencyType currency)
         {
-            int cost = shipClass.BlackDollarCost();
             if (!shipClass.CanBuy(currency) || me.OwnedShips[(int)shipClass])
             {
                 Popup(session, "That ship cannot be bought.");
                 return;
             }
-            if (currency == CurrencyType.BlackDollar ? me.BlackDollars < cost : me.Credits < cost * 10)
+            int cost = currency == CurrencyType.BlackDollar ? shipClass.BlackDollarCost()
+                : currency == CurrencyType.RewardPoints ? shipClass.RewardPointCost()
+                : currency == CurrencyType.CombatPoints ? shipClass.CombatPointCost() : shipClass.CreditCost();
+            float balance = currency == CurrencyType.BlackDollar ? me.BlackDollars
+                : currency == CurrencyType.RewardPoints ? me.RewardPoints
+                : currency == CurrencyType.CombatPoints ? me.CombatPoints : me.Credits;
+            if (balance < cost)
             {
                 Popup(session, "You cannot afford that ship.");
                 return;
             }
-            if (currency == CurrencyType.BlackDollar)
+            switch (currency)
             {
-                me.BlackDollars -= cost;
-            }
-            else
-            {
-                me.Credits -= cost * 10;
+                case CurrencyType.BlackDollar: me.BlackDollars -= cost; break;
+                case CurrencyType.RewardPoints: me.RewardPoints -= cost; break;
+                case CurrencyType.CombatPoints: me.CombatPoints -= cost; break;
+                default: me.Credits -= cost; break;
             }
             me.OwnedShips[(int)shipClass] = true;
             SendShips(session, me);
@@ -645,7 +658,12 @@ namespace MisaTix.Server
             int units;
             if (resource < 0)
             {
-                units = Math.Min(blackDollars, me.BlackDollars) * 10;
+                if (me.BlackDollars < blackDollars)
+                {
+                    Popup(session, string.Format("That requires {0} BlackDollars!", blackDollars));
+                    return;
+                }
+                units = blackDollars * 10;
                 me.BlackDollars -= units / 10;
                 SendCredits(session, me);
             }
@@ -786,11 +804,11 @@ namespace MisaTix.Server
         }
 
         /// <summary>
-        /// The starport pays the item's sell value and puts it in its stock.
+        /// The starport pays the item's (from the ship or the bank) sell value and puts it in its stock.
         /// </summary>
         private void ItemSell(ClientSession session, PlayerAccount me, EquipmentItem item)
         {
-            if (!IsHome(me) || !me.Inventory.Remove(item))
+            if (!IsHome(me) || !me.Inventory.Remove(item) && !me.Bank.Remove(item))
             {
                 Log("ItemSell: " + me.Name + " has no such item or no starport");
                 return;
@@ -798,6 +816,7 @@ namespace MisaTix.Server
             me.Credits += item.StarPortSellValue;
             _starPortStock.Add(item);
             SendItems(session, Opcode.UpdateEntityInventory, me.ShipId, me.Inventory);
+            SendItems(session, Opcode.UpdatePlayerBank, -1, me.Bank);
             SendItems(session, Opcode.UpdateEntityInventory, StarPortId, _starPortStock);
             SendCredits(session, me);
         }
@@ -894,12 +913,13 @@ namespace MisaTix.Server
             {
                 me.Cargo[i] += direction * amounts[i];
             }
-            SendMyShip(session, me);
+            // The credits go first: the ship's update redraws the market from the bank's credits.
             if (paid)
             {
                 me.Credits += credits;
                 SendCredits(session, me);
             }
+            SendMyShip(session, me);
         }
 
         private void SellAllExceptMetals(ClientSession session, PlayerAccount me)

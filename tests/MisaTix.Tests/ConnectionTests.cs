@@ -93,8 +93,8 @@ namespace MisaTix.Tests
 
             TibProxy.gameState.DoResourcesSell(0, 0, 50, 0, 0);
 
-            Assert.True(FramesUntil(() => TibProxy.gameState.Bank.Credits > credits));
-            Assert.Equal(metals - 50, TibProxy.gameState.MyShip.Metals);
+            Assert.True(FramesUntil(() => TibProxy.gameState.MyShip.Metals == metals - 50));
+            Assert.True(TibProxy.gameState.Bank.Credits > credits);
             Assert.NotNull(changed);
         }
     }

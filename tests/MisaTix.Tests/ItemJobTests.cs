@@ -83,6 +83,7 @@ namespace MisaTix.Tests
         {
             string screen = OpenInventory();
             Assert.Contains(Items + "titleLabel  [text=\"pilot's OTIS\"]", screen);
+            Assert.Contains(Items + "equipmentPointsLabel  [text=\"10 of 10 EquipPoints\"]", screen);
             Assert.Contains(Items + "inventorySlotsLabel  [text=\"3 of 10 Inventory Slots\"]", screen);
             Assert.Contains(Items + "bankSlotsLabel  [text=\"1 of 20 Bank Slots\"]", screen);
             string armor = Owner(screen, "title", "Titanium Hull III");
@@ -100,7 +101,9 @@ namespace MisaTix.Tests
 
             screen = TestHost.Run("click " + Items + "bankFilterToggle", "frames 3", "screen");
             Owner(screen, "title", "Titanium Hull III");
-            Owner(screen, "title", "Composite Hull II");
+            // A bank item is sold to the starport here.
+            TestHost.Run("click " + Owner(screen, "title", "Composite Hull II"), "frames 2", "click " + bar + "scrap");
+            TestHost.Until(() => TibProxy.gameState.Bank.ItemCount == 1 && TibProxy.gameState.Bank.Credits > 50000);
         }
 
         [Fact]

@@ -209,8 +209,13 @@ namespace MisaTix.Tests
             TestHost.Run("frames 5");
             string screen = Screen();
             Assert.Contains("SectorMap/playerListPool/SectorPlayerList001  [text=\"[000000]Vega | \"]", screen);
-            // The pirate engagement north-east of home counts down its seconds.
-            Assert.Contains("SectorMap/countdownTimerPool/SectorCountdownTimer001  [text=\"300\"]", screen);
+            // The pirate engagement north-east of home counts down its seconds: flown into a second later, it shows fewer.
+            UILabel timer = Host.Find("SectorMap/countdownTimerPool/SectorCountdownTimer001").GetComponent<UILabel>();
+            int first = int.Parse(timer.text);
+            Assert.InRange(first, 290, 300);
+            System.Threading.Thread.Sleep(1000);
+            TibProxy.gameState.Course.Set(12, 10);
+            TestHost.Until(() => int.Parse(timer.text) < first);
             // The home sector (10,10) lies in section [1,1]; its mesh holds the sectors' layer quads, not just the placeholder.
             GameObject section = SectorMap.Instance.mapRoot.transform.Cast<Transform>().First(t => t.name.EndsWith("[1,1]")).gameObject;
             Assert.True(section.GetComponent<MeshFilter>().sharedMesh.vertexCount > 4);

@@ -81,6 +81,12 @@ namespace MisaTix.Tests
             TestHost.Run("click DialogManager/OnScreenNumericPad/accept");
             TestHost.Until(() => Gs.Bank.BlackDollars == 485);
             Assert.Contains("researchProgressLabel  [text=\"0.525\"]", TestHost.Run("frames 2", "screen"));
+
+            // More BlackDollars than the 485 left are refused, and none are spent.
+            string pad = "DialogManager/OnScreenNumericPad/";
+            TestHost.Run("click " + buttons + "researchBlackDollars", "click " + pad + "digit5", "click " + pad + "digit0", "click " + pad + "digit0", "click " + pad + "accept");
+            TestHost.Until(() => TestHost.Run("screen").Contains("[text=\"That requires 500 BlackDollars!\"]"));
+            Assert.Equal(485, Gs.Bank.BlackDollars);
         }
 
         [Fact]
@@ -154,10 +160,13 @@ namespace MisaTix.Tests
             UICamera.SimulateClick(cards[1].toggle.gameObject);
             screen = TestHost.Run("frames 2", "click " + Planet + "shipFactoryView/buyWithBlackDollars", "frames 2", "screen");
             Assert.Contains("creditValueLabel  [text=\"20,000\"]", screen);
-            Assert.Contains("rewardPointValueLabel  [text=\"N/A\"]", screen);
+            Assert.Contains("combatPointValueLabel  [text=\"20\"]", screen);
             Assert.Contains("DialogManager/BlackDollarPopupDialog/messageText  [text=\"That requires 2,000 BlackDollars!\"]", screen);
 
-            TestHost.Run("click DialogManager/BlackDollarPopupDialog/okButton", "click " + Planet + "shipFactoryView/buyWithCredits");
+            // 15 combat points do not pay for 20: the server refuses.
+            TestHost.Run("click DialogManager/BlackDollarPopupDialog/okButton", "click " + Planet + "shipFactoryView/buyWithCombatPoints");
+            TestHost.Until(() => TestHost.Run("screen").Contains("[text=\"You cannot afford that ship.\"]"));
+            TestHost.Run("click " + Planet + "shipFactoryView/buyWithCredits");
             TestHost.Until(() => Gs.Ships[(ShipClass)1]);
             TestHost.Run("frames 2", "click " + Planet + "shipFactoryView/useShip");
             TestHost.Until(() => Gs.MyShip.Class == (ShipClass)1);
@@ -181,27 +190,30 @@ namespace MisaTix.Tests
         public void J38_ResourceMarketLabelsTradesAndRelabels()
         {
             TestHost.LoginToMain();
+            // Two ships bought for all 50,000 credits: the max-buy buttons then follow the credits.
+            Gs.DoBuyShip((ShipClass)1, CurrencyType.NormalCredits);
+            Gs.DoBuyShip((ShipClass)2, CurrencyType.NormalCredits);
+            TestHost.Until(() => Gs.Bank.Credits == 0);
             Gs.Local.StarPort.OnClick();
             string market = Starport + "resourceMarketView/";
             string screen = TestHost.Run("frames 3", "screen");
-            Assert.Contains(market + "buyHalfMetals/quantityLabel  [text=\"+25\"]", screen);
-            Assert.Contains(market + "buyHalfMetals/costLabel  [text=\"-$500\"]", screen);
+            // A full hold hides the buy buttons and keeps the sell ones.
+            Assert.DoesNotContain(market + "buySingleMetal", screen);
             Assert.Contains(market + "sellAllMetals/quantityLabel  [text=\"-100\"]", screen);
             Assert.Contains(market + "sellAllMetals/costLabel  [text=\"+$1000\"]", screen);
 
-            TestHost.Run("click " + market + "buyHalfMetals");
-            TestHost.Until(() => Gs.MyShip.Metals == 125);
+            TestHost.Run("click " + market + "sellAllMetals");
+            TestHost.Until(() => Gs.MyShip.Metals == 0);
             screen = TestHost.Run("frames 2", "screen");
-            Assert.Equal(49500, Gs.Bank.Credits);
-            Assert.Contains(market + "buyMaxMetals/quantityLabel  [text=\"+25\"]", screen);
-            Assert.Contains(market + "sellAllMetals/quantityLabel  [text=\"-125\"]", screen);
+            Assert.Contains(market + "buyMaxMetals/quantityLabel  [text=\"+50\"]", screen);
+            Assert.Contains(market + "buyHalfMetals/costLabel  [text=\"-$500\"]", screen);
 
-            // A full hold hides the buy buttons and keeps the sell ones.
-            TestHost.Run("click " + market + "buyMaxMetals");
-            TestHost.Until(() => Gs.MyShip.Metals == 150);
+            TestHost.Run("click " + market + "buyHalfMetals");
+            TestHost.Until(() => Gs.MyShip.Metals == 25);
             screen = TestHost.Run("frames 2", "screen");
-            Assert.DoesNotContain(market + "buySingleMetal", screen);
-            Assert.Contains(market + "sellSingleMetal/quantityLabel  [text=\"-1\"]", screen);
+            Assert.Equal(500, Gs.Bank.Credits);
+            Assert.Contains(market + "buyMaxMetals/quantityLabel  [text=\"+25\"]", screen);
+            Assert.Contains(market + "sellAllMetals/quantityLabel  [text=\"-25\"]", screen);
         }
 
         [Fact]

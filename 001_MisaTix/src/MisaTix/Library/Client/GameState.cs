@@ -126,8 +126,8 @@ namespace MisaTix.Library.Client
         }
 
         /// <summary>
-        /// Ship classes the player does not own and can pay for with that currency; only the
-        /// BlackDollar price is known to the client.
+        /// Ship classes the player does not own and can pay for with that currency; the BlackDollar,
+        /// reward point and combat point prices are checked against the bank.
         /// </summary>
         public bool CanBuyShip(ShipClass shipClass, CurrencyType currency)
         {
@@ -135,7 +135,17 @@ namespace MisaTix.Library.Client
             {
                 return false;
             }
-            return currency != CurrencyType.BlackDollar || Bank.BlackDollars >= shipClass.BlackDollarCost();
+            switch (currency)
+            {
+                case CurrencyType.BlackDollar:
+                    return Bank.BlackDollars >= shipClass.BlackDollarCost();
+                case CurrencyType.RewardPoints:
+                    return Bank.RewardPoints >= shipClass.RewardPointCost();
+                case CurrencyType.CombatPoints:
+                    return Bank.CombatPoints >= shipClass.CombatPointCost();
+                default:
+                    return true;
+            }
         }
 
         public void DoAttack(CombatEntity target)

@@ -37,12 +37,11 @@ namespace MisaTix.Library.Entities
         }
 
         /// <summary>
-        /// The unlockable classes OTIS..ENKI sell for credits or BlackDollars.
+        /// The unlockable classes OTIS..ENKI sell for credits, BlackDollars, reward points or combat points.
         /// </summary>
         public static bool CanBuy(this ShipClass shipClass, CurrencyType currency)
         {
-            bool unlockable = shipClass >= ShipClass.OTIS && shipClass <= ShipClass.ENKI;
-            return unlockable && (currency == CurrencyType.NormalCredits || currency == CurrencyType.BlackDollar);
+            return shipClass >= ShipClass.OTIS && shipClass <= ShipClass.ENKI;
         }
 
         /// <summary>
@@ -59,6 +58,22 @@ namespace MisaTix.Library.Entities
         public static int CreditCost(this ShipClass shipClass)
         {
             return 10 * shipClass.BlackDollarCost();
+        }
+
+        /// <summary>
+        /// One reward point for each ten BlackDollars of the BlackDollar price.
+        /// </summary>
+        public static int RewardPointCost(this ShipClass shipClass)
+        {
+            return shipClass.BlackDollarCost() / 10;
+        }
+
+        /// <summary>
+        /// One combat point for each hundred BlackDollars of the BlackDollar price.
+        /// </summary>
+        public static int CombatPointCost(this ShipClass shipClass)
+        {
+            return shipClass.BlackDollarCost() / 100;
         }
 
         /// <summary>
