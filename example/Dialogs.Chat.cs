@@ -8,7 +8,8 @@ namespace MisaTix.Example
     {
         /// <summary>
         /// The chat window: the paragraph view, the input (Return submits), the help overlay, the seven channel
-        /// buttons, the reply/help/side-menu buttons, and the side menu holding the player directory.
+        /// toggles (one group, Universe on), the reply/help/side-menu buttons, and the side menu holding the player
+        /// directory.
         /// </summary>
         private static void SetupChatDialog(ChatDialog dialog)
         {
@@ -17,6 +18,7 @@ namespace MisaTix.Example
                 c => c.gameObject.AddComponent<BoxCollider>()).transform;
             dialog.view = Prefab.Child<ChatScrollView>(dialog, "view");
             dialog.view.cellPool = dialog.view.gameObject.AddComponent<SpawnPool>();
+            dialog.view.contentPivot = UIWidget.Pivot.Bottom;
 
             dialog.chatInput = Prefab.Child<UIChatInput>(dialog, "chatInput");
             dialog.chatInput.label = dialog.chatInput.gameObject.AddComponent<UILabel>();
@@ -30,13 +32,13 @@ namespace MisaTix.Example
 
             Transform channels = new GameObject("channels").transform;
             channels.parent = dialog.transform;
-            LoginScene.Button(channels, "Universe", dialog.ShowUniverseChat);
-            LoginScene.Button(channels, "Server", dialog.ShowServerChat);
-            LoginScene.Button(channels, "Sector", dialog.ShowSectorChat);
-            LoginScene.Button(channels, "Corp", dialog.ShowCorpChat);
-            LoginScene.Button(channels, "Alliance", dialog.ShowAllianceChat);
-            LoginScene.Button(channels, "Market", dialog.ShowMarketChat);
-            LoginScene.Button(channels, "Events", dialog.ShowEventsChat);
+            Channel(channels, "Universe", dialog.ShowUniverseChat).startsActive = true;
+            Channel(channels, "Server", dialog.ShowServerChat);
+            Channel(channels, "Sector", dialog.ShowSectorChat);
+            Channel(channels, "Corp", dialog.ShowCorpChat);
+            Channel(channels, "Alliance", dialog.ShowAllianceChat);
+            Channel(channels, "Market", dialog.ShowMarketChat);
+            Channel(channels, "Events", dialog.ShowEventsChat);
             LoginScene.Button(dialog.transform, "ReplyButton", dialog.OnReplyButtonPressed);
             LoginScene.Button(dialog.transform, "HelpButton", dialog.ShowChatHelp);
             LoginScene.Button(dialog.transform, "SideMenuButton", dialog.OnToggleSideMenu);
@@ -52,7 +54,20 @@ namespace MisaTix.Example
             dialog.playerDirectory.prefAlphaHeading = DirectoryCell("AlphaHeading");
             dialog.playerDirectory.view = Prefab.Child<PlayerDirectoryScrollView>(dialog.playerDirectory, "view");
             dialog.playerDirectory.view.cellPool = dialog.playerDirectory.view.gameObject.AddComponent<SpawnPool>();
+            dialog.playerDirectory.view.contentPivot = UIWidget.Pivot.Top;
             Prefab.Fill(dialog.playerDirectory, 1);
+        }
+
+        /// <summary>A channel button: a toggle of the channels' group whose change shows its channel.</summary>
+        private static UIToggle Channel(Transform channels, string name, EventDelegate.Callback onChange)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = channels;
+            go.AddComponent<BoxCollider>();
+            UIToggle toggle = go.AddComponent<UIToggle>();
+            toggle.group = 22;
+            EventDelegate.Add(toggle.onChange, onChange);
+            return toggle;
         }
 
         /// <summary>A row of the player directory: a player (click: message them, hold: ":who") or a heading.</summary>

@@ -64,8 +64,17 @@ namespace MisaTix.Example
             GeneralEquipmentItemScrollView view = dialog.itemScrollView;
             NoChild(view, "selectedGameObject");
             EquipmentItemActionBar bar = view.itemActionBar;
+            // The bar rests inactive below the list until a row is picked: it slides up into view, and when it has
+            // slid back down its tween's end deactivates it.
             bar.tweener = bar.gameObject.AddComponent<TweenPosition>();
             bar.tweener.enabled = false;
+            bar.tweener.from = new Vector3(0, -880, 0);
+            bar.tweener.to = new Vector3(0, -760, 0);
+            bar.tweener.duration = 0.25f;
+            bar.transform.localPosition = bar.tweener.from;
+            EventDelegate.Add(bar.tweener.onFinished,
+                (EventDelegate.Callback)System.Delegate.CreateDelegate(typeof(EventDelegate.Callback), bar, "OnActionBarTweenFinished"));
+            bar.gameObject.SetActive(false);
             EventDelegate.Add(bar.equip.onClick, dialog.EquipSelectedItem);
             EventDelegate.Add(bar.unequip.onClick, dialog.UnEquipSelectedItem);
             EventDelegate.Add(bar.toBank.onClick, dialog.SelectedItemToBank);

@@ -257,7 +257,12 @@ namespace MisaTix.Example
                 v.contentPivot = UIWidget.Pivot.Top;
                 ClipBelowTop(v.panel, 600, 800);
                 v.itemCellToggleGroup = toggleGroup;
-                v.prefItemTypeHeading = Prefab.Asset<GeneralEquipmentItemScrollGroupHeadingCell>("ItemTypeHeading").transform;
+                v.prefItemTypeHeading = Prefab.Asset<GeneralEquipmentItemScrollGroupHeadingCell>("ItemTypeHeading", h =>
+                {
+                    UIWidget widget = h.GetComponent<UIWidget>();
+                    widget.width = 600;
+                    widget.height = 30;
+                }).transform;
                 TCell cell = Prefab.Asset<TCell>(cellName, c =>
                 {
                     c.gameObject.AddComponent<UIToggle>();

@@ -9,9 +9,9 @@ using UnityEngine;
 namespace MisaTix.Example
 {
     /// <summary>
-    /// The dialog prefabs DialogManager instantiates under itself. What Unity would have deserialized beyond the
-    /// prefab helper's children (prefab references, button targets) is set by a method named Setup + the dialog's
-    /// class name, in the Dialogs.*.cs files.
+    /// The dialog prefabs DialogManager instantiates under itself, each root scaled with the UI scale. What Unity
+    /// would have deserialized beyond the prefab helper's children (prefab references, button targets) is set by a
+    /// method named Setup + the dialog's class name, in the Dialogs.*.cs files.
     /// </summary>
     public static partial class Dialogs
     {
@@ -32,7 +32,12 @@ namespace MisaTix.Example
             foreach (Type type in Types)
             {
                 MethodInfo setup = typeof(Dialogs).GetMethod("Setup" + type.Name, BindingFlags.Static | BindingFlags.NonPublic);
-                prefabs.Add(Prefab.Asset(type, type.Name, c => setup?.Invoke(null, new object[] { c })).gameObject);
+                prefabs.Add(Prefab.Asset(type, type.Name, c =>
+                {
+                    // Each dialog's root takes the UI scale.
+                    c.gameObject.AddComponent<ScalableUserInterfaceTransform>();
+                    setup?.Invoke(null, new object[] { c });
+                }).gameObject);
             }
             return prefabs.ToArray();
         }

@@ -42,6 +42,9 @@ namespace MisaTix.Example
             EventDelegate.Add(motd.loginButton.onClick, () => Switch(motd, login));
             Button(motd.transform, "CreateAccountButton", () => Switch(motd, create));
             Button(motd.transform, "ExitButton", motd.gameObject.AddComponent<ExitApplication>().Exit);
+            Button(motd.transform, "TutorialButton", motd.OpenTutorial);
+            Button(motd.transform, "ForumsButton", motd.OpenForums);
+            Button(motd.transform, "WikiButton", motd.OpenWiki);
             Button(login.transform, "LoginButton", login.OnLoginButtonClicked);
             Button(login.transform, "BackButton", () => Switch(login, motd));
             Button(create.transform, "CreateButton", create.OnCreateNewAccount);

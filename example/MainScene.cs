@@ -10,8 +10,9 @@ namespace MisaTix.Example
 {
     /// <summary>
     /// The main game scene: the HUD over the boot scene's sector map. Under "UIRoot": the entity list (four card
-    /// columns), the event log, the info bar, the repair/jump/cancel buttons and the log-off button. Beside it: the
-    /// main camera, EasyTouch (map gestures), the NGUI fall-through object (map scroll wheel) and the map's grid lines.
+    /// columns), the event log, the chat echo list, the info bar, the repair/jump/cancel buttons, the waypoints button
+    /// and the log-off button. Beside it: the main camera, EasyTouch (map gestures), the NGUI fall-through object (map
+    /// scroll wheel) and the map's grid lines.
     /// </summary>
     public static class MainScene
     {
@@ -34,8 +35,13 @@ namespace MisaTix.Example
 
             EntityList(root);
             EventLog(root);
+            Prefab.Live<ChatEventListener>("ChatEventListener", root);
             Prefab.Live<InfoBar>("InfoBar", root);
             Buttons(root);
+            // The HUD's parts take the UI scale, but for the entity list, which has its own scaler.
+            foreach (Transform part in root)
+                if (part.GetComponent<Camera>() == null && part.GetComponent<AdjustableScale>() == null)
+                    part.gameObject.AddComponent<ScalableUserInterfaceTransform>();
             GridLines();
         }
 
@@ -148,6 +154,7 @@ namespace MisaTix.Example
                 c.cancelFollowButton = CancelButton(c, "cancelFollowButton");
             });
             LoginScene.Button(root, "RecenterButton", cancel.OnRecenterMap);
+            LoginScene.Button(root, "WaypointsButton", () => DialogManager.ShowDialog<WaypointsDialog>(false));
 
             Prefab.Live<TibProxyDisconnect>("LogoffButton", root, d => d.gameObject.AddComponent<BoxCollider>());
         }

@@ -31,6 +31,8 @@ public class EquipmentItemActionBar : MonoBehaviour
     public void ShowActionBar( EquipmentItem item, EquipmentItemActionContext actionContext ) {
         _item = item;
         _actionContext = actionContext;
+        // The bar was deactivated when it last slid out, so it is activated before it slides in.
+        NGUITools.SetActiveSelf( tweener.gameObject, true );
         UpdateActionButtons();
 
         // A negative amountPerDelta means the tween runs in reverse. While a tween runs, showing

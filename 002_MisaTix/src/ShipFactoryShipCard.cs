@@ -15,7 +15,7 @@ public class ShipFactoryShipCard : MonoBehaviour
     private ShipClass _shipClass = ShipClass.None;
 
     /// <summary>
-    /// Setting the class relabels the card. Class value 3 shows the sprite "entity_ship_3".
+    /// Setting the class names and relabels the card. Class value 3 shows the sprite "entity_ship_3".
     /// </summary>
     public ShipClass shipClass
     {
@@ -26,6 +26,7 @@ public class ShipFactoryShipCard : MonoBehaviour
         set
         {
             _shipClass = value;
+            name = _shipClass.Name();
             nameLabel.text = _shipClass.Name();
             shipIcon.spriteName = string.Format("{0}{1}", shipSpritePrefix, (int)_shipClass);
         }

@@ -180,11 +180,11 @@ namespace MisaTix.Tests
             string screen = TestHost.Run("frames 2", "screen");
             Assert.Contains(Directory + "/GroupHeading001/label  [text=\"- MODERATORS -\"]", screen);
             Assert.Contains(Directory + "/GroupHeading002/label  [text=\"- FRIENDS -\"]", screen);
-            Assert.Contains(Directory + "/PlayerEntry004/label  [text=\"[ffff00]Vega[-][-][-][-][/b][/i][/u][/s]\"]", screen);
+            Assert.Contains(Directory + "/PlayerEntry006/label  [text=\"[ffff00]Vega[-][-][-][-][/b][/i][/u][/s]\"]", screen);
 
-            TestHost.Run("click " + Directory + "/PlayerEntry004");
+            TestHost.Run("click " + Directory + "/PlayerEntry006");
             Assert.Equal("/Vega ", DialogManager.GetDialog<ChatDialog>().chatInput.value);
-            TestHost.Run("hold " + Directory + "/PlayerEntry004 1.5", "click " + Chat + "/channels/Events");
+            TestHost.Run("hold " + Directory + "/PlayerEntry006 1.5", "click " + Chat + "/channels/Events");
             UntilScreen("paragraph  [text=\"Vega is online.[-][-][-][/b][/i][/u][/s]\"]");
 
             TestHost.Run("click " + Chat + "/channels/Corp", "frames 2");

@@ -84,9 +84,9 @@ namespace MisaTix.Tests
         {
             TestHost.LoginToMain();
             TibProxy.gameState.DoChat("first line", ChatType.Sector);
-            TestHost.Until(() => Screen().Contains("first line"));
+            TestHost.Until(() => InLog("first line"));
             TibProxy.gameState.DoChat("second line", ChatType.Sector);
-            TestHost.Until(() => Screen().Contains("second line"));
+            TestHost.Until(() => InLog("second line"));
             EngineHost.Frames(2);
             // The newest line sits above the older one.
             Assert.True(LogLine("second line").localPosition.y > LogLine("first line").localPosition.y);
@@ -106,6 +106,12 @@ namespace MisaTix.Tests
             Assert.Equal(start, panel.depth);
         }
 
+        /// <summary>Whether the event log shows that text (the chat echo list shows chat lines too).</summary>
+        private static bool InLog(string text)
+        {
+            return Host.Find("UIRoot/EventLog/eventLogView").GetComponentsInChildren<EventLogEntryCell>().Any(c => c.entry.text.Contains(text));
+        }
+
         /// <summary>The event log cell showing that text.</summary>
         private static Transform LogLine(string text)
         {
@@ -118,12 +124,12 @@ namespace MisaTix.Tests
         {
             TestHost.LoginToMain();
             TibProxy.gameState.DoChat("a win", ChatType.Win);
-            TestHost.Until(() => Screen().Contains("a win"));
+            TestHost.Until(() => InLog("a win"));
             for (int i = 0; i < 12; i++)
             {
                 TibProxy.gameState.DoChat("line " + i, ChatType.Sector);
             }
-            TestHost.Until(() => Screen().Contains("line 11"));
+            TestHost.Until(() => InLog("line 11"));
             EngineHost.Frames(2);
             EventLogScrollView view = Host.Find("UIRoot/EventLog/eventLogView").GetComponent<EventLogScrollView>();
             Assert.Contains("a win", Text(view.data.first));
@@ -133,9 +139,9 @@ namespace MisaTix.Tests
             // Past the 6 s the win is unstuck into the history, so newer lines go above it.
             EngineHost.Frames(200);
             TibProxy.gameState.DoChat("later", ChatType.Sector);
-            TestHost.Until(() => Screen().Contains("later"));
+            TestHost.Until(() => InLog("later"));
             TibProxy.gameState.DoChat("last", ChatType.Sector);
-            TestHost.Until(() => Screen().Contains("last"));
+            TestHost.Until(() => InLog("last"));
             EngineHost.Frames(2);
             Assert.Contains("last", Text(view.data.first));
         }

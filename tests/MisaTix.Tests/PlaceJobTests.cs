@@ -151,8 +151,9 @@ namespace MisaTix.Tests
             Assert.DoesNotContain("buyWithCredits", screen);
             Assert.DoesNotContain("useShip", screen);
 
-            UICamera.SimulateClick(cards[1].toggle.gameObject);
-            screen = TestHost.Run("frames 2", "click " + Planet + "shipFactoryView/buyWithBlackDollars", "frames 2", "screen");
+            // Each card is named after its class.
+            screen = TestHost.Run("click " + Planet + "shipListingView/cardGrid/Class 1/toggle", "frames 2",
+                "click " + Planet + "shipFactoryView/buyWithBlackDollars", "frames 2", "screen");
             Assert.Contains("creditValueLabel  [text=\"20,000\"]", screen);
             Assert.Contains("rewardPointValueLabel  [text=\"N/A\"]", screen);
             Assert.Contains("DialogManager/BlackDollarPopupDialog/messageText  [text=\"That requires 2,000 BlackDollars!\"]", screen);

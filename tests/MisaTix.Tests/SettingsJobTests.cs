@@ -164,7 +164,9 @@ namespace MisaTix.Tests
             string screen = TestHost.Run("screen");
             Assert.Contains(dialog + "uiScaleThumbLabel  [text=\"1.25x\"]", screen);
             Assert.Contains(dialog + "chatFontSizeThumbLabel  [text=\"17\"]", screen);
-            Assert.Equal(new Vector3(1.25f, 1.25f, 1.25f), UserInterfaceScaler.value);
+            // The scale reaches the HUD and the dialogs.
+            Assert.Equal(new Vector3(1.25f, 1.25f, 1.25f), Host.Find("UIRoot/InfoBar").transform.localScale);
+            Assert.Equal(new Vector3(1.25f, 1.25f, 1.25f), Host.Find("DialogManager/ChatDialog").transform.localScale);
             Assert.Equal(17, DialogManager.GetDialog<ChatDialog>().view.paragraphFontSize);
 
             TestHost.Run("click " + dialog + "CloseButton");
