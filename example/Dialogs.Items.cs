@@ -40,11 +40,11 @@ namespace MisaTix.Example
             dialog.inventoryFilterToggle = FilterToggle(dialog, "inventoryFilterToggle");
             dialog.bankFilterToggle = FilterToggle(dialog, "bankFilterToggle");
 
-            dialog.itemScrollView = ItemsChild<GeneralEquipmentItemScrollView>(dialog, "itemScrollView", view =>
+            dialog.itemScrollView = Prefab.Child<GeneralEquipmentItemScrollView>(dialog, "itemScrollView", view =>
             {
                 view.cellPool = view.gameObject.AddComponent<SpawnPool>();
                 view.contentPivot = UIWidget.Pivot.Top;
-                ClipRegion(view.GetComponent<UIPanel>(), 640, 800);
+                Prefab.Clip(view.GetComponent<UIPanel>(), 640, 800);
                 view.itemCellToggleGroup = 41;
                 view.prefItemTypeHeading = Prefab.Asset<GeneralEquipmentItemScrollGroupHeadingCell>("ItemTypeHeading", h =>
                 {
@@ -88,12 +88,12 @@ namespace MisaTix.Example
 
         private static void SetupItemDetailsPopup(ItemDetailsPopup dialog)
         {
-            dialog.itemDetails = ItemsChild<ItemDetailsCard>(dialog, "itemDetails", c => c.detailsTextList = DetailsList(c.transform));
+            dialog.itemDetails = Prefab.Child<ItemDetailsCard>(dialog, "itemDetails", c => c.detailsTextList = DetailsList(c.transform));
             dialog.rarityPanel = Prefab.Child<UIPanel>(dialog, "rarityPanel");
             dialog.rarityListingGrid = Prefab.Child<UIGrid>(dialog.rarityPanel, "rarityListingGrid");
             dialog.rankPanel = Prefab.Child<UIPanel>(dialog, "rankPanel");
             dialog.rankPanel.gameObject.AddComponent<UIScrollView>();
-            ClipRegion(dialog.rankPanel, 100, 400);
+            Prefab.Clip(dialog.rankPanel, 100, 400);
             dialog.rankListingGrid = Prefab.Child<UIGrid>(dialog.rankPanel, "rankListingGrid");
             dialog.rankListingGrid.cellHeight = 40;
             dialog.itemCardPrefab = Prefab.Asset<ItemDetailsItemCard>("ItemDetailsItemCard", c => c.gameObject.AddComponent<BoxCollider>());
@@ -115,12 +115,12 @@ namespace MisaTix.Example
 
         private static void SetupItemEngineeringDialog(ItemEngineeringDialog dialog)
         {
-            dialog.itemListingView = ItemsChild<EngineeringItemListingView>(dialog, "itemListingView", listing =>
+            dialog.itemListingView = Prefab.Child<EngineeringItemListingView>(dialog, "itemListingView", listing =>
             {
-                listing.itemScrollView = ItemsChild<EngineeringItemScrollView>(listing, "itemScrollView", view =>
+                listing.itemScrollView = Prefab.Child<EngineeringItemScrollView>(listing, "itemScrollView", view =>
                 {
                     view.cardScrollView = view.gameObject.AddComponent<UIScrollView>();
-                    ClipRegion(view.cardScrollView.panel, 640, 800);
+                    Prefab.Clip(view.cardScrollView.panel, 640, 800);
                     view.cardTableRoot = Prefab.Child<UITable>(view, "cardTableRoot");
                     view.cardSpawnPool = view.cardTableRoot.gameObject.AddComponent<SpawnPool>();
                     EngineeringItemCard card = Prefab.Asset<EngineeringItemCard>("EngineeringItemCard", c =>
@@ -142,7 +142,7 @@ namespace MisaTix.Example
                 ItemsTab(listing, "computersTab", 42, listing.ShowComputers);
                 ItemsTab(listing, "specialsTab", 42, listing.ShowSpecials);
             });
-            dialog.itemEngineeringView = ItemsChild<ItemEngineeringView>(dialog, "itemEngineeringView", view =>
+            dialog.itemEngineeringView = Prefab.Child<ItemEngineeringView>(dialog, "itemEngineeringView", view =>
             {
                 view.execute = ItemButton(view, "execute", view.ExecuteEngineering);
                 view.rankUp = EngineeringTab(view, "rankUp", EngineeringType.RANK_UP, view.ShowRankUpResults);
@@ -154,8 +154,8 @@ namespace MisaTix.Example
                 view.engineeringCostRoot = new GameObject("engineeringCostRoot");
                 view.engineeringCostRoot.transform.parent = view.transform;
                 view.engineeringCostLabel = Prefab.Child<UILabel>(view.engineeringCostRoot.transform, "engineeringCostLabel");
-                view.currentItemCard = ItemsChild<ItemEngineeringViewItemCard>(view, "currentItemCard", c => c.detailsTextList = DetailsList(c.transform));
-                view.engineeredItemCard = ItemsChild<ItemEngineeringViewItemCard>(view, "engineeredItemCard", c => c.detailsTextList = DetailsList(c.transform));
+                view.currentItemCard = Prefab.Child<ItemEngineeringViewItemCard>(view, "currentItemCard", c => c.detailsTextList = DetailsList(c.transform));
+                view.engineeredItemCard = Prefab.Child<ItemEngineeringViewItemCard>(view, "engineeredItemCard", c => c.detailsTextList = DetailsList(c.transform));
                 ItemButton(view, "details", view.ShowItemDetails);
                 ItemButton(view, "deconstruct", view.RequestDeconstruct);
                 ItemButton(view, "unbind", view.RequistUnbind);
@@ -167,10 +167,10 @@ namespace MisaTix.Example
 
         private static void SetupItemSelectPopup(ItemSelectPopup dialog)
         {
-            dialog.itemListingScrollView = ItemsChild<ItemSelectPopupItemListingScrollView>(dialog, "itemListingScrollView", view =>
+            dialog.itemListingScrollView = Prefab.Child<ItemSelectPopupItemListingScrollView>(dialog, "itemListingScrollView", view =>
             {
                 view.cardScrollView = view.GetComponent<UIScrollView>();
-                ClipRegion(view.cardScrollView.panel, 400, 800);
+                Prefab.Clip(view.cardScrollView.panel, 400, 800);
                 view.cardGrid = Prefab.Child<UIGrid>(view, "cardGrid");
                 view.cardGrid.cellHeight = 60;
                 view.cardSpawnPool = view.cardGrid.gameObject.AddComponent<SpawnPool>();
@@ -178,7 +178,7 @@ namespace MisaTix.Example
             });
             dialog.acceptItemSelection = ItemButton(dialog, "acceptItemSelection", dialog.OnAcceptItemSelectionClicked);
             dialog.cancelItemSelection = ItemButton(dialog, "cancelItemSelection", dialog.OnCancelItemSelectionClicked);
-            ItemsChild<ItemSelectPopupSelectedItemDetailsCard>(dialog, "selectedItemDetails", card =>
+            Prefab.Child<ItemSelectPopupSelectedItemDetailsCard>(dialog, "selectedItemDetails", card =>
             {
                 card.itemDetailsRoot = new GameObject("itemDetailsRoot");
                 card.itemDetailsRoot.transform.parent = card.transform;
@@ -283,24 +283,6 @@ namespace MisaTix.Example
             toggle.gameObject.AddComponent<BoxCollider>();
             EventDelegate.Add(toggle.onChange, dialog.OnItemFilterChanged);
             return toggle;
-        }
-
-        /// <summary>A scroll view's panel clipping a region of that size below its top edge.</summary>
-        private static void ClipRegion(UIPanel panel, int width, int height)
-        {
-            panel.clipping = UIDrawCall.Clipping.SoftClip;
-            panel.baseClipRegion = new Vector4(0, -height / 2, width, height);
-        }
-
-        /// <summary>A child of parent holding T, set up before the prefab helper fills it.</summary>
-        private static T ItemsChild<T>(Component parent, string name, System.Action<T> setup) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            T component = go.AddComponent<T>();
-            setup(component);
-            Prefab.Fill(component, 1);
-            return component;
         }
 
         /// <summary>A field the prefab leaves empty (set at run time): no child for it.</summary>

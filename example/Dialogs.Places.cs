@@ -19,7 +19,7 @@ namespace MisaTix.Example
             LoginScene.Button(dialog.transform, "itemBankTab", dialog.ShowItemBankView);
             LoginScene.Button(dialog.transform, "closeButton", dialog.Hide);
 
-            dialog.technologyView = Part<GarrisonTechView>(dialog, "technologyView", v =>
+            dialog.technologyView = Prefab.Child<GarrisonTechView>(dialog, "technologyView", v =>
             {
                 v.prefTechCard = Prefab.Asset<GarrisonTechCard>("GarrisonTechCard", c => c.gameObject.AddComponent<BoxCollider>());
             });
@@ -30,7 +30,7 @@ namespace MisaTix.Example
             card.activeCellColor = Color.green;
             ResearchButtons(dialog.technologyView.researchButtonRoot.transform, ResearchButton.ResearchTargetType.Garrison);
 
-            dialog.itemBankView = Part<GarrisonBankView>(dialog, "itemBankView", v =>
+            dialog.itemBankView = Prefab.Child<GarrisonBankView>(dialog, "itemBankView", v =>
             {
                 v.itemScrollView = ItemList<GarrisonEquipmentItemCell>(v, "GarrisonItemCell", 42, c =>
                 {
@@ -47,14 +47,14 @@ namespace MisaTix.Example
             LoginScene.Button(dialog.transform, "shipFactoryTab", dialog.ShowShipFactoryView);
             LoginScene.Button(dialog.transform, "closeButton", dialog.Hide);
 
-            dialog.shipListingView = Part<PlanetShipListingView>(dialog, "shipListingView", v =>
+            dialog.shipListingView = Prefab.Child<PlanetShipListingView>(dialog, "shipListingView", v =>
             {
                 v.prefShipCard = Prefab.Asset<ShipFactoryShipCard>("ShipFactoryShipCard");
                 v.prefShipCard.toggle.group = 43;
                 v.prefShipCard.toggle.gameObject.AddComponent<BoxCollider>();
             });
 
-            PlanetDialogShipFactoryView factory = Part<PlanetDialogShipFactoryView>(dialog, "shipFactoryView", v =>
+            PlanetDialogShipFactoryView factory = Prefab.Child<PlanetDialogShipFactoryView>(dialog, "shipFactoryView", v =>
             {
                 v.canPurchaseWithCurrencyColor = Color.green;
                 v.canNotAffordColor = Color.red;
@@ -68,7 +68,7 @@ namespace MisaTix.Example
             Clickable(factory.useShip.gameObject, factory.UseShip);
             Clickable(factory.showTerraformingView.gameObject, dialog.ShowTerraformingView);
 
-            dialog.terraformingView = Part<PlanetTerraformingView>(dialog, "terraformingView", v => v.viewTitle = "TERRAFORMING");
+            dialog.terraformingView = Prefab.Child<PlanetTerraformingView>(dialog, "terraformingView", v => v.viewTitle = "TERRAFORMING");
             ResearchButtons(dialog.terraformingView.transform, ResearchButton.ResearchTargetType.Planet);
         }
 
@@ -92,7 +92,7 @@ namespace MisaTix.Example
             Exchange(market, "sellAllResources", market.SellAllResources);
             Exchange(market, "sellAllNonMetalResources", market.SellAllNonMetalResources);
 
-            dialog.itemMarketView = Part<ItemMarketView>(dialog, "itemMarketView", v =>
+            dialog.itemMarketView = Prefab.Child<ItemMarketView>(dialog, "itemMarketView", v =>
                 v.itemScrollView = ItemList<GeneralEquipmentItemCell>(v, "StarportItemCell", 44, null));
         }
 
@@ -103,13 +103,13 @@ namespace MisaTix.Example
             LoginScene.Button(dialog.transform, "filterButton", dialog.ShowFilterView);
             LoginScene.Button(dialog.transform, "closeButton", dialog.Hide);
 
-            AuctionHouseItemListingView listing = Part<AuctionHouseItemListingView>(dialog, "itemListingView", v =>
+            AuctionHouseItemListingView listing = Prefab.Child<AuctionHouseItemListingView>(dialog, "itemListingView", v =>
             {
-                v.scrollView = Part<AuctionHouseItemListingScrollView>(v, "scrollView", s =>
+                v.scrollView = Prefab.Child<AuctionHouseItemListingScrollView>(v, "scrollView", s =>
                 {
                     s.cellPool = s.gameObject.AddComponent<SpawnPool>();
                     s.contentPivot = UIWidget.Pivot.Top;
-                    ClipBelowTop(s.panel, 600, 800);
+                    Prefab.Clip(s.panel, 600, 800);
                 });
                 v.prefAuctionItemCell = Prefab.Asset<AuctionHouseItemCell>("AuctionItemCell", c =>
                 {
@@ -184,23 +184,6 @@ namespace MisaTix.Example
             LoginScene.Button(pad.transform, "cancel", pad.Cancel);
         }
 
-        /// <summary>A child holding T: setup sets what the filling can't guess, then the filling runs.</summary>
-        private static T Part<T>(Component owner, string name, Action<T> setup) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = owner.transform;
-            T part = go.AddComponent<T>();
-            setup(part);
-            return Prefab.Fill(part, 1);
-        }
-
-        /// <summary>A scroll view's clip region: that size, below the panel's top edge, where its rows start.</summary>
-        private static void ClipBelowTop(UIPanel panel, int width, int height)
-        {
-            panel.clipping = UIDrawCall.Clipping.SoftClip;
-            panel.baseClipRegion = new Vector4(0, -height / 2, width, height);
-        }
-
         /// <summary>An SBUIButton (or a plain child) that runs the callback when clicked.</summary>
         private static void Clickable(GameObject go, EventDelegate.Callback onClick)
         {
@@ -251,11 +234,11 @@ namespace MisaTix.Example
         private static GeneralEquipmentItemScrollView ItemList<TCell>(Component owner, string cellName, int toggleGroup, Action<TCell> cellSetup)
             where TCell : GeneralEquipmentItemCell
         {
-            GeneralEquipmentItemScrollView list = Part<GeneralEquipmentItemScrollView>(owner, "itemScrollView", v =>
+            GeneralEquipmentItemScrollView list = Prefab.Child<GeneralEquipmentItemScrollView>(owner, "itemScrollView", v =>
             {
                 v.cellPool = v.gameObject.AddComponent<SpawnPool>();
                 v.contentPivot = UIWidget.Pivot.Top;
-                ClipBelowTop(v.panel, 600, 800);
+                Prefab.Clip(v.panel, 600, 800);
                 v.itemCellToggleGroup = toggleGroup;
                 v.prefItemTypeHeading = Prefab.Asset<GeneralEquipmentItemScrollGroupHeadingCell>("ItemTypeHeading", h =>
                 {

@@ -41,7 +41,7 @@ namespace MisaTix.Example
 
         private static void SetupSystemDialog(SystemDialog dialog)
         {
-            Button(dialog.transform, "SettingsButton", dialog.ShowSettingsWindow);
+            LoginScene.Button(dialog.transform, "SettingsButton", dialog.ShowSettingsWindow);
         }
 
         /// <summary>
@@ -54,18 +54,18 @@ namespace MisaTix.Example
             Transform pages = Empty(window.transform, "Pages");
             Transform tabs = Empty(window.transform, "Tabs");
 
-            ListMenuOptionSystem system = Make<ListMenuOptionSystem>(pages, "SystemPage");
-            ListMenuOptionEventLog eventLog = Make<ListMenuOptionEventLog>(pages, "EventLogPage", p =>
+            ListMenuOptionSystem system = Prefab.Child<ListMenuOptionSystem>(pages, "SystemPage");
+            ListMenuOptionEventLog eventLog = Prefab.Child<ListMenuOptionEventLog>(pages, "EventLogPage", p =>
             {
-                p.dataContext = Make<GameEventsFilterViewModel>(p.transform, "filters");
+                p.dataContext = Prefab.Child<GameEventsFilterViewModel>(p.transform, "filters");
                 p.unitFiltersRoot = p.dataContext.combatFilters.unitFilters.gameObject;
                 p.attackFiltersRoot = p.dataContext.combatFilters.attackFilters.gameObject;
                 p.chatFiltersRoot = p.dataContext.chatFilters.gameObject;
                 p.miscFiltersRoot = p.dataContext.miscFilters.gameObject;
             });
-            ListMenuOptionSocial social = Make<ListMenuOptionSocial>(pages, "SocialPage", p =>
+            ListMenuOptionSocial social = Prefab.Child<ListMenuOptionSocial>(pages, "SocialPage", p =>
             {
-                p.dataContext = Make<GameEventsFilterViewModel>(p.transform, "filters");
+                p.dataContext = Prefab.Child<GameEventsFilterViewModel>(p.transform, "filters");
                 p.unitFiltersRoot = p.dataContext.combatFilters.unitFilters.gameObject;
                 p.attackFiltersRoot = p.dataContext.combatFilters.attackFilters.gameObject;
                 p.chatFiltersRoot = p.dataContext.chatFilters.gameObject;
@@ -80,9 +80,9 @@ namespace MisaTix.Example
                 PageToggle(windows, "Market", ChatWindows, p.BindMarketChatWindowSettings);
                 PageToggle(windows, "Events", ChatWindows, p.BindEventsChatWindowSettings);
             });
-            ListMenuOptionEntityLists entityLists = Make<ListMenuOptionEntityLists>(pages, "EntityListsPage", p =>
+            ListMenuOptionEntityLists entityLists = Prefab.Child<ListMenuOptionEntityLists>(pages, "EntityListsPage", p =>
             {
-                p.dataContext = Make<EntityListSettingsViewModel>(p.transform, "globalListSettings");
+                p.dataContext = Prefab.Child<EntityListSettingsViewModel>(p.transform, "globalListSettings");
                 p.globalListSettingsRoot = p.dataContext.gameObject;
                 p.filterSortController = SortController(p.transform);
                 Transform columns = Empty(p.transform, "Columns");
@@ -107,11 +107,11 @@ namespace MisaTix.Example
             Tab(tabs, "FriendsTab", friends.Show, friends.Hide);
             Tab(tabs, "IgnoreTab", ignored.Show, ignored.Hide);
 
-            Button(window.transform, "SaveButton", window.SaveSettings);
-            Button(window.transform, "ResetButton", window.ResetAllSettings);
-            Button(window.transform, "DevServerButton", window.LogIntoDevServer);
-            Button(window.transform, "ScaleButton", window.ShowUiScaleDialog);
-            Button(window.transform, "CloseButton", window.Hide);
+            LoginScene.Button(window.transform, "SaveButton", window.SaveSettings);
+            LoginScene.Button(window.transform, "ResetButton", window.ResetAllSettings);
+            LoginScene.Button(window.transform, "DevServerButton", window.LogIntoDevServer);
+            LoginScene.Button(window.transform, "ScaleButton", window.ShowUiScaleDialog);
+            LoginScene.Button(window.transform, "CloseButton", window.Hide);
 
             RelationSwitches(window);
             SwitchParts(window);
@@ -132,26 +132,26 @@ namespace MisaTix.Example
             dialog.minEventLogFontSize = 10;
             dialog.maxEventLogFontSize = 30;
             dialog.defaultEventLogFontSize = 20;
-            Button(dialog.transform, "UiScaleDefaultButton", dialog.OnUiScaleDefaultClicked);
-            Button(dialog.transform, "EntityListScaleDefaultButton", dialog.OnEntityListScaleDefaultClicked);
-            Button(dialog.transform, "ChatFontSizeDefaultButton", dialog.OnChatFontSizeDefaultClicked);
-            Button(dialog.transform, "EventLogFontSizeDefaultButton", dialog.OnEventLogFontSizeDefaultClicked);
-            Button(dialog.transform, "CloseButton", dialog.Hide);
+            LoginScene.Button(dialog.transform, "UiScaleDefaultButton", dialog.OnUiScaleDefaultClicked);
+            LoginScene.Button(dialog.transform, "EntityListScaleDefaultButton", dialog.OnEntityListScaleDefaultClicked);
+            LoginScene.Button(dialog.transform, "ChatFontSizeDefaultButton", dialog.OnChatFontSizeDefaultClicked);
+            LoginScene.Button(dialog.transform, "EventLogFontSizeDefaultButton", dialog.OnEventLogFontSizeDefaultClicked);
+            LoginScene.Button(dialog.transform, "CloseButton", dialog.Hide);
         }
 
         private static void SetupUIScreenScaleControl(UIScreenScaleControl dialog)
         {
             Prefab.Fill(dialog, 0);
             EventDelegate.Add(dialog.uiMultiplierSlider.onChange, dialog.OnSliderChange);
-            Button(dialog.transform, "ResetButton", dialog.ResetToDefault);
-            Button(dialog.transform, "CloseButton", dialog.Hide);
+            LoginScene.Button(dialog.transform, "ResetButton", dialog.ResetToDefault);
+            LoginScene.Button(dialog.transform, "CloseButton", dialog.Hide);
         }
 
         /// <summary>The report, with the debug window's controls that edit the scale manager beneath it.</summary>
         private static void SetupScreenInfoDialog(ScreenInfoDialog dialog)
         {
             Prefab.Fill(dialog, 0);
-            ScreenManagerDebugWindow debug = Make<ScreenManagerDebugWindow>(dialog.transform, "debugWindow", w =>
+            ScreenManagerDebugWindow debug = Prefab.Child<ScreenManagerDebugWindow>(dialog.transform, "debugWindow", w =>
             {
                 w.adjustByDpiToggle = dialog.adjustByDpiToggle;
                 w.minScaleHeight = 320;
@@ -159,15 +159,15 @@ namespace MisaTix.Example
             });
             EventDelegate.Add(debug.uiScaleSlider.onChange, debug.OnScaleSliderChange);
             EventDelegate.Add(debug.adjustByDpiToggle.onChange, debug.OnAdjustByDpiChange);
-            Button(debug.transform, "ScaleStyleButton", debug.ToggleScaleStyle);
-            Button(dialog.transform, "CloseButton", dialog.Hide);
+            LoginScene.Button(debug.transform, "ScaleStyleButton", debug.ToggleScaleStyle);
+            LoginScene.Button(dialog.transform, "CloseButton", dialog.Hide);
             SwitchParts(dialog);
         }
 
         /// <summary>A settings tab: its toggle switches the menu group, whose selection shows the page.</summary>
         private static SettingsUIToggleMenuGroup Tab(Transform parent, string name, EventDelegate.Callback show, EventDelegate.Callback hide)
         {
-            SettingsUIToggleMenuGroup tab = Make<SettingsUIToggleMenuGroup>(parent, name);
+            SettingsUIToggleMenuGroup tab = Prefab.Child<SettingsUIToggleMenuGroup>(parent, name);
             tab.gameObject.AddComponent<BoxCollider>();
             UIToggle toggle = tab.gameObject.AddComponent<UIToggle>();
             toggle.group = SettingsTabs;
@@ -195,7 +195,7 @@ namespace MisaTix.Example
 
         private static void Section(SettingsUIToggleMenuGroup tab, string name, GameObject shows)
         {
-            SettingsUIToggleMenuOption option = Make<SettingsUIToggleMenuOption>(tab.optionsTween.transform, name, o =>
+            SettingsUIToggleMenuOption option = Prefab.Child<SettingsUIToggleMenuOption>(tab.optionsTween.transform, name, o =>
             {
                 o.parentGroup = tab;
                 o.activate = new List<GameObject> { shows };
@@ -220,7 +220,7 @@ namespace MisaTix.Example
         /// <summary>The sort list of one column: 22 selectable cells in an alphabetically sorted grid, and the move buttons.</summary>
         private static EntityListSortController SortController(Transform parent)
         {
-            EntityListSortController controller = Make<EntityListSortController>(parent, "filterSortController", c =>
+            EntityListSortController controller = Prefab.Child<EntityListSortController>(parent, "filterSortController", c =>
             {
                 c.cellPrefab = Prefab.Asset<EntityListSortCell>("EntityListSortCell");
                 c.listRoot = Empty(c.transform, "listRoot").gameObject.AddComponent<UIGrid>();
@@ -230,8 +230,8 @@ namespace MisaTix.Example
                 foreach (string field in SortCellFields)
                     Prefab.SetField(c, field, SortCell(c.listRoot.transform, field));
             });
-            Button(controller.transform, "MoveUpButton", controller.OnMoveUpClicked);
-            Button(controller.transform, "MoveDownButton", controller.OnMoveDownClicked);
+            LoginScene.Button(controller.transform, "MoveUpButton", controller.OnMoveUpClicked);
+            LoginScene.Button(controller.transform, "MoveDownButton", controller.OnMoveDownClicked);
             return controller;
         }
 
@@ -264,12 +264,12 @@ namespace MisaTix.Example
         /// <summary>The friends or ignore page: the list of names and its add button.</summary>
         private static ListMenuOptionStringFilters NamesPage(Transform parent, string name, ListMenuOptionStringFilters.StringFilterCollectionType collection, GameObject cell)
         {
-            ListMenuOptionStringFilters page = Make<ListMenuOptionStringFilters>(parent, name, p =>
+            ListMenuOptionStringFilters page = Prefab.Child<ListMenuOptionStringFilters>(parent, name, p =>
             {
                 p.collection = collection;
-                p.listController = Make<StringFilterListController>(p.transform, "list", c => c.itemPrefab = cell);
+                p.listController = Prefab.Child<StringFilterListController>(p.transform, "list", c => c.itemPrefab = cell);
             });
-            Button(page.transform, "AddButton", page.OnAddClicked);
+            LoginScene.Button(page.transform, "AddButton", page.OnAddClicked);
             return page;
         }
 
@@ -283,7 +283,7 @@ namespace MisaTix.Example
                 cell.contentView = Empty(cell.transform, "contentView").gameObject;
                 cell.stringInput = Empty(cell.contentView.transform, "stringInput").gameObject.AddComponent<UIInput>();
                 cell.dataBinding.stringValue = cell.stringInput;
-                cell.activateOnGotFocus = new List<GameObject> { Button(cell.contentView.transform, "DeleteButton", cell.Delete) };
+                cell.activateOnGotFocus = new List<GameObject> { LoginScene.Button(cell.contentView.transform, "DeleteButton", cell.Delete) };
             }).gameObject;
         }
 
@@ -339,28 +339,11 @@ namespace MisaTix.Example
             }
         }
 
-        /// <summary>A child holding T under parent; before runs ahead of the prefab helper's filling.</summary>
-        private static T Make<T>(Transform parent, string name, Action<T> before = null) where T : Component
-        {
-            T c = Empty(parent, name).gameObject.AddComponent<T>();
-            before?.Invoke(c);
-            return Prefab.Fill(c, 1);
-        }
-
         private static Transform Empty(Transform parent, string name)
         {
             GameObject go = new GameObject(name);
             go.transform.parent = parent;
             return go.transform;
-        }
-
-        private static GameObject Button(Transform parent, string name, EventDelegate.Callback onClick)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent;
-            go.AddComponent<BoxCollider>();
-            EventDelegate.Add(go.AddComponent<UIButton>().onClick, onClick);
-            return go;
         }
     }
 }

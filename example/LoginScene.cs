@@ -64,12 +64,13 @@ namespace MisaTix.Example
             return root.transform;
         }
 
-        public static void Button(Transform parent, string name, EventDelegate.Callback onClick)
+        public static GameObject Button(Transform parent, string name, EventDelegate.Callback onClick)
         {
             GameObject go = new GameObject(name);
             go.transform.parent = parent;
             go.AddComponent<BoxCollider>();
             EventDelegate.Add(go.AddComponent<UIButton>().onClick, onClick);
+            return go;
         }
 
         private static void Switch(Component from, Component to)

@@ -81,14 +81,8 @@ namespace MisaTix.Example
             view.movement = UIScrollView.Movement.Vertical;
             view.contentPivot = UIWidget.Pivot.Top;
             view.cellPadding = new Vector2(0, 4);
-            Clip(view.panel, CardWidth, 600);
+            Prefab.Clip(view.panel, CardWidth, 600);
             return view;
-        }
-
-        private static void Clip(UIPanel panel, int width, int height)
-        {
-            panel.clipping = UIDrawCall.Clipping.SoftClip;
-            panel.baseClipRegion = new Vector4(0, -height / 2f, width, height);
         }
 
         /// <summary>A unit card prefab: its own widget sized as a card, clickable.</summary>
@@ -115,7 +109,7 @@ namespace MisaTix.Example
                 log.eventLogView = Prefab.Child<EventLogScrollView>(log, "eventLogView");
                 log.eventLogView.movement = UIScrollView.Movement.Vertical;
                 log.eventLogView.contentPivot = UIWidget.Pivot.Top;
-                Clip(log.eventLogView.panel, 600, 200);
+                Prefab.Clip(log.eventLogView.panel, 600, 200);
                 log.eventLogView.gameObject.AddComponent<BoxCollider>();
                 EventLogTouchHandler touch = log.eventLogView.gameObject.AddComponent<EventLogTouchHandler>();
                 touch.frontDepth = 100;
