@@ -25,6 +25,7 @@ public class EventLogScrollViewTester : MonoBehaviour
         // each test message.
         string chatText = string.IsNullOrEmpty(chatLine2) ? chatLine1 : chatLine1 + "\n" + chatLine2;
         var chatArgs = new ChatEventArgs(TibProxy.gameState, string.Format("{0}: {1}", messageCount, chatText), receiver, sender, chatTypeToAdd);
+        TibProxy.Instance.Show(chatArgs);
         
         messageCount++;
         chatTypeToAdd = ChatType.logged;            // Make sure we don't spam the game on accident

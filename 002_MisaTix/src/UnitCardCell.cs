@@ -205,6 +205,7 @@ public class UnitCardCellBase : MonoBehaviour, IScrollViewCell
 		if(isDown) {
 			_isPressed=true;
 			_pressStart=RealTime.time;
+			_pressDelta=0;
 		} else if(_isPressed) {
 			// _pressDelta is refreshed only in Update while pressed, so this compares the hold
 			// time measured up to the last frame.

@@ -7,7 +7,7 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    Callback mCallback;
+    [SerializeField] Callback mCallback;
 
     /// <summary>Removed from its list after it has run once.</summary>
     public bool oneShot;

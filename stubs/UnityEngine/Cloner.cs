@@ -1,4 +1,4 @@
-// Stand-in for Object.Instantiate: deep copy of a GameObject tree whose references into the tree point at the copy.
+// Stand-in for Object.Instantiate: deep copy of a GameObject tree, of the fields Unity serializes, whose references into the tree point at the copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,7 +82,13 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    f.SetValue(dst, Map(f.GetValue(src), map));
+                    if (Serialized(f)) f.SetValue(dst, Map(f.GetValue(src), map));
+        }
+
+        /// <summary>What Unity serializes: public fields not marked [NonSerialized], others marked [SerializeField]; not readonly ones.</summary>
+        static bool Serialized(FieldInfo f)
+        {
+            return !f.IsInitOnly && (f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute), false) : f.IsDefined(typeof(SerializeField), false));
         }
 
         static bool IsFramework(Type t)
@@ -127,7 +133,7 @@ namespace UnityEngine
                 map[value] = copy;
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Fields))
-                        f.SetValue(copy, Map(f.GetValue(value), map));
+                        if (Serialized(f)) f.SetValue(copy, Map(f.GetValue(value), map));
                 return copy;
             }
             return value;

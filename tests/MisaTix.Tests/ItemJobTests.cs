@@ -147,6 +147,9 @@ namespace MisaTix.Tests
             Assert.Contains(view + "currentItemCard/title  [text=\"LCD V1\"]", screen);
             Assert.Contains("Rare Harvester", Shown(screen, view + "engineeredItemCard/subTitle").Single());
             Assert.Contains(view + "engineeringCostRoot/engineeringCostLabel  [text=\"6,840 BlackDollars\"]", screen);
+            // A tab the item can't take is hidden and disabled: a click on it changes nothing.
+            screen = TestHost.Run("click " + view + "rankUp", "frames 5", "screen");
+            Assert.Contains(view + "engineeringCostRoot/engineeringCostLabel  [text=\"6,840 BlackDollars\"]", screen);
 
             TestHost.Run("click " + view + "execute");
             TestHost.Until(() => TestHost.Run("screen").Contains("That requires 6840 BlackDollars!"));

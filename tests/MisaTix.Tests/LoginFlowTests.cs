@@ -78,6 +78,7 @@ namespace MisaTix.Tests
             TestHost.Run("click UIRoot/LogoffButton", "frames 3");
             Assert.False(TibProxy.gameState.IsLoggedIn);
             Assert.Null(TibProxy.gameState.MyShip);
+            Assert.DoesNotContain("SectorCountdownTimer", TestHost.Run("screen"));
 
             TestHost.StartToLogin();
             TestHost.Run("click UIRoot/MotdWindow/ExitButton");

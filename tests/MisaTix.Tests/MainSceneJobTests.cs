@@ -368,7 +368,7 @@ namespace MisaTix.Tests
             Entity shown = null;
             TibProxy.Instance.onShowEntityDetailEvent += (s, e) => { details++; shown = e.Source; };
 
-            // Npc: a tap toggles the attack; a long press attacks and follows.
+            // Npc: a tap toggles the attack; a long press attacks and follows; a tap after it is a tap again.
             string npc = Card("Stronghold");
             TestHost.Run("click " + npc, "frames 2");
             Assert.Equal(EntityType.Npc, TibProxy.gameState.MyAttackTarget.Type);
@@ -377,6 +377,8 @@ namespace MisaTix.Tests
             TestHost.Run("hold " + npc + " 1", "frames 2");
             Assert.Equal(EntityType.Npc, TibProxy.gameState.MyAttackTarget.Type);
             Assert.Equal(EntityType.Npc, TibProxy.gameState.MyFollowTarget.Type);
+            TestHost.Run("click " + npc, "frames 2");
+            Assert.Null(TibProxy.gameState.MyAttackTarget);
 
             // Planet: a tap shows its details; a long press on a neutral one attacks it.
             string planet = Card("Class III Planet");

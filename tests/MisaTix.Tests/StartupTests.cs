@@ -17,6 +17,21 @@ namespace MisaTix.Tests
             Assert.Contains("Welcome to MisaTix!", screen);
             Assert.Contains("UIRoot/MotdWindow/loginButton  [button]", screen);
             Assert.NotNull(Host.Find("TibProxy"));
+
+            // Without the file the error shows and login stays disabled, while frames go on (the retry waits).
+            string motd = System.IO.Path.Combine(Host.webFolder, "motd.txt");
+            System.IO.File.Move(motd, motd + ".away");
+            try
+            {
+                Assert.True(System.Threading.Tasks.Task.Run(() => TestHost.StartToLogin()).Wait(30000), "the login scene hangs");
+                screen = TestHost.Run("screen");
+                Assert.Contains("-=[ Error loading Web files.  Please check your Internet connection. ]=-", screen);
+                Assert.Contains("UIRoot/MotdWindow/loginButton  [button disabled]", screen);
+            }
+            finally
+            {
+                System.IO.File.Move(motd + ".away", motd);
+            }
         }
 
         [Fact]

@@ -308,7 +308,6 @@ namespace MisaTix.Tests
             Assert.Contains("Welcome back", TestHost.Run("screen"));
             TibProxyTester tester = Prefab.Live<TibProxyTester>("Tester", null, t =>
             {
-                t.proxy = TibProxy.Instance;
                 t.server = TibProxyTester.Server.Blue;
                 t.userPassword = "secret";
             });
@@ -322,6 +321,27 @@ namespace MisaTix.Tests
             tester.execute = true;
             EngineHost.Frames(1);
             Assert.False(TibProxy.gameState.IsLoggedIn);
+
+            // Logged off, the login window's login reaches the main scene with chat working.
+            TestHost.Run("click UIRoot/MotdWindow/loginButton", "click UIRoot/LoginWindow/server1",
+                "type UIRoot/LoginWindow/accountNameInput test_user", "type UIRoot/LoginWindow/accountPasswordInput secret",
+                "click UIRoot/LoginWindow/LoginButton");
+            TestHost.Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == Scenes.Main);
+            TestHost.Run("frames 5", "key Return", "frames 2", "click DialogManager/ChatDialog/channels/Sector", "frames 2",
+                "type DialogManager/ChatDialog/chatInput hello again", "key Return");
+            TestHost.Until(() => TestHost.Run("screen").Contains("paragraph  [text=\"test_user: hello again"));
+        }
+
+        [Fact]
+        public void TheEventLogTesterAddsItsLineToTheEventLog()
+        {
+            TestHost.LoginToMain();
+            EventLogScrollViewTester tester = new GameObject("EventLogTester").AddComponent<EventLogScrollViewTester>();
+            tester.scrollView = Host.Find("UIRoot/EventLog/eventLogView").GetComponent<EventLogScrollView>();
+            tester.sender = "Vega";
+            tester.chatLine1 = "tester line";
+            tester.OnAddChatEvent();
+            TestHost.Until(() => TestHost.Run("screen").Contains("/entry  [text=\"Vega: 0: tester line"));
         }
 
         [Fact]

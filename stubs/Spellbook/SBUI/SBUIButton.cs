@@ -58,11 +58,12 @@ namespace Spellbook.Unity.SBUI
             SetState(mEnabled ? SBUIButtonComponent.State.Normal : SBUIButtonComponent.State.Disabled);
         }
 
-        /// <summary>Restyles every component for the state.</summary>
+        /// <summary>Restyles every component for the state; the Disabled state disables the button, any other enables it.</summary>
         public void SetState(SBUIButtonComponent.State state)
         {
             Init();
             mState = state;
+            mEnabled = state != SBUIButtonComponent.State.Disabled;
             if (components == null) return;
             for (int i = 0; i < components.Length; ++i)
                 if (components[i] != null) components[i].Apply(state);

@@ -44,7 +44,7 @@ namespace MisaTix.Unity
 		void proxy_onLoginSuccessEvent(object sender, LoginSuccessEventArgs e)
 		{
 			DialogManager.CloseAllDialogs();
-			proxy.onLoginSuccessEvent -= proxy_onLoginSuccessEvent;
+			TibProxy.Instance.onLoginSuccessEvent -= proxy_onLoginSuccessEvent;
 		}
 
 		public void Disconnect()

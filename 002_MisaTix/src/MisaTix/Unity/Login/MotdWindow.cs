@@ -173,6 +173,7 @@ public class MotdWindow : MonoBehaviour
             if (!request.wwwLoadSuccess)
             {
                 _motdFileLoadError = request.wwwError;
+                yield return new WaitForSeconds(1f);
                 request = PreInstantiatedSingleton<WebFileManager>.Instance.LoadFile("motd");
             }
             else

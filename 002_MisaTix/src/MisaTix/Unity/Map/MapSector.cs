@@ -89,6 +89,12 @@ namespace MisaTix.Unity.Map
                 this._playerList = null;
             }
 
+            if (this._countdownTimer)
+            {
+                SectorMap.Instance.countdownTimerPool.Despawn(this._countdownTimer.transform);
+                this._countdownTimer = null;
+            }
+
             // these need to be reset to default values to ensure
             // a fresh update loop
             MapSector._globalStateChangeFrame = int.MinValue;
