@@ -8,8 +8,6 @@ namespace AdvancedInspector
     {
         public AdvancedInspectorAttribute() { }
         public bool InspectDefaultItems { get; set; }
-        public bool ShowScript { get; set; } = true;
-        public bool Expandable { get; set; } = true;
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
@@ -63,13 +61,11 @@ namespace AdvancedInspector
     {
         public DescriptorAttribute() { }
         public string Name { get; set; }
-        public string Description { get; set; }
     }
 
     public delegate void GenericEventHandler();
 
     public interface IDataChanged
     {
-        event GenericEventHandler OnDataChanged;
     }
 }

@@ -7,12 +7,6 @@ public class BetterList<T> : IEnumerable<T>
     public T[] buffer = new T[0];
     public int size;
 
-    public T this[int i]
-    {
-        get { return buffer[i]; }
-        set { buffer[i] = value; }
-    }
-
     public void Add(T item)
     {
         if (size == buffer.Length)
@@ -44,12 +38,6 @@ public class BetterList<T> : IEnumerable<T>
         for (int i = 0; i < size; ++i)
             if (cmp.Equals(buffer[i], item)) return true;
         return false;
-    }
-
-    public void Clear()
-    {
-        System.Array.Clear(buffer, 0, size);
-        size = 0;
     }
 
     public IEnumerator<T> GetEnumerator()

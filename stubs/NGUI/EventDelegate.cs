@@ -18,8 +18,6 @@ public class EventDelegate
 
     public bool isValid { get { return mCallback != null; } }
 
-    public void Set(Callback call) { mCallback = call; }
-
     public bool Execute()
     {
         if (mCallback == null) return false;
@@ -47,15 +45,6 @@ public class EventDelegate
         }
         var ed = new EventDelegate(callback);
         ed.oneShot = oneShot;
-        list.Add(ed);
-        return ed;
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return null;
-        list.Clear();
-        var ed = new EventDelegate(callback);
         list.Add(ed);
         return ed;
     }

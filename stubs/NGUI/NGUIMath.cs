@@ -14,11 +14,6 @@ public static class NGUIMath
         return v;
     }
 
-    public static Bounds CalculateRelativeWidgetBounds(Transform trans)
-    {
-        return CalculateRelativeWidgetBounds(trans, trans, false);
-    }
-
     public static Bounds CalculateRelativeWidgetBounds(Transform trans, bool considerInactive)
     {
         return CalculateRelativeWidgetBounds(trans, trans, considerInactive);
@@ -63,11 +58,6 @@ public static class NGUIMath
     public static float SpringLerp(float from, float to, float strength, float deltaTime)
     {
         return Mathf.Lerp(from, to, SpringLerp(strength, deltaTime));
-    }
-
-    public static Vector2 SpringLerp(Vector2 from, Vector2 to, float strength, float deltaTime)
-    {
-        return Vector2.Lerp(from, to, SpringLerp(strength, deltaTime));
     }
 
     public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)

@@ -78,11 +78,6 @@ public static class NGUIText
         return fits;
     }
 
-    public static bool WrapText(string text, out string finalText)
-    {
-        return WrapText(text, out finalText, false);
-    }
-
     /// <summary>Breaks each paragraph into lines of at most perLine visible characters, at spaces where it can.</summary>
     internal static List<string> WrapLines(string text, int perLine)
     {
@@ -149,20 +144,6 @@ public static class NGUIText
             else { ++n; ++i; }
         }
         return n;
-    }
-
-    /// <summary>The text without markup.</summary>
-    public static string StripSymbols(string text)
-    {
-        if (string.IsNullOrEmpty(text)) return text;
-        var sb = new StringBuilder(text.Length);
-        for (int i = 0; i < text.Length; )
-        {
-            int symbol = ParseSymbol(text, i);
-            if (symbol > 0) i += symbol;
-            else sb.Append(text[i++]);
-        }
-        return sb.ToString();
     }
 
     static readonly string[] sTags = { "[-]", "[b]", "[/b]", "[i]", "[/i]", "[u]", "[/u]", "[s]", "[/s]", "[c]", "[/c]", "[sub]", "[/sub]", "[sup]", "[/sup]", "[/url]" };

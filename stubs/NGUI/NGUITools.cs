@@ -46,22 +46,6 @@ public static class NGUITools
         return null;
     }
 
-    /// <summary>An empty child of parent, on the parent's layer.</summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        var go = new GameObject("GameObject");
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
     /// <summary>A copy of prefab placed at the parent's origin, on the parent's layer.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {

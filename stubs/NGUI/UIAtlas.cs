@@ -19,8 +19,6 @@ public class UIAtlas : MonoBehaviour
         set { mSprites = value ?? new List<UISpriteData>(); }
     }
 
-    public Texture texture { get { return material != null ? material.mainTexture : null; } }
-
     /// <summary>The sprite with this name, or null when the atlas has none.</summary>
     public UISpriteData GetSprite(string name)
     {

@@ -27,8 +27,6 @@ public class UIButton : MonoBehaviour
     bool mHovered;
     State mState = State.Normal;
 
-    public State state { get { return mState; } }
-
     /// <summary>Clickable: the component is enabled and its collider, if any, too. Setting it switches the collider and shows the Disabled colour.</summary>
     public bool isEnabled
     {

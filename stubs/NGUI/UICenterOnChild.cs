@@ -10,8 +10,6 @@ public class UICenterOnChild : MonoBehaviour
 
     GameObject mCenteredObject;
 
-    public GameObject centeredObject { get { return mCenteredObject; } }
-
     void OnEnable()
     {
         Recenter();

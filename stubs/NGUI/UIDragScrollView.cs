@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UIDragScrollView, passes presses, drags and the wheel on its object to the scroll view above it.
+// Stand-in for NGUI: UIDragScrollView, passes presses and the wheel on its object to the scroll view above it.
 using UnityEngine;
 
 public class UIDragScrollView : MonoBehaviour
@@ -18,12 +18,6 @@ public class UIDragScrollView : MonoBehaviour
     {
         UIScrollView sv = target;
         if (sv != null && enabled && NGUITools.GetActive(gameObject)) sv.Press(pressed);
-    }
-
-    void OnDrag(Vector2 delta)
-    {
-        UIScrollView sv = target;
-        if (sv != null && enabled && NGUITools.GetActive(gameObject)) sv.Drag(delta);
     }
 
     void OnScroll(float delta)

@@ -83,23 +83,6 @@ public class UILabel : UIWidget
         }
     }
 
-    public int maxLineCount
-    {
-        get { return mMaxLineCount; }
-        set
-        {
-            if (mMaxLineCount == value) return;
-            mMaxLineCount = Mathf.Max(value, 0);
-            MarkAsChanged();
-        }
-    }
-
-    public bool supportEncoding
-    {
-        get { return mEncoding; }
-        set { mEncoding = value; MarkAsChanged(); }
-    }
-
     /// <summary>The text as wrapped (and clipped or shrunk) to the label's size.</summary>
     public string processedText
     {

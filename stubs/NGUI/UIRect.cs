@@ -20,12 +20,6 @@ public abstract class UIRect : MonoBehaviour
             this.relative = relative;
             this.absolute = Mathf.FloorToInt(absolute + 0.5f);
         }
-
-        public void Set(Transform target, float relative, float absolute)
-        {
-            this.target = target;
-            Set(relative, absolute);
-        }
     }
 
     public AnchorPoint leftAnchor = new AnchorPoint(0f);

@@ -29,13 +29,11 @@ public class UIScrollView : MonoBehaviour
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
     public bool restrictWithinPanel = true;
     public float scrollWheelFactor = 0.25f;
-    public float momentumAmount = 35f;
     public Vector2 customMovement = new Vector2(1f, 0f);
 
     /// <summary>Which corner of the content ResetPosition shows.</summary>
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
 
-    public OnDragNotification onDragStarted;
     public OnDragNotification onDragFinished;
     public OnDragNotification onStoppedMoving;
 
@@ -84,17 +82,6 @@ public class UIScrollView : MonoBehaviour
     public bool canMoveVertically
     {
         get { return movement == Movement.Vertical || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.y != 0f); }
-    }
-
-    /// <summary>The content is wider than the clip region.</summary>
-    public virtual bool shouldMoveHorizontally
-    {
-        get
-        {
-            float size = bounds.size.x;
-            if (panel.clipping == UIDrawCall.Clipping.SoftClip) size += panel.clipSoftness.x * 2f;
-            return Mathf.RoundToInt(size - panel.width) > 0;
-        }
     }
 
     /// <summary>The content is taller than the clip region.</summary>
@@ -223,22 +210,6 @@ public class UIScrollView : MonoBehaviour
         mDragStarted = false;
         if (restrictWithinPanel && panel.clipping != UIDrawCall.Clipping.None) RestrictWithinBounds(dragEffect == DragEffect.None);
         if (wasDragging && onDragFinished != null) onDragFinished();
-    }
-
-    /// <summary>Called by UIDragScrollView while a pressed child is dragged by delta (UI pixels).</summary>
-    public void Drag(Vector2 delta)
-    {
-        if (!mPressed) return;
-        if (!mDragStarted)
-        {
-            mDragStarted = true;
-            if (onDragStarted != null) onDragStarted();
-        }
-        var offset = new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f);
-        if (movement == Movement.Custom) offset = new Vector3(delta.x * customMovement.x, delta.y * customMovement.y, 0f);
-        if (dragEffect != DragEffect.None) currentMomentum = Vector3.Lerp(currentMomentum, currentMomentum + offset * (0.01f * momentumAmount), 0.67f);
-        MoveRelative(offset);
-        if (restrictWithinPanel && dragEffect != DragEffect.MomentumAndSpring) RestrictWithinBounds(true);
     }
 
     /// <summary>Called by UIDragScrollView for the mouse wheel.</summary>

@@ -6,17 +6,6 @@ public class UISprite : UIWidget
     [SerializeField] UIAtlas mAtlas;
     [SerializeField] string mSpriteName;
 
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set
-        {
-            if (mAtlas == value) return;
-            mAtlas = value;
-            MarkAsChanged();
-        }
-    }
-
     public string spriteName
     {
         get { return mSpriteName; }

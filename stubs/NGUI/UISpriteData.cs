@@ -7,10 +7,6 @@ public class UISpriteData
     public int y;
     public int width;
     public int height;
-    public int borderLeft;
-    public int borderRight;
-    public int borderTop;
-    public int borderBottom;
     public int paddingLeft;
     public int paddingRight;
     public int paddingTop;

@@ -60,12 +60,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
-    }
-
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
 
     public virtual int minWidth { get { return 2; } }

@@ -20,13 +20,8 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isFocused { get { return true; } }
         public static RuntimePlatform platform
         {
             get
@@ -44,20 +39,11 @@ namespace UnityEngine
                 return v == null ? "0.0" : v.Major + "." + v.Minor;
             }
         }
-        public static string productName { get { return (Assembly.GetEntryAssembly() ?? typeof(Application).Assembly).GetName().Name; } }
-        public static string unityVersion { get { return "stand-in"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() { EngineHost.quitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-        [Obsolete] public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
-        [Obsolete] public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
         [Obsolete] public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
-        [Obsolete] public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
@@ -70,15 +56,5 @@ namespace UnityEngine
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
         LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-    }
-
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-        French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish,
-        Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-        ChineseSimplified, ChineseTraditional, Unknown
     }
 }

@@ -16,9 +16,6 @@ namespace UnityEngine
     public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName) { componentMenu = menuName; }
@@ -43,7 +40,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true)]
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     public sealed class RangeAttribute : PropertyAttribute
@@ -89,7 +85,5 @@ namespace UnityEngine
 
     public interface ISerializationCallbackReceiver
     {
-        void OnBeforeSerialize();
-        void OnAfterDeserialize();
     }
 }

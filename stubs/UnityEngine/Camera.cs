@@ -11,15 +11,10 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public int cullingMask { get; set; } = -1;
         public int eventMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public RenderTexture targetTexture { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
-        public TransparencySortMode transparencySortMode { get; set; }
 
         float? fixedAspect;
         public float aspect
@@ -27,7 +22,6 @@ namespace UnityEngine
             get { return fixedAspect ?? (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); }
             set { fixedAspect = value; }
         }
-        public void ResetAspect() { fixedAspect = null; }
 
         public Rect pixelRect
         {
@@ -45,7 +39,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera current { get { return null; } }
         public static Camera[] allCameras
         {
             get
@@ -55,7 +48,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         // Camera space here is the transform's local space without scale: x right, y up, z forward.
         Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
@@ -65,7 +57,6 @@ namespace UnityEngine
         {
             get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
         }
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
         public Matrix4x4 projectionMatrix
         {
             get
@@ -102,16 +93,5 @@ namespace UnityEngine
         }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
-            return new Ray(near, far - near);
-        }
-        public void Render() { }
     }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2 }
 }

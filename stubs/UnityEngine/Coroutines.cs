@@ -30,12 +30,6 @@ namespace UnityEngine
                 if (co.owner == (object)owner && match(co)) Finish(co);
         }
 
-        internal static bool Any(MonoBehaviour owner, Func<Coroutine, bool> match)
-        {
-            foreach (Coroutine co in running) if (co.owner == (object)owner && match(co)) return true;
-            return false;
-        }
-
         internal static void StopFor(GameObject go)
         {
             foreach (Coroutine co in running.ToArray())

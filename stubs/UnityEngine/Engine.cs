@@ -56,8 +56,6 @@ namespace UnityEngine
             return roots;
         }
 
-        internal static int RootIndex(GameObject go) { return LiveRoots().IndexOf(go); }
-
         // Brings every MonoBehaviour under go in line with its object's state: Awake and OnEnable when live and active,
         // OnDisable when not; coroutines stop on objects that are no longer active.
         internal static void Refresh(GameObject go)

@@ -40,17 +40,7 @@ namespace UnityEngine
         }
 
         public static void SetKeyDown(KeyCode key) { Input.pendingKeys.Add(key); }
-        public static void SetInputString(string s) { Input.pendingString = s ?? ""; }
-        public static void SetMousePosition(Vector3 p) { Input.mousePos = p; }
-        public static void SetMouseButton(int button, bool down) { Input.SetMouseButton(button, down); }
         public static void SetTouches(params Touch[] touches) { Input.touchList = touches ?? new Touch[0]; }
         public static void SetAxis(string axisName, float value) { Input.axes[axisName] = value; }
-
-        public static void SetScreen(int width, int height, float dpi)
-        {
-            Screen.screenWidth = width;
-            Screen.screenHeight = height;
-            Screen.screenDpi = dpi;
-        }
     }
 }

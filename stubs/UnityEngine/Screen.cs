@@ -10,23 +10,8 @@ namespace UnityEngine
         public static int height { get { return screenHeight; } }
         public static float dpi { get { return screenDpi; } }
         public static Resolution currentResolution { get { return new Resolution { width = screenWidth, height = screenHeight, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-        public static Rect safeArea { get { return new Rect(0f, 0f, screenWidth, screenHeight); } }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToPortrait { get; set; } = true;
-        public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static bool showCursor { get; set; } = true;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            screenWidth = width;
-            screenHeight = height;
-            fullScreen = fullscreen;
-        }
     }
 
     public struct Resolution
@@ -38,10 +23,4 @@ namespace UnityEngine
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
 }

@@ -8,10 +8,6 @@ namespace UnityEngine
         internal int texWidth, texHeight;
         public virtual int width { get { return texWidth; } set { texWidth = value; } }
         public virtual int height { get { return texHeight; } set { texHeight = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public Vector2 texelSize { get { return new Vector2(texWidth == 0 ? 0f : 1f / texWidth, texHeight == 0 ? 0f : 1f / texHeight); } }
     }
 
     public class Texture2D : Texture
@@ -28,18 +24,8 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get { return 1; } }
         public byte[] rawData { get; private set; }
 
-        public Color GetPixel(int x, int y) { return InRange(x, y) ? (Color)pixels[y * texWidth + x] : Color.clear; }
-        public void SetPixel(int x, int y, Color color) { if (InRange(x, y)) pixels[y * texWidth + x] = color; }
-        public Color[] GetPixels() { return Array.ConvertAll(pixels, c => (Color)c); }
-        public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool Resize(int width, int height)
         {
             texWidth = width;
@@ -47,7 +33,6 @@ namespace UnityEngine
             pixels = new Color32[Math.Max(0, width * height)];
             return true;
         }
-        bool InRange(int x, int y) { return x >= 0 && y >= 0 && x < texWidth && y < texHeight; }
 
         // Keeps the encoded bytes and reads the size from a PNG or JPEG header; anything else is an 8x8 placeholder, as Unity gives.
         public bool LoadImage(byte[] data) { return LoadImage(data, false); }
@@ -59,7 +44,6 @@ namespace UnityEngine
             Resize(ok ? w : 8, ok ? h : 8);
             return ok;
         }
-        public byte[] EncodeToPNG() { return rawData ?? new byte[0]; }
 
         static bool ReadSize(byte[] d, out int w, out int h)
         {
@@ -89,22 +73,13 @@ namespace UnityEngine
             }
             return false;
         }
-
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Filled(16, new Color32(255, 255, 255, 255))); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels32(Filled(16, new Color32(0, 0, 0, 255))); return t; } }
-        static Color32[] Filled(int n, Color32 c) { var a = new Color32[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
     }
 
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { texWidth = width; texHeight = height; this.depth = depth; }
         public int depth { get; set; }
-        public static RenderTexture active { get; set; }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 }

@@ -24,12 +24,9 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public float uploadProgress { get { return done ? 1f : 0f; } }
         public override bool keepWaiting { get { return !done; } }
         public string error { get { return done ? failure : null; } }
         public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture
         {
@@ -74,8 +71,5 @@ namespace UnityEngine
         }
 
         public void Dispose() { }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
     }
 }

@@ -38,8 +38,6 @@ namespace Spellbook.Unity.SBUI
             }
         }
 
-        public SBUIButtonComponent.State state { get { return mState; } }
-
         void Awake()
         {
             Init();
