@@ -152,6 +152,7 @@ namespace MisaTix.Tests
             // A tab the item can't take is hidden and disabled: a click on it changes nothing.
             screen = TestHost.Run("click " + view + "rankUp", "frames 5", "screen");
             Assert.Contains(view + "engineeringCostRoot/engineeringCostLabel  [text=\"6,840 BlackDollars\"]", screen);
+            Assert.Contains("[value=False]", Shown(screen, view + "rankUp  ").Single());
 
             TestHost.Run("click " + view + "execute");
             TestHost.Until(() => TestHost.Run("screen").Contains("That requires 6840 BlackDollars!"));

@@ -87,7 +87,12 @@ namespace Spellbook.Unity.SBUI
         protected virtual void OnPress(bool isPressed)
         {
             Init();
-            if (!mEnabled) return;
+            if (!mEnabled)
+            {
+                // A disabled button takes no click: none reaches its object (its toggle included).
+                if (isPressed && UICamera.currentTouch != null) UICamera.currentTouch.clickNotification = UICamera.ClickNotification.None;
+                return;
+            }
             if (isPressed)
             {
                 mPressed = true;
