@@ -129,7 +129,9 @@ namespace UnityEngine
                     foreach (DictionaryEntry e in dict) nd[Map(e.Key, map)] = Map(e.Value, map);
                     return nd;
                 }
-                object copy = RuntimeHelpers.GetUninitializedObject(type);
+                // Constructed as Unity does (its field initializers run), then its serialized fields copied.
+                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
                 map[value] = copy;
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Fields))
