@@ -1,3 +1,4 @@
+using System;
 using MisaTix.Unity.UI;
 using PathologicalGames;
 using UnityEngine;
@@ -31,13 +32,13 @@ namespace MisaTix.Example
 
             Transform channels = new GameObject("channels").transform;
             channels.parent = dialog.transform;
-            Channel(channels, "Universe", dialog.ShowUniverseChat).startsActive = true;
-            Channel(channels, "Server", dialog.ShowServerChat);
-            Channel(channels, "Sector", dialog.ShowSectorChat);
-            Channel(channels, "Corp", dialog.ShowCorpChat);
-            Channel(channels, "Alliance", dialog.ShowAllianceChat);
-            Channel(channels, "Market", dialog.ShowMarketChat);
-            Channel(channels, "Events", dialog.ShowEventsChat);
+            Channel(channels, "Universe", d => d.ShowUniverseChat()).startsActive = true;
+            Channel(channels, "Server", d => d.ShowServerChat());
+            Channel(channels, "Sector", d => d.ShowSectorChat());
+            Channel(channels, "Corp", d => d.ShowCorpChat());
+            Channel(channels, "Alliance", d => d.ShowAllianceChat());
+            Channel(channels, "Market", d => d.ShowMarketChat());
+            Channel(channels, "Events", d => d.ShowEventsChat());
             LoginScene.Button(dialog.transform, "ReplyButton", dialog.OnReplyButtonPressed);
             LoginScene.Button(dialog.transform, "HelpButton", dialog.ShowChatHelp);
             LoginScene.Button(dialog.transform, "SideMenuButton", dialog.OnToggleSideMenu);
@@ -57,15 +58,18 @@ namespace MisaTix.Example
             Prefab.Fill(dialog.playerDirectory, 1);
         }
 
-        /// <summary>A channel button: a toggle of the channels' group whose change shows its channel.</summary>
-        private static UIToggle Channel(Transform channels, string name, EventDelegate.Callback onChange)
+        /// <summary>
+        /// A channel button: a toggle of the channels' group that shows its channel when it turns on (in the live chat
+        /// window, looked up as the prefab's button target would be).
+        /// </summary>
+        private static UIToggle Channel(Transform channels, string name, Action<ChatDialog> show)
         {
             GameObject go = new GameObject(name);
             go.transform.parent = channels;
             go.AddComponent<BoxCollider>();
             UIToggle toggle = go.AddComponent<UIToggle>();
             toggle.group = 22;
-            EventDelegate.Add(toggle.onChange, onChange);
+            EventDelegate.Add(toggle.onChange, () => { if (UIToggle.current.value) show(DialogManager.GetDialog<ChatDialog>()); });
             return toggle;
         }
 

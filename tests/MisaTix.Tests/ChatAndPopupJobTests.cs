@@ -129,7 +129,10 @@ namespace MisaTix.Tests
         public void ChatSendsToTheChannelAndPrivateLinesGetTheirOwnTab()
         {
             TestHost.LoginToMain();
-            OpenChat("Sector");
+            // Universe is on from the start: a line typed before any channel click goes there.
+            TestHost.Run("key Return", "frames 2", "type " + Chat + "/chatInput hello universe", "key Return");
+            UntilScreen("paragraph  [text=\"pilot: hello universe[-][-][-][/b][/i][/u][/s]\"]");
+            TestHost.Run("click " + Chat + "/channels/Sector", "frames 2");
             Assert.Contains(Chat + "/chatInput  [value=\"\"]  [text=\"Sector\"]", TestHost.Run("screen"));
             TestHost.Run("type " + Chat + "/chatInput hello sector", "key Return");
             UntilScreen("paragraph  [text=\"pilot: hello sector[-][-][-][/b][/i][/u][/s]\"]");
