@@ -148,6 +148,8 @@ public class CombatUnitCardCell : UnitCardCellBase
     {
         base.Awake();
 
+        if (dmgFlash == null) { return; }
+
         // The tween fades the flash from alpha 1 to 0 over one second. It stays disabled until a
         // hull change plays it.
         _dmgFlashTweener = dmgFlash.gameObject.AddComponent<TweenAlpha>();
