@@ -115,12 +115,12 @@ public class ItemDetailsCard : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The frame is recorded after the redraw. A later change to rarity, rank or item raises
-	/// lastUpdateFrame past it and triggers one more redraw.
+	/// The frame is recorded after the redraw. A later change to rarity, rank or item brings
+	/// lastUpdateFrame up to or past it and triggers one more redraw.
 	/// </summary>
 	private void Update() {
 		if (dialogContext != null) {
-			if (_lastUpdateFrame < dialogContext.lastUpdateFrame) {
+			if (_lastUpdateFrame <= dialogContext.lastUpdateFrame) {
 				UpdateVisuals();
 				_lastUpdateFrame = Time.frameCount;	
 			}
