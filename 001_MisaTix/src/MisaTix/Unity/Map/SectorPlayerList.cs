@@ -105,11 +105,12 @@ namespace MisaTix.Unity.Map
                 if (cnt < maxLinesPerRelation) sb.AppendLine();
             }
 
+            var enemyStart = cnt;
             foreach (var player in _enemyPlayers)
             {
                 if (cnt >= maxLinesPerRelation)
                 {
-                    var count = _enemyPlayers.Count - cnt;
+                    var count = _enemyPlayers.Count - (cnt - enemyStart);
                     if (count > 0)
                     {
                         sb.AppendFormat("\n... {0} more", count);
@@ -124,11 +125,12 @@ namespace MisaTix.Unity.Map
                 if (cnt < maxLinesPerRelation) sb.AppendLine();
             }
 
+            var neutralStart = cnt;
             foreach (var player in _neutralPlayers)
             {
                 if (cnt >= maxLinesPerRelation)
                 {
-                    var count = _neutralPlayers.Count - cnt;
+                    var count = _neutralPlayers.Count - (cnt - neutralStart);
                     if (count <= 0) break;
                     sb.AppendLine();
                     sb.AppendFormat("\n... {0} more", count);
