@@ -26,6 +26,7 @@ namespace MisaTix.Unity
 
 		public void Show(float delay, bool autoHide)
 		{
+			EventDelegate.Remove(mTweener.onFinished, Deactivate);
 			Activate();
 
 			mTweener.delay = delay;
