@@ -86,7 +86,8 @@ namespace MisaTix.Unity.SettingsUI
 				// The final true makes this handler one-shot. The object is hidden only after the
 				// reverse tween finishes.
 				EventDelegate.Add (optionsTween.onFinished, delegate {
-					NGUITools.SetActiveSelf (optionsTween.gameObject, false);
+					if (optionsTween.direction == AnimationOrTween.Direction.Reverse)
+						NGUITools.SetActiveSelf (optionsTween.gameObject, false);
 				}, true);
 				optionsTween.PlayReverse ();
 			}
