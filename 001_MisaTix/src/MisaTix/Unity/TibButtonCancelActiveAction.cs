@@ -120,6 +120,12 @@ namespace MisaTix.Unity
 			}
 		}
 
+		private void OnEnable()
+		{
+			cancelAttackButton.gameObject.SetActive(true);
+			cancelFollowButton.gameObject.SetActive(true);
+		}
+
 		private void OnDisable()
 		{
 			attackCooldownLabel.text = String.Empty;
