@@ -239,12 +239,12 @@ public class ResourceMarketView : MonoBehaviour
             singleBtn.cost = !isSelling ? -resourceType.BuyCost(1) : resourceType.SellValue(1);
             if (halfBtn.enabled)
             {
-                // When half is exactly 1, the half button's label shows the max amount instead.
-                // For example, max 2 labels it "+2".
+                // When half is exactly 1, the half button's label shows that half amount.
+                // For example, max 2 labels it "+1".
                 if (halfQty == 1)
                 {
-                    halfBtn.quantity = !isSelling ? maxQty : -maxQty;
-                    halfBtn.cost = !isSelling ? -resourceType.BuyCost(maxQty) : resourceType.SellValue(maxQty);
+                    halfBtn.quantity = !isSelling ? halfQty : -halfQty;
+                    halfBtn.cost = !isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty);
                 }
                 else
                 {
