@@ -121,14 +121,19 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
                 // Add cellInfo
                 var entity = _newSortedEntitiesLookup[key];
                 var info = CreateInfo(entity);
-                Add(info);
+                if (info != null) {
+                    Add(info);
+                }
             }
         }
 
         // The order comes from the input sequence, not from the dictionary.
         _sortedCellInfos.Clear();
         for (int i = 0; i < _newSortedEntities.Count; i++) {
-            _sortedCellInfos.Add(_cellInfoLookup[_newSortedEntities[i].ID]);
+            UnitCardCellInfoBase sortedInfo;
+            if (_cellInfoLookup.TryGetValue(_newSortedEntities[i].ID, out sortedInfo)) {
+                _sortedCellInfos.Add(sortedInfo);
+            }
         }
 
         _newSortedEntities.Clear();
