@@ -168,7 +168,14 @@ public class ActionOverlayDialog : DialogBase
         Color activeColor = new Color(220/255f, 45/255f, 70/255f, 1);
         Color temp = new Color(122/255f, 62/255f, 126/255f, 1);
 
-        // A relation not listed here leaves all six buttons as they already were.
+        button_1_1.Hide();
+        button_1_2.Hide();
+        button_1_3.Hide();
+        button_2_1.Hide();
+        button_2_2.Hide();
+        button_2_3.Hide();
+
+        // A relation not listed here leaves all six buttons hidden.
         switch (ship.Relation)
         {
             case RelationType.SELF:
