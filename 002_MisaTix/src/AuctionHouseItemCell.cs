@@ -78,7 +78,7 @@ public class AuctionHouseItemCell : MonoBehaviour, IScrollViewCell
     }
   }
 
-  public Vector3 extents => new Vector3(_widget.width * 0.05f, _widget.height * 0.5f, 0);
+  public Vector3 extents => new Vector3(_widget.width * 0.5f, _widget.height * 0.5f, 0);
 
   public void OnToggleWatch()
   {
@@ -185,6 +185,10 @@ public class AuctionHouseItemCell : MonoBehaviour, IScrollViewCell
   /// </summary>
   private void UpdateActionBar()
   {
+    if (auction == null)
+    {
+      return;
+    }
     if (auction.CanCancel)
     {
       if (!cancel.gameObject.activeSelf)
