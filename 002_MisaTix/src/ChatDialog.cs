@@ -200,7 +200,7 @@ public class ChatDialog : DialogBase
         }
 
         var rawMessage = chatInput.value;
-        if (rawMessage.Length == 0)
+        if (rawMessage.Length == 0 || currentChannel == null)
         {
             return;
         }
