@@ -75,8 +75,17 @@ public class ChatParagraphCellInfo : ScrollViewCellInfoBase<GameEventArgs, ChatP
 		if (mCellInstance)
 		{
 			mCellInstance.fontSize = newFontSize;
+			UpdateDimensions(width);
 		}
-        UpdateDimensions(width);
+		else
+		{
+			// Measure on the prefab with the new font size, then restore its original size.
+			var prefabLabel = cellPrefab.GetComponent<ChatParagraphCell>().paragraph;
+			var prevFontSize = prefabLabel.fontSize;
+			prefabLabel.fontSize = newFontSize;
+			UpdateDimensions(width);
+			prefabLabel.fontSize = prevFontSize;
+		}
     }
 	
 	public void UpdateDimensions()
