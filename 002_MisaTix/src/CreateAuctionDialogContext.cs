@@ -23,6 +23,7 @@ public class CreateAuctionDialogContext : DialogContextBase<CreateAuctionDialog>
         {
             if (value == null)
             {
+                _item = null;
                 // int.MinValue marks "no item" for the bid and buyout.
                 proposedBid = int.MinValue;
                 proposedBuyout = int.MinValue;
