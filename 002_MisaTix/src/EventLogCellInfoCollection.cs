@@ -140,6 +140,7 @@ public class EventLogCellInfoCollection : IPooledScrollViewCellInifoCollection<E
         {
             _eventHistory.Add( _stuckCell );
             _stuckCell = null;
+            dataWasModified = true;
         }
 
         if ( _eventHistory.Count >= _maxHistory )
