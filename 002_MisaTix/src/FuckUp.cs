@@ -62,7 +62,7 @@ public class FuckUp
 		}
 		if(_currentFrameInfoCount > _prevFrameInfoCount)
 		{
-			int added = _currentFrameInfoCount - _prevFrameInfoCount;
+			int added = _currentFrameInfoCount - _itemInfos.Count;
 			for(int i = 0; i < added; i++)
 			{
 				_itemInfos.Add(new GeneralEquipmentItemCellInfo(_prefab, _item));
