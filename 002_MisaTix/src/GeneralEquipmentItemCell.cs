@@ -31,6 +31,7 @@ public class GeneralEquipmentItemCell : MonoBehaviour, IScrollViewCell
     public string resourcePath = "items";
     private string _itemIconName;
     private bool _isEquipped;
+    private Coroutine _loadIconRoutine;
 
     private UIWidget _widget;
     private UIToggle _toggle;
@@ -46,6 +47,7 @@ public class GeneralEquipmentItemCell : MonoBehaviour, IScrollViewCell
             if (value.Equals(_itemIconName)) return;
             _itemIconName = value;
             if (itemIcon == null) return;
+            if (_loadIconRoutine != null) StopCoroutine(_loadIconRoutine);
             
             if (string.IsNullOrEmpty(_itemIconName))
             {
@@ -54,8 +56,7 @@ public class GeneralEquipmentItemCell : MonoBehaviour, IScrollViewCell
             }
             
             // A failed load logs the path and leaves the texture already on the icon in place.
-            StopCoroutine(LoadItemTexture());
-            StartCoroutine(LoadItemTexture());
+            _loadIconRoutine = StartCoroutine(LoadItemTexture());
         }
     }
 

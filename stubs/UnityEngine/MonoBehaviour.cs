@@ -13,6 +13,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.routine == routine); }
+        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
     }
 }
