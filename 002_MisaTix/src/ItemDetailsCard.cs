@@ -113,6 +113,7 @@ public class ItemDetailsCard : MonoBehaviour
         // Cleared on both enable and disable so a previous item never shows before the next
         // redraw.
         ResetVisuals();
+        _lastUpdateFrame = 0;
     }
 
     private int _lastUpdateFrame;
