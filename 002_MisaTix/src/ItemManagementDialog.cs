@@ -437,10 +437,13 @@ public class ItemManagementDialog : DialogBase
                     "{0} of {1} Inventory Slots",
                     _ship.Inventory.Count,
                     TibProxy.gameState.Buyables.InventoryCap);
-                bankSlotsLabel.text = string.Format(
-                    "{0} of {1} Bank Slots",
-                    TibProxy.gameState.Bank.ItemCount,
-                    TibProxy.gameState.Buyables.BankCap);
+                if (TibProxy.gameState.Bank != null)
+                {
+                    bankSlotsLabel.text = string.Format(
+                        "{0} of {1} Bank Slots",
+                        TibProxy.gameState.Bank.ItemCount,
+                        TibProxy.gameState.Buyables.BankCap);
+                }
             }
             else
             {
