@@ -54,7 +54,10 @@ public class ItemSelectPopupSelectedItemDetailsCard : MonoBehaviour
 
         _isStarted = true;
 
-        StartCoroutine(UpdateCardCoroutine());
+        if (_isInitialized)
+        {
+            StartCoroutine(UpdateCardCoroutine());
+        }
     }
 
     void OnEnable()
