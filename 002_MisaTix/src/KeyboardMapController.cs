@@ -342,11 +342,10 @@ public class KeyboardMapController : PreInstantiatedSingleton<KeyboardMapControl
 				if (!value)
 				{
 					StarPort starPort = TibProxy.gameState.Local.StarPort;
-					if (starPort == null)
+					if (starPort != null)
 					{
-						return;
+						TibProxy.gameState.DoRepairWith(starPort);
 					}
-					TibProxy.gameState.DoRepairWith(starPort);
 				}
 				_isPressedStarportRepair = value;
 			}
