@@ -208,7 +208,7 @@ public class SelectableButton : MonoBehaviour
         state = ButtonState.Disabled;
         if (GetComponent<Collider>() != null)
         {
-            GetComponent<Collider>().enabled = true;
+            GetComponent<Collider>().enabled = false;
         }
         UpdateButton();
         _toggle.value = false;
