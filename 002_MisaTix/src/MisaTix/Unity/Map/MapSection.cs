@@ -277,6 +277,7 @@ namespace MisaTix.Unity.Map
 
 				tris.CopyTo(appendedTris, 0);
 				placeholderMesh.triangles.CopyTo(appendedTris, tris.Length);
+				Destroy(placeholderMesh);
 
 				// Cleared first so the old triangles never index past a shorter new vertex array.
 				_mesh.Clear();
