@@ -194,7 +194,7 @@ namespace MisaTix.Unity.Map
         _isMapInitialized = true;
 
         controller.SnapToSector(TibProxy.gameState.MyLoc);
-        _riftSpace = !TibProxy.gameState.MyLoc.Rift;
+        riftSpace = TibProxy.gameState.MyLoc.Rift;
         controller.TranslateToPlayerSector(false);
       }
     }
