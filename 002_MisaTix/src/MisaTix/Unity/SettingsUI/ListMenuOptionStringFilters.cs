@@ -32,7 +32,8 @@ namespace MisaTix.Unity.SettingsUI
 
 		public void Hide()
 		{
-			listController.Hide();
+			if (listController != null)
+				listController.Hide();
 			NGUITools.SetActiveSelf(_go, false);
 		}
 
