@@ -128,9 +128,15 @@ namespace MisaTix.Unity
             }
         }
 
+        void OnEnable()
+        {
+            cancelAttackButton.gameObject.SetActive(true);
+            cancelFollowButton.gameObject.SetActive(true);
+        }
+
         void OnDisable()
         {
-            // Update never reactivates these objects. It only toggles the button components and
+            // OnEnable reactivates these objects; Update only toggles the button components and
             // alpha.
             attackCooldownLabel.text = string.Empty;
             followCooldownLabel.text = string.Empty;
