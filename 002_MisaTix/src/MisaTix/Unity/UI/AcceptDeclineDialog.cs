@@ -112,6 +112,8 @@ namespace MisaTix.Unity.UI
 		void TibProxy_onAcceptDeclineWindowsEvent(object sender, AcceptDeclineWindowEventArgs e)
 		{
 			messageText.text = e.Text;
+			acceptButton.onClick.Clear();
+			declineButton.onClick.Clear();
 			EventDelegate.Add(acceptButton.onClick, () =>
 			{
 				e.Accept();
