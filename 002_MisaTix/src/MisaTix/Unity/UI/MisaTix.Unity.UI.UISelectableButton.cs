@@ -231,7 +231,10 @@ namespace MisaTix.Unity.UI
         {
             if (state != ButtonState.Disabled && state == ButtonState.Pressed)
             {
-                state = ButtonState.Normal;
+                if (_isSelected)
+                    SetState(ButtonState.Selected);
+                else
+                    state = ButtonState.Normal;
             }
 
             _isDragging = true;
