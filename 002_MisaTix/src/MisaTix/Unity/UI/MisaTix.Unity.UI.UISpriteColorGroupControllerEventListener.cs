@@ -39,7 +39,7 @@ namespace MisaTix.Unity.UI
                     collider.enabled = value;
                     if (target != null)
                     {
-                        target.SetColor(groupId, duration, disabled);
+                        target.SetColor(groupId, duration, value ? normal : disabled);
                     }
                 }
             }
