@@ -46,7 +46,7 @@ namespace MisaTix.Unity.UI
             RefreshGroupList();
         }
 
-        private void OnEnable()
+        protected virtual void OnEnable()
         {
             RefreshGroupList();
         }

@@ -35,7 +35,7 @@ namespace MisaTix.Unity.UI
 
         }
 
-        private void OnEnable()
+        protected override void OnEnable()
         {
             // Every enable reads the base size back from this object's widget, replacing any
             // values set earlier.
@@ -45,6 +45,7 @@ namespace MisaTix.Unity.UI
                 baseWidth = baseWidget.width;
                 baseHeight = baseWidget.height;
             }
+            base.OnEnable();
         }
     }
 }
