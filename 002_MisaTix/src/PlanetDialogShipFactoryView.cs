@@ -85,12 +85,13 @@ public class PlanetDialogShipFactoryView
 	public void UpdateVisuals()
 	{
 		// None, Count and GebeckLots are never offered for sale, so the labels and stats are
-		// cleared and no price or button logic runs for them.
+		// cleared, the buttons hidden, and no price logic runs for them.
 		if(dialogContext.selectedShipClass == ShipClass.None ||
 			dialogContext.selectedShipClass == ShipClass.Count ||
 			dialogContext.selectedShipClass == ShipClass.GebeckLots)
 		{
 			ResetVisuals();
+			UpdateButtonVisibility();
 			return;
 		}
 		
