@@ -141,7 +141,8 @@ public abstract class PlayerDirectoryIndex : IDisposable, IPooledScrollViewCellI
         }
 
         if ((TibProxy.gameState.MySettings != null) &&
-            TibProxy.gameState.MySettings.Social.IsFriend(cellInfo.player.Name))
+            TibProxy.gameState.MySettings.Social.IsFriend(cellInfo.player.Name) &&
+            FriendsList.Any(f => f.player.ID == cellInfo.player.ID) == false)
         {
             FriendsList.Add(cellInfo);
         }
