@@ -419,6 +419,12 @@ public abstract class PooledScrollViewBase : UIScrollView
 					reposition = false;
 				}
 			}
+			else if (mBackingDataChanged)
+			{
+				OnResetCellPositions();
+				mBackingDataChanged = false;
+				reposition = false;
+			}
         }
     }
 }
