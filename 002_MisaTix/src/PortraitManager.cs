@@ -89,15 +89,19 @@ public class PortraitManager : PreInstantiatedSingleton<PortraitManager>
                 // Add default to cache
                 entry = cache.AddDefault(playerName);
             }
+            portrait.mainTexture = entry.texture;
+            portrait.gameObject.SetActive(true);
+            yield break;
         }
 
+        var downloaded = www.texture;
         if (entry == null)
         {
-            entry = (null == www.texture) ? cache.AddDefault(playerName) : cache.Add(playerName, www.texture);
+            entry = (null == downloaded) ? cache.AddDefault(playerName) : cache.Add(playerName, downloaded);
         }
-        else if (null != www.texture)
+        else if (null != downloaded)
         {
-            cache.UpdatePortrait(entry, www.texture);
+            cache.UpdatePortrait(entry, downloaded);
         }
 
         portrait.mainTexture = entry.texture;
