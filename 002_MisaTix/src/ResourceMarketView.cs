@@ -138,8 +138,8 @@ public class ResourceMarketView : MonoBehaviour
 			{
 				if (halfQty == 1)
 				{
-					halfBtn.quantity = (!isSelling ? maxQty : -maxQty);
-					halfBtn.cost = (!isSelling ? -resourceType.BuyCost(maxQty) : resourceType.SellValue(maxQty));
+					halfBtn.quantity = (!isSelling ? halfQty : -halfQty);
+					halfBtn.cost = (!isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty));
 				}
 				else
 				{
