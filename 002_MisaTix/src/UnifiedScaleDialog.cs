@@ -40,9 +40,9 @@ public class UnifiedScaleDialog : DialogBase
         _uiScaler = AdjustableScale.GetScaler(uiScalerAlias);
         minUiScaleMultiplier = _uiScaler.min;
         maxUiScaleMultiplier = _uiScaler.max;
-        // The slider maps to a scale as 1 + (max - min) * value. This line inverts that, so value
-        // 0 is 1.0x.
-        uiScaleSlider.value = (_uiScaler.initialValue - 1.0f) / (maxUiScaleMultiplier - minUiScaleMultiplier);
+        // The slider maps to a scale as min + (max - min) * value. This line inverts that, so value
+        // 0 is the minimum scale.
+        uiScaleSlider.value = (_uiScaler.initialValue - minUiScaleMultiplier) / (maxUiScaleMultiplier - minUiScaleMultiplier);
         uiScaleSlider.ForceUpdate();
 
         _entityListScaler = AdjustableScale.GetScaler(entityListScalerAlias);
@@ -51,7 +51,7 @@ public class UnifiedScaleDialog : DialogBase
         {
             minEntityListScaleMultiplier = _entityListScaler.min;
             maxEntityListScaleMultiplier = _entityListScaler.max;
-            entityListScaleSlider.value = (_entityListScaler.initialValue - 1.0f) / (maxEntityListScaleMultiplier - minEntityListScaleMultiplier);
+            entityListScaleSlider.value = (_entityListScaler.initialValue - minEntityListScaleMultiplier) / (maxEntityListScaleMultiplier - minEntityListScaleMultiplier);
             entityListScaleSlider.ForceUpdate();
         }
         
@@ -68,12 +68,15 @@ public class UnifiedScaleDialog : DialogBase
 
     public void OnUiScaleDefaultClicked()
     {
-        uiScaleSlider.value = 0.5f / (_uiScaler.max - _uiScaler.min);
+        uiScaleSlider.value = (1.0f - _uiScaler.min) / (_uiScaler.max - _uiScaler.min);
     }
 
     public void OnEntityListScaleDefaultClicked()
     {
-        entityListScaleSlider.value = 0.5f / (_entityListScaler.max - _entityListScaler.min);
+        if (_entityListScaler)
+        {
+            entityListScaleSlider.value = (1.0f - _entityListScaler.min) / (_entityListScaler.max - _entityListScaler.min);
+        }
     }
 
     public void OnChatFontSizeDefaultClicked()
@@ -95,20 +98,20 @@ public class UnifiedScaleDialog : DialogBase
             return;
         }
 
-        // With min 0.5 and max 1.5, a slider value of 0.25 gives 1 + 1.0 * 0.25 = 1.25x.
-        float scale = 1.0f + ((_uiScaler.max - _uiScaler.min) * UIProgressBar.current.value);
+        // With min 0.5 and max 1.5, a slider value of 0.25 gives 0.5 + 1.0 * 0.25 = 0.75x.
+        float scale = _uiScaler.min + ((_uiScaler.max - _uiScaler.min) * UIProgressBar.current.value);
         _uiScaler.UpdateScale(scale);
         uiScaleThumbLabel.text = string.Format("{0:n2}x", scale);
     }
 
     private void OnEntityListScaleChange()
     {
-        if (UIProgressBar.current != entityListScaleSlider)
+        if (UIProgressBar.current != entityListScaleSlider || !_entityListScaler)
         {
             return;
         }
 
-        float scale = 1.0f + ((_entityListScaler.max - _entityListScaler.min) * UIProgressBar.current.value);
+        float scale = _entityListScaler.min + ((_entityListScaler.max - _entityListScaler.min) * UIProgressBar.current.value);
         _entityListScaler.UpdateScale(scale);
         entityListScaleThumbLabel.text = string.Format("{0:n2}x", scale);
     }
