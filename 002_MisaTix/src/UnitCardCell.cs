@@ -612,7 +612,8 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
 			if (!_cellInfoLookup.ContainsKey(newKey))
 			{
 				var cellInfo = CreateInfo( _newSortedEntitiesLookup[newKey] );
-				Add( cellInfo );
+				if (cellInfo != null)
+					Add( cellInfo );
 			}
 		}
 		
@@ -622,9 +623,11 @@ public class UnitCardCellInfoCollection : IPooledScrollViewCellInifoCollection<U
 		// actualizamos las posiciones
 		for (int i = 0; i < _newSortedEntities.Count; i++)
 		{
-			// After both passes the lookup holds every new ID, so this index always finds an
-			// entry; list order follows the order of the entities passed in.
-			_sortedCellInfos.Add( _cellInfoLookup[ _newSortedEntities[i].ID ] );
+			// After both passes the lookup holds every new ID of a supported type; others are
+			// skipped. List order follows the order of the entities passed in.
+			UnitCardCellInfoBase sortedInfo;
+			if (_cellInfoLookup.TryGetValue( _newSortedEntities[i].ID, out sortedInfo ))
+				_sortedCellInfos.Add( sortedInfo );
 		}
 		
 		_newSortedEntities.Clear();
