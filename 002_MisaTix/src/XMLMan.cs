@@ -60,7 +60,7 @@ public class XMLMan
           // path must already exist.
           using (FileStream stream = new FileStream(Path.Combine(fullDirectoryPath, fileName), FileMode.Create))
           {
-              XmlSerializer writer = new XmlSerializer(type);
+              XmlSerializer writer = new XmlSerializer(type, extraTypes);
               writer.Serialize(stream, data);
           }
     }
