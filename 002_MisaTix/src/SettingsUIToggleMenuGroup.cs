@@ -93,7 +93,7 @@ public class SettingsUIToggleMenuGroup : MonoBehaviour
 		{
 			// The one-shot onFinished handler hides the options only after the reverse tween ends,
 			// so the closing animation stays visible.
-			EventDelegate.Add(optionsTween.onFinished, delegate { NGUITools.SetActiveSelf(optionsTween.gameObject, false); }, true);
+			EventDelegate.Add(optionsTween.onFinished, delegate { if (optionsTween.direction == AnimationOrTween.Direction.Reverse) NGUITools.SetActiveSelf(optionsTween.gameObject, false); }, true);
 			optionsTween.PlayReverse();
 		}
 	}
