@@ -14,7 +14,7 @@ namespace MisaTix.Library.Network.Commands
 		protected internal UpdatePlayerBank( IByteBuffer input )
 		{
 			// Items that decode to null are skipped, so the list may be shorter than itemCount.
-			int itemCount = input.Get();
+			int itemCount = input.Get() & 0xFF;
 			_items = new System.Collections.Generic.List<EquipmentItem>( itemCount );
 			for ( int i = 0; i < itemCount; i++ )
 			{
