@@ -118,8 +118,8 @@ public class CombatUnitCardCell : UnitCardCellBase
 	protected override void Awake()
 	{
 		base.Awake();
-        // Awake needs dmgFlash assigned, because the tween is added to its object. The tween fades
-        // alpha from 1 to 0 over one second.
+        if (dmgFlash == null) { return; }
+        // The tween is added to dmgFlash's object. It fades alpha from 1 to 0 over one second.
         _dmgFlashTweener = dmgFlash.gameObject.AddComponent<TweenAlpha>();
         _dmgFlashTweener.enabled = false;
         _dmgFlashTweener.duration = 1f;
