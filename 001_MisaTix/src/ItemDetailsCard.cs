@@ -112,6 +112,7 @@ public class ItemDetailsCard : MonoBehaviour {
 
 	private void OnEnable() {
 		ResetVisuals();
+		_lastUpdateFrame = 0;
 	}
 
 	/// <summary>

@@ -121,9 +121,9 @@ public class ItemDetailsCard : MonoBehaviour
     // Update is called once per frame
     protected void Update()
     {
-        // Redraws only when the context changed after the last redraw, then records the current
-        // frame.
-        if (dialogContext != null && _lastUpdateFrame < dialogContext.lastUpdateFrame)
+        // Redraws when the context changed in or after the frame of the last redraw, then records
+        // the current frame.
+        if (dialogContext != null && _lastUpdateFrame <= dialogContext.lastUpdateFrame)
         {
             UpdateVisuals();
             _lastUpdateFrame = Time.frameCount;
