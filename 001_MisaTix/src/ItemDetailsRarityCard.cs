@@ -51,7 +51,7 @@ public class ItemDetailsRarityCard : MonoBehaviour {
 	private void Update() {
 		if (dialogContext != null) {
 			// Only update the icon when necessary due to high memory use
-			if ( _lastIconRefreshFrame < dialogContext.lastUpdateFrame) {
+			if ( _lastIconRefreshFrame <= dialogContext.lastUpdateFrame) {
 				// The icon loads asynchronously and is assigned whenever the request completes.
 				StopCoroutine(LoadItemTextureAsync());
 				StartCoroutine(LoadItemTextureAsync());
@@ -65,5 +65,6 @@ public class ItemDetailsRarityCard : MonoBehaviour {
 	private void OnDisable() {
 		Texture t = icon.mainTexture;
 		icon.mainTexture = null;
+		_lastIconRefreshFrame = 0;
 	}
 }

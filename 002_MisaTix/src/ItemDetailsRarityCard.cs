@@ -45,9 +45,9 @@ public class ItemDetailsRarityCard : MonoBehaviour
 
     void Update() {
         if (dialogContext != null) {
-            // Reloads whenever the context changed after this card's previous Update; the frame is
-            // then recorded regardless.
-            if (_lastIconRefreshFrame < dialogContext.lastUpdateFrame) {
+            // Reloads whenever the context changed in or after the frame of this card's previous
+            // Update; the frame is then recorded regardless.
+            if (_lastIconRefreshFrame <= dialogContext.lastUpdateFrame) {
                 StopCoroutine(LoadItemTextureAsync());
                 StartCoroutine(LoadItemTextureAsync());
             }
@@ -60,5 +60,6 @@ public class ItemDetailsRarityCard : MonoBehaviour
     void OnDisable() {
         var oldTexture = icon.mainTexture;
         icon.mainTexture = null;
+        _lastIconRefreshFrame = 0;
     }
 }
