@@ -16,7 +16,7 @@ public class GeneralEquipmentItemCellInfoCollection : IPooledScrollViewCellInfoC
     /// Entries are kept per item and survive Clear and UpdateWith; only those reporting hasItems
     /// are listed.
     /// </summary>
-    private readonly Dictionary<EquipmentItem, FuckUp> _fuckUps = new Dictionary<EquipmentItem, FuckUp>(100); 
+    private readonly Dictionary<EquipmentItem, ItemCopyCellInfos> _itemCopyCellInfos = new Dictionary<EquipmentItem, ItemCopyCellInfos>(100); 
 
     public Transform prefHeading;
     public Transform prefItemCell;
@@ -99,22 +99,22 @@ public class GeneralEquipmentItemCellInfoCollection : IPooledScrollViewCellInfoC
             var itemType = unchecked((ItemType) (-128)); 
             for (var i = 0; i < _itemsData.Count; i++)
             {
-                if (!_fuckUps.ContainsKey( _itemsData[i] ) ) _fuckUps.Add(_itemsData[i], new FuckUp(_itemsData[i], prefItemCell));
-                _fuckUps[_itemsData[i]].Add();
+                if (!_itemCopyCellInfos.ContainsKey( _itemsData[i] ) ) _itemCopyCellInfos.Add(_itemsData[i], new ItemCopyCellInfos(_itemsData[i], prefItemCell));
+                _itemCopyCellInfos[_itemsData[i]].Add();
             }
 
             this._evaluatedValues.Clear();
-            foreach (var item in _fuckUps.Keys.OrderBy(equipmentItem => equipmentItem.Type).ThenBy(equipmentItem => equipmentItem.LongName))
+            foreach (var item in _itemCopyCellInfos.Keys.OrderBy(equipmentItem => equipmentItem.Type).ThenBy(equipmentItem => equipmentItem.LongName))
             {
 
-                if (_fuckUps[item].hasItems)
+                if (_itemCopyCellInfos[item].hasItems)
                 {
                     if (itemType != item.Type)
                     {
                         itemType = item.Type;
                         this._evaluatedValues.Add(GetHeadingInfo(itemType));
                     }
-                    _fuckUps[item].AddTo(_evaluatedValues);
+                    _itemCopyCellInfos[item].AddTo(_evaluatedValues);
                 }
             }
         }
@@ -162,9 +162,9 @@ public class GeneralEquipmentItemCellInfoCollection : IPooledScrollViewCellInfoC
         // With no item data the next evaluation returns early and the list stays empty until
         // UpdateWith.
         this._itemsData = null;
-        foreach (var key in _fuckUps.Keys)
+        foreach (var key in _itemCopyCellInfos.Keys)
         {
-            _fuckUps[key].Clear();
+            _itemCopyCellInfos[key].Clear();
         }
         _evaluatedValues.Clear();
         this.dataWasReset = true;

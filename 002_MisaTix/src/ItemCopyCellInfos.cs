@@ -9,7 +9,7 @@ using MisaTix.Library;
 /// Keeps one cell info per copy of one item, reused across frames so cells bound to the view
 /// survive while the count holds.
 /// </summary>
-public class FuckUp
+public class ItemCopyCellInfos
 {
 	private readonly EquipmentItem _item;
 	private readonly Transform _prefab;
@@ -21,7 +21,7 @@ public class FuckUp
 	private int _currentFrameInfoCount;
 	private int _prevFrameInfoCount;
 	
-	public FuckUp(EquipmentItem item, Transform prefab)
+	public ItemCopyCellInfos(EquipmentItem item, Transform prefab)
 	{
 		_item = item;
 		_prefab = prefab;
