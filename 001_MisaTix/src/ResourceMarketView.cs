@@ -239,18 +239,8 @@ public class ResourceMarketView : MonoBehaviour
             singleBtn.cost = !isSelling ? -resourceType.BuyCost(1) : resourceType.SellValue(1);
             if (halfBtn.enabled)
             {
-                // When half is exactly 1, the half button's label shows that half amount.
-                // For example, max 2 labels it "+1".
-                if (halfQty == 1)
-                {
-                    halfBtn.quantity = !isSelling ? halfQty : -halfQty;
-                    halfBtn.cost = !isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty);
-                }
-                else
-                {
-                    halfBtn.quantity = !isSelling ? halfQty : -halfQty;
-                    halfBtn.cost = !isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty);
-                }
+                halfBtn.quantity = !isSelling ? halfQty : -halfQty;
+                halfBtn.cost = !isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty);
              
                 if (maxBtn.enabled)
                 {

@@ -136,16 +136,8 @@ public class ResourceMarketView : MonoBehaviour
 			singleBtn.cost = (!isSelling ? -resourceType.BuyCost(1) : resourceType.SellValue(1));
 			if (halfBtn.enabled)
 			{
-				if (halfQty == 1)
-				{
-					halfBtn.quantity = (!isSelling ? halfQty : -halfQty);
-					halfBtn.cost = (!isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty));
-				}
-				else
-				{
-					halfBtn.quantity = (!isSelling ? halfQty : -halfQty);
-					halfBtn.cost = (!isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty));
-				}
+				halfBtn.quantity = (!isSelling ? halfQty : -halfQty);
+				halfBtn.cost = (!isSelling ? -resourceType.BuyCost(halfQty) : resourceType.SellValue(halfQty));
 				if (maxBtn.enabled)
 				{
 					maxBtn.quantity = (!isSelling ? maxQty : -maxQty);
