@@ -63,7 +63,6 @@ public class ItemDetailsRarityCard : MonoBehaviour {
 	}
 
 	private void OnDisable() {
-		Texture t = icon.mainTexture;
 		icon.mainTexture = null;
 		_lastIconRefreshFrame = 0;
 	}

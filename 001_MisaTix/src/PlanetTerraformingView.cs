@@ -25,7 +25,7 @@ public class PlanetTerraformingView : MonoBehaviour
                                                dialogContext.planet.Class.ResearchUnitProgressValue());
 
         // int.MinValue marks that no unbuildable class was found.
-        int dummy = int.MinValue;
+        int nextUnlockId = int.MinValue;
 
         // Scans class values 0 to 17 in order. The first class this planet can't build is shown as
         // the next unlock.
@@ -33,20 +33,20 @@ public class PlanetTerraformingView : MonoBehaviour
         {
             if (!dialogContext.planet.Class.CanBuildShip((ShipClass) i))
             {
-                dummy = i;
+                nextUnlockId = i;
                 break;
             }
         }
 
         // No unbuyable ships left
-        if (dummy == int.MinValue)
+        if (nextUnlockId == int.MinValue)
         {
             nextUnlockLabel.text = "-= All Unlocked =-";
             shipProfile.Hide();
             return;
         }
 
-        var shipClass = (ShipClass) dummy;
+        var shipClass = (ShipClass) nextUnlockId;
 
         nextUnlockLabel.text = shipClass.ToString();
         shipProfile.Show(shipClass);

@@ -58,7 +58,6 @@ public class ItemDetailsRarityCard : MonoBehaviour
     }
 
     void OnDisable() {
-        var oldTexture = icon.mainTexture;
         icon.mainTexture = null;
         _lastIconRefreshFrame = 0;
     }

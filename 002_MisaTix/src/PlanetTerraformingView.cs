@@ -43,17 +43,17 @@ public class PlanetTerraformingView : MonoBehaviour
 		researchUnitValue.text = string.Format("1 Research Unit (RU) = {0}", dialogContext.planet.Class.ResearchUnitProgressValue());
 
 		// Int32.MinValue marks that no locked class was found.
-		int i = Int32.MinValue;
+		int nextUnlockId = Int32.MinValue;
 		// The next unlock is the lowest id from 0 to 17 that the planet class cannot yet build, so
 		// ids are treated as unlock order.
-		for(int ShipClassId = 0; ShipClassId < 18; ShipClassId++) if (!dialogContext.planet.Class.CanBuildShip((ShipClass)ShipClassId)) { i = ShipClassId; break; }
+		for(int ShipClassId = 0; ShipClassId < 18; ShipClassId++) if (!dialogContext.planet.Class.CanBuildShip((ShipClass)ShipClassId)) { nextUnlockId = ShipClassId; break; }
 
-		if (i == Int32.MinValue) {
+		if (nextUnlockId == Int32.MinValue) {
 			nextUnlockLabel.text = "-= All Unlocked =-";
 			shipProfile.Hide();
 			return;
 		}
-		ShipClass sc = (ShipClass) i;
+		ShipClass sc = (ShipClass) nextUnlockId;
 		nextUnlockLabel.text = sc.ToString ();
 		shipProfile.Show (sc);
 	}
