@@ -317,6 +317,24 @@ namespace MisaTix.Tests
         }
 
         [Fact]
+        public void StarportRepairKeyAwayFromAStarportRepairsNothingOnArrivalAtOne()
+        {
+            TestHost.LoginToMain();
+            TestHost.Run("frames 30");
+            Axis("East", 1f);
+            TestHost.Until(() => MyLoc.X == 11 && TibProxy.gameState.Local.StarPort == null);
+            TestHost.Run("key P", "frames 2");
+
+            // Back home at the starport with no key pressed: no starport repair. The metal repair after it mends the hull for metals.
+            Axis("West", 1f);
+            TestHost.Until(() => MyLoc.X == 10 && TibProxy.gameState.Local.StarPort != null);
+            TestHost.Run("frames 5", "click UIRoot/MetalRepairButton");
+            TestHost.Until(() => Screen().Contains("UIRoot/InfoBar/hullLabel  [text=\"2,000\"]"));
+            Assert.Contains("UIRoot/InfoBar/creditsLabel  [text=\"50,000\"]", Screen());
+            Assert.Contains("UIRoot/InfoBar/metalsLabel  [text=\"50\"]", Screen());
+        }
+
+        [Fact]
         public void JumpKeyPausesAndResumesTheCourse()
         {
             TestHost.LoginToMain();

@@ -214,6 +214,24 @@ namespace MisaTix.Tests
         }
 
         [Fact]
+        public void HalfButtonOfTwoOrThreeUnitsReadsAndTradesOne()
+        {
+            TestHost.LoginToMain();
+            Gs.Local.StarPort.OnClick();
+            string half = Starport + "resourceMarketView/sellHalfRadioactives";
+            // 10 radioactives, half sold twice: 5, then 3; the half of 3 is 1.
+            TestHost.Run("frames 3", "click " + half);
+            TestHost.Until(() => Gs.MyShip.Radioactives == 5);
+            TestHost.Run("frames 2", "click " + half);
+            TestHost.Until(() => Gs.MyShip.Radioactives == 3);
+            string screen = TestHost.Run("frames 2", "screen");
+            Assert.Contains(half + "/quantityLabel  [text=\"-1\"]", screen);
+            Assert.Contains(half + "/costLabel  [text=\"+$30\"]", screen);
+            TestHost.Run("click " + half);
+            TestHost.Until(() => Gs.MyShip.Radioactives == 2);
+        }
+
+        [Fact]
         public void ItemMarketTabListsTheStarportStock()
         {
             TestHost.LoginToMain();

@@ -162,6 +162,18 @@ namespace MisaTix.Tests
         }
 
         [Fact]
+        public void InventoryAndBankOfMoreThan127ItemsDecodeWhole()
+        {
+            TestGame g = new TestGame();
+            g.LogIn(1, 1);
+            // The count byte is unsigned: 130 items, not -126.
+            g.Run(Opcode.UpdateEntityInventory, b => { b.Write(100); b.Write(unchecked((sbyte)130)); for (int i = 0; i < 130; i++) TestGame.Item().Write(b); });
+            Assert.Equal(130, g.State.MyShip.Inventory.Count);
+            g.Run(Opcode.UpdatePlayerBank, b => { b.Write(unchecked((sbyte)130)); for (int i = 0; i < 130; i++) TestGame.Item().Write(b); });
+            Assert.Equal(130, g.State.Bank.ItemCount);
+        }
+
+        [Fact]
         public void AuctionsAndModerators()
         {
             TestGame g = new TestGame();
