@@ -99,6 +99,11 @@ public class ActionOverlayDialog : DialogBase
 
         UnloadPortrait();
 
+        HideButtons();
+    }
+
+    private void HideButtons()
+    {
         button_1_1.Hide();
         button_1_2.Hide();
         button_1_3.Hide();
@@ -168,12 +173,7 @@ public class ActionOverlayDialog : DialogBase
         Color activeColor = new Color(220/255f, 45/255f, 70/255f, 1);
         Color temp = new Color(122/255f, 62/255f, 126/255f, 1);
 
-        button_1_1.Hide();
-        button_1_2.Hide();
-        button_1_3.Hide();
-        button_2_1.Hide();
-        button_2_2.Hide();
-        button_2_3.Hide();
+        HideButtons();
 
         // A relation not listed here leaves all six buttons hidden.
         switch (ship.Relation)
