@@ -120,6 +120,7 @@ namespace MisaTix.Example
                 s.skyboxTweener.style = UITweener.Style.Loop;
                 s.normalSkyboxMaterial = new Material(Shader.Find("Skybox/Space"));
                 s.riftSkyboxMaterial = new Material(Shader.Find("Skybox/Rift"));
+                s.skybox.material = s.normalSkyboxMaterial;
                 s.normalTexture = new Texture2D(1024, 1024);
                 s.riftTexture = new Texture2D(1024, 1024);
                 s.backgroundColor = new Color(0.02f, 0.02f, 0.08f, 1f);

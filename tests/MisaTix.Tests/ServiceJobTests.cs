@@ -89,6 +89,7 @@ namespace MisaTix.Tests
             EngineHost.Frames(2);
             SkyboxManager sky = SkyboxManager.Instance;
             Assert.True(sky.skybox.enabled && sky.skyboxTweener.enabled);
+            Assert.Same(sky.normalSkyboxMaterial, sky.skybox.material);
 
             PreInstantiatedSingleton<SectorMap>.Instance.ToggleUniverseView();
             Assert.Same(sky.riftSkyboxMaterial, sky.skybox.material);
