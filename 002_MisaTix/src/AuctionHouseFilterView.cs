@@ -5,9 +5,9 @@ public class AuctionHouseFilterView : DialogViewBase<AuctionHouseDialogContext>
 	/// <summary>
 	/// Selections persist between visits to this view and are not cleared on submit.
 	/// </summary>
-	private ItemRarity _selectedRarity;
+	private ItemRarity _selectedRarity = ItemRarity.NullRarity;
 
-	private ItemType _selectedItemType;
+	private ItemType _selectedItemType = ItemType.NullItem;
 
 	public void OnWeaponSelected()
 	{

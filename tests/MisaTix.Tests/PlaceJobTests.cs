@@ -90,7 +90,13 @@ namespace MisaTix.Tests
         {
             TestHost.LoginToMain();
             DialogManager.ShowDialog<AuctionHouseDialog>(false);
-            string screen = TestHost.Run("frames 3", "click " + Auctions + "filterButton", "click " + Auctions + "auctionFilterView/harvester",
+            // Submitted with nothing chosen, the filter opens no listing.
+            string screen = TestHost.Run("frames 3", "click " + Auctions + "filterButton", "click " + Auctions + "auctionFilterView/submit", "frames 3", "screen");
+            Assert.Contains(Auctions + "auctionFilterView/submit  [button]", screen);
+            Assert.Contains(Auctions + "subTitle  [text=\"MY WATCH LIST\"]", screen);
+            Assert.DoesNotContain(Auctions + "itemListingView/", screen);
+
+            screen = TestHost.Run("click " + Auctions + "auctionFilterView/harvester",
                 "click " + Auctions + "auctionFilterView/ultraRare", "click " + Auctions + "auctionFilterView/submit", "frames 3", "screen");
             Assert.Contains(Auctions + "subTitle  [text=\"ULTRA RARE HARVESTER AUCTIONS\"]", screen);
             Assert.Contains("[text=\"Seller: Vega | BlackDollar Buyout: 800 | Next Bid: $3,000 | 19h 59m Remaining\"]", screen);
