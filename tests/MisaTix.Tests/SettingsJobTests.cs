@@ -190,6 +190,14 @@ namespace MisaTix.Tests
             Assert.Contains(dialog + "uiMultiplierSliderThumbLabel  [text=\"1.12x\"]", screen);
             Assert.Equal(1.125f, TibProxy.accountManager.systemSettings.UiScale);
             Assert.Equal(1.1875f, TibProxy.mySettings.EntityList.Scale);
+
+            // The slider's ends are the scaler's own min and max.
+            UISlider slider = Host.Find(dialog + "uiMultiplierSlider").GetComponent<UISlider>();
+            AdjustableScale scaler = AdjustableScale.GetScaler("UserInterface");
+            slider.value = 0;
+            Assert.Equal(scaler.min, TibProxy.accountManager.systemSettings.UiScale);
+            slider.value = 1;
+            Assert.Equal(scaler.max, TibProxy.accountManager.systemSettings.UiScale);
         }
 
         [Fact]

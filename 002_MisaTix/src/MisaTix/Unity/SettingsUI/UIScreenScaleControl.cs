@@ -32,9 +32,9 @@ namespace MisaTix.Unity.SettingsUI
         {
             if (UIProgressBar.current != null)
             {
-                // Slider 0 gives 1 and slider 1 gives 1 + (max - min); with min 1, max 2 and
+                // Slider 0 gives min and slider 1 gives max; with min 1, max 2 and
                 // slider 0.5 this is 1.5, and the inverse label shows 0.67x.
-                currentMultiplier = 1 + ((maxMultiplier - minMultiplier) * UIProgressBar.current.value);
+                currentMultiplier = minMultiplier + ((maxMultiplier - minMultiplier) * UIProgressBar.current.value);
                 uiMultiplierSliderThumbLabel.text = string.Format("{0:n2}x", useMultiplierInverse ? 1 / currentMultiplier : currentMultiplier);
                 OnOnScaleChanged(new ScaleChangedEventArgs(currentMultiplier));
             }
@@ -42,14 +42,14 @@ namespace MisaTix.Unity.SettingsUI
 
         public void ResetToDefault()
         {
-            uiMultiplierSlider.value = 0;
+            uiMultiplierSlider.value = (1 - minMultiplier) / (maxMultiplier - minMultiplier);
         }
 
         protected override void OnShow()
         {
             // Inverse of the mapping in OnSliderChange, so the slider opens at the stored
             // multiplier.
-            uiMultiplierSlider.value = (currentMultiplier - 1) / (maxMultiplier - minMultiplier);
+            uiMultiplierSlider.value = (currentMultiplier - minMultiplier) / (maxMultiplier - minMultiplier);
             uiMultiplierSlider.ForceUpdate();
         }
 
