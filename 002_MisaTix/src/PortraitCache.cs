@@ -132,6 +132,7 @@ public class PortraitCache
 
     public void UpdatePortrait(PortraitCacheEntry portrait, Texture2D texture2D)
     {
+        if (portrait.texture == defaultTexture) portrait.texture = null;
         portrait.SetTexture(texture2D);
         portrait.expireTime = RealTime.time + _expireTime;
         SortCache();
