@@ -214,7 +214,7 @@ namespace MisaTix.Unity
 				throw new System.NullReferenceException("passive playlist was not found in the scene");
 
 			_mAgressivePlaylist = MasterAudio.GrabPlaylist(agressivePlaylistName, true);
-			if (_mPassivePlaylist == null)
+			if (_mAgressivePlaylist == null)
 				throw new System.NullReferenceException("agressive playlist was not found in the scene");
 
 			// Whatever the controller plays at load is used while there is no game state or
