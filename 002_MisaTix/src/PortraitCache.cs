@@ -65,8 +65,9 @@ public class PortraitCache
         return Add(playerName, defaultTexture);
     }
     /// <summary>
-    /// For a known name, the texture is swapped (the old one is destroyed) and the expiry renewed.
-    /// Otherwise a new entry takes the last slot.
+    /// For a known name, the texture is swapped through UpdatePortrait (the old one is destroyed
+    /// unless it is the shared default) and the expiry renewed. Otherwise a new entry takes the
+    /// last slot.
     /// </summary>
     public PortraitCacheEntry Add(string playerName, Texture2D texture)
     {
@@ -74,15 +75,13 @@ public class PortraitCache
         // Check if we already have it and update
         if (TryGetPortrait(playerName, out entry))
         {
-            entry.SetTexture(texture);
-            entry.expireTime = RealTime.time + _expireTime;
+            UpdatePortrait(entry, texture);
         }
         else
         {
             entry = new PortraitCacheEntry(playerName, texture);
             Add(entry);
         }
-        SortCache();
         return entry;
     }
     /// <summary>
