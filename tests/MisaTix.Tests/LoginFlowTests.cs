@@ -69,6 +69,13 @@ namespace MisaTix.Tests
             TestHost.Run("type UIRoot/CreateAccountWindow/passwordInput2 pw1", "click UIRoot/CreateAccountWindow/CreateButton");
             TestHost.Until(() => SM.GetActiveScene().buildIndex == Scenes.Main);
             Assert.Equal("newbie", TibProxy.gameState.MyPlayer.Name);
+
+            // Two scene changes in one frame: the first loads and the second is dropped.
+            TestHost.Run("frames 3");
+            SceneManager.Instance.GotoLoginScene();
+            SceneManager.Instance.GotoMainGameScene();
+            TestHost.Until(() => !SceneManager.Instance.isLoadingMainGame);
+            Assert.Equal(Scenes.Login, SM.GetActiveScene().buildIndex);
         }
 
         [Fact]

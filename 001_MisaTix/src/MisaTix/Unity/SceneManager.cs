@@ -117,9 +117,9 @@ namespace MisaTix.Unity
       // make sure we have no race condition here
       if(!_isLoadSceneCoroutineRunning)
       {
+        _isLoadSceneCoroutineRunning = true;
         yield return new WaitForEndOfFrame();
 
-        _isLoadSceneCoroutineRunning = true;
         this.LogI("Current scene count: " + UnityEngine.SceneManagement.SceneManager.sceneCount.ToString());
         this.LogI(String.Format("Starting level load for scene. frame: {0} alias: {1} build index: {2} path: {3}", Time.frameCount, sceneInfo.sceneAlias, sceneInfo.sceneBuildIndex, sceneInfo.scenePath));
         // Yielding the AsyncOperation resumes only after the scene has finished loading.

@@ -101,8 +101,8 @@ namespace MisaTix.Unity
             // queued.
             if (!_isLoadSceneCoroutineRunning)
             {
-                yield return new WaitForEndOfFrame();
                 _isLoadSceneCoroutineRunning = true;
+                yield return new WaitForEndOfFrame();
                 this.LogI("Current scene count: " + SM.sceneCount);
                 this.LogI($"Starting level load for scene. frame: {Time.frameCount} alias: {sceneInfo.sceneAlias} build index: {sceneInfo.sceneBuildIndex} path: {sceneInfo.scenePath}");
 
