@@ -210,7 +210,7 @@ namespace MisaTix.Unity.Map
 					controller.SnapToSector(TibProxy.gameState.MyLoc);
 					// This writes the field, not the property, so SkyboxManager is not updated
 					// here.
-					_riftSpace = !TibProxy.gameState.MyLoc.Rift;
+					_riftSpace = TibProxy.gameState.MyLoc.Rift;
 				}
 				
 				controller.TranslateToPlayerSector(false);
