@@ -110,7 +110,7 @@ public abstract class UnitCardCellInfoBase<TData, TCell> : UnitCardCellInfoBase 
         EventDelegate.Add(mCellInstance.onClick, Entity_OnClick);
         EventDelegate.Add(mCellInstance.onLongPress, Entity_OnLongPress);
 
-        this.UpdateCellVisuals();
+        this.OnUpdateCellVisuals();
     }
 
     protected override void OnUnbind() {

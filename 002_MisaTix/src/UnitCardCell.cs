@@ -440,7 +440,7 @@ public abstract class UnitCardCellInfoBase<TData, TCell> : UnitCardCellInfoBase
 		EventDelegate.Add(mCellInstance.onClick, Entity_OnClick);
 		EventDelegate.Add(mCellInstance.onLongPress, Entity_OnLongPress);
 		
-		UpdateCellVisuals();
+		OnUpdateCellVisuals();
 	}
 	
 	protected override void OnUnbind()

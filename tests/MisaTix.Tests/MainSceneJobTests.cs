@@ -387,9 +387,9 @@ namespace MisaTix.Tests
             TestHost.Until(() => Screen().Contains(npc + "/hullLabel  [text=\"28,750\"]"));
             Assert.Contains(npc + "/attackTargetIcon  [sprite=]", Screen());
 
-            // Column B, once enabled in the settings, lists the same sector.
+            // Column B, once enabled in the settings, lists the same sector: a card has its title from the frame it is bound.
             TibProxy.mySettings.EntityList.ColumnB.Enabled = true;
-            TestHost.Run("frames 5");
+            TestHost.Until(() => Line(Screen(), "UIRoot/EntityList/listB/ShipCard001/titleLabel") != null);
             Assert.Contains("UIRoot/EntityList/listB/ShipCard001/titleLabel  [text=\"pilot\"]", Screen());
         }
 
