@@ -184,6 +184,12 @@ namespace MisaTix.Tests
             Assert.Equal(1.1875f, TibProxy.mySettings.EntityList.Scale);
             Assert.Contains("<Scale>1.1875</Scale>", Saved("account_pilot.xml"));
 
+            // A scaler with an empty alias is not listed, but still takes its initial scale.
+            EntityListScaler unlisted = new GameObject("unlisted").AddComponent<EntityListScaler>();
+            unlisted.alias = "";
+            TestHost.Run("frames 2");
+            Assert.Equal(Vector3.one * 1.1875f, unlisted.transform.localScale);
+
             AdjustableScale.OpenScaler("UserInterface");
             TestHost.Run("click " + dialog + "uiMultiplierSlider", "key RightArrow", "frames 2");
             string screen = TestHost.Run("screen");

@@ -117,10 +117,10 @@ namespace MisaTix.Unity.SettingsUI
 
         private void OnEnable()
         {
+            _trans = transform;
             if (!string.IsNullOrEmpty(alias))
             {
                 _list.Add(alias, this);
-                _trans = transform;
             }
         }
 
